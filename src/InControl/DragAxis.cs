@@ -1,0 +1,12 @@
+namespace InControl
+{
+	/// <summary>
+	/// Axis constraint for drag input. Both (0) is the default.
+	/// </summary>
+	public enum DragAxis
+	{
+		Both,
+		Horizontal,
+		Vertical
+	}
+}

@@ -1,0 +1,48 @@
+/// <summary>
+/// Explicit values identify each unit. 1 to 30 are unassigned, so a new entry must pick a number no
+/// other member uses.
+/// </summary>
+public enum MachineMarker
+{
+    Player = 0,
+    EarthGolem = 31,
+    ArcaneOrb = 32,
+    BloodSlime = 33,
+    Dummy = 34,
+    Chicken = 35,
+    FireImp = 36,
+    EarthImp = 37,
+    Skeleton = 38,
+    BloodHound = 39,
+    Terrarian = 40,
+    EarthSlime = 41,
+    Hrimthur = 42,
+    Grootslang = 43,
+    Cherufe = 44,
+    Lampetia = 45,
+    Charybdis = 46,
+    Reaper = 47,
+    PolarChameleon = 48,
+    Bluecap = 49,
+    FlameServant1 = 50,
+    FlameServant2 = 51,
+    FlameServant3 = 52,
+    Surtr = 53,
+    Gullinbursti = 54,
+    FafnirianDragon = 55,
+    CoralTrickster = 56,
+    YoungHafgufa = 57,
+    CoilEel = 58,
+    Medusozoa = 59,
+    RedMistRaven = 60,
+    GhoulTree = 61,
+    WildHunt = 62,
+    Jotunn = 63,
+    Catoblepas = 64,
+    Graven = 65,
+    Venus = 66,
+    Ashbel = 67,
+    Elymas = 68,
+    Neve = 69,
+    Parthax = 70
+}

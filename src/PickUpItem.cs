@@ -1,0 +1,12 @@
+/// <summary>
+/// Kinds of collectible. Values are implicit, so inserting a member shifts every later value.
+/// </summary>
+public enum PickUpItem
+	{
+		HealthPot,
+		ManaPot,
+		ExpBook,
+		StoryObject,
+		GoodChest,
+		BadChest
+	}

@@ -1,0 +1,65 @@
+using UnityEngine;
+
+/// <summary>
+/// All singletons must inherit
+/// If you create a new class inherit this class with a Interface of the same name .
+/// </summary>  
+#pragma warning disable 1591
+
+public abstract class SCSingletonSO<T> : ScriptableObject, ISingleton
+    where T : SCSingletonSO<T>
+{
+    private static readonly object _lockObject = new object();
+    /// <summary>
+    /// Static per T. After OnDestroy, Instance returns null instead of creating a new one.
+    /// </summary>
+    protected static bool _destroyed = false;
+
+    private static T _instance;
+
+    /// <summary>
+    /// This is called on instantiation.
+    /// </summary>
+    public abstract void OnInstantiated();
+
+    /// <summary>
+    /// The Singleton's instance.
+    /// </summary>
+    public static T Instance
+    {
+        get
+        {
+            lock (_lockObject)
+            {
+                if (_destroyed)
+                {
+                    var ret = default(T);
+                    return ret;
+                }
+
+                if (_instance != null)
+                {
+                    return _instance;
+                }
+
+                // Made in memory with CreateInstance, not loaded from an asset, so it starts with
+                // the class's default field values.
+                _instance = CreateInstance<T>();
+                // _instance is already set here, so reading Instance inside OnInstantiated returns
+                // this object instead of creating another.
+                _instance.OnInstantiated();
+                DontDestroyOnLoad(_instance);
+                SingletonManager.Instance.AddInstance(_instance);
+                return _instance;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Called when the object is destroyed. Be sure to call base.OnDestroy() if overridden.
+    /// </summary>
+    protected virtual void OnDestroy()
+    {
+        _destroyed = true;
+    }
+}
