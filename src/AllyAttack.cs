@@ -83,7 +83,7 @@ public class AllyAttack : AllyStates
                             // Heals the player half of PlayerDamage for each enemy hit, truncated
                             // to int, and the crit flag is ignored. For example, 25 damage heals
                             // 12.
-                            GameManager.Player.Heal((int)(user.MyInfo.PlayerDamage(out isCrit) / 2));
+                            GameManager.Player.Heal((int)(user.MyInfo.PlayerDamage(ref isCrit) / 2));
 
                             //Play damage on enemy sound
                             if (!MasterAudio.IsSoundGroupPlaying("Angel_Damage_1"))

@@ -99,7 +99,7 @@ public class ArenaMaster : MonoBehaviour
                 }
 
                 skylightSource.range = 30;
-                skylightSource.color = skylight[2];
+                skylightSource.color = skylight[1];
                 break;
             case Season.Winter:
                 if (winterSprites.Count == 0) return;

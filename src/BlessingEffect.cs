@@ -1,6 +1,3 @@
-using DarkTonic.MasterAudio;
-using MoreMountains.Feedbacks;
-using MoreMountains.FeedbacksForThirdParty;
 using System;
 using UnityEngine;
 

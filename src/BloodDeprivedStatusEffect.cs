@@ -42,64 +42,64 @@ public class BloodDeprivedStatusEffect : StatusEffect
         {
             // Per-kind rune heights; kinds not listed fall to default and keep the prefab's own
             // rune position.
-            case META.MachineMarker.EarthGolem:
+            case MachineMarker.EarthGolem:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 2.2f);
                 break;
-            case META.MachineMarker.EarthSlime:
+            case MachineMarker.EarthSlime:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 1f);
                 break;
-            case META.MachineMarker.EarthImp:
+            case MachineMarker.EarthImp:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 2f);
                 break;
-            case META.MachineMarker.Venus:
+            case MachineMarker.Venus:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 1.6f);
                 break;
-            case META.MachineMarker.FafnirianDragon:
+            case MachineMarker.FafnirianDragon:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 2f);
                 break;
-            case META.MachineMarker.FlameServant2:
+            case MachineMarker.FlameServant2:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 1.8f);
                 break;
-            case META.MachineMarker.Gullinbursti:
+            case MachineMarker.Gullinbursti:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 1.8f);
                 break;
-            case META.MachineMarker.Surtr:
+            case MachineMarker.Surtr:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 2.6f);
                 break;
-            case META.MachineMarker.CoilEel:
+            case MachineMarker.CoilEel:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 2f);
                 break;
-            case META.MachineMarker.CoralTrickster:
+            case MachineMarker.CoralTrickster:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 2.5f);
                 break;
-            case META.MachineMarker.Medusozoa:
+            case MachineMarker.Medusozoa:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 2.4f);
                 break;
-            case META.MachineMarker.YoungHafgufa:
+            case MachineMarker.YoungHafgufa:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 3.8f);
                 break;
-            case META.MachineMarker.Bluecap:
+            case MachineMarker.Bluecap:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 2.22f);
                 break;
-            case META.MachineMarker.Catoblepas:
+            case MachineMarker.Catoblepas:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 2.5f);
                 break;
-            case META.MachineMarker.Jotunn:
+            case MachineMarker.Jotunn:
                 runeOverHeadTransform.localPosition = new Vector2(-0.5f, 2.9f);
                 break;
-            case META.MachineMarker.PolarChameleon:
+            case MachineMarker.PolarChameleon:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 1.77f);
                 break;
-            case META.MachineMarker.GhoulTree:
+            case MachineMarker.GhoulTree:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 4.1f);
                 break;
-            case META.MachineMarker.Graven:
+            case MachineMarker.Graven:
                 runeOverHeadTransform.localPosition = new Vector2(-0.16f, 2.75f);
                 break;
-            case META.MachineMarker.RedMistRaven:
+            case MachineMarker.RedMistRaven:
                 runeOverHeadTransform.localPosition = new Vector2(0f, 3.4f);
                 break;
-            case META.MachineMarker.WildHunt:
+            case MachineMarker.WildHunt:
                 runeOverHeadTransform.localPosition = new Vector2(0.4f, 1.44f);
                 break;
             default:
@@ -115,7 +115,7 @@ public class BloodDeprivedStatusEffect : StatusEffect
         Target.OnDamageTaken += WakeUp;
 
         // Stop path
-        if (Target.TargetMachine != META.MachineMarker.Catoblepas && Target.TargetMachine != META.MachineMarker.Gullinbursti)
+        if (Target.TargetMachine != MachineMarker.Catoblepas && Target.TargetMachine != MachineMarker.Gullinbursti)
         {
             // Catoblepas and Gullinbursti are left with their path settings untouched, so asleep
             // and the frozen body are what hold them.
@@ -144,7 +144,7 @@ public class BloodDeprivedStatusEffect : StatusEffect
         Target.RigidBody2D.constraints = RigidbodyConstraints2D.FreezeRotation;
         // This checks the machine of the event's sender, not Target as Start does, so the two
         // exclusions match only when the sender is the target.
-        if (e.TargetSender.TargetMachine != META.MachineMarker.Catoblepas && e.TargetSender.TargetMachine != META.MachineMarker.Gullinbursti)
+        if (e.TargetSender.TargetMachine != MachineMarker.Catoblepas && e.TargetSender.TargetMachine != MachineMarker.Gullinbursti)
         {
             if (Target.AIPath != null)
             {
@@ -180,12 +180,9 @@ public class BloodDeprivedStatusEffect : StatusEffect
             {
                 newFlip = -1;
             }
-            // Multiplies by the target's X scale, not -1 as the other effects do, so a target
-            // scale other than ±1 also resizes the rune. Example: rune scale 1 and target scale -2
-            // give -2.
             if (newFlip != startFlip)
             {
-                runeOverHeadTransform.localScale = new Vector3(runeOverHeadTransform.localScale.x * Target.transform.localScale.x, runeOverHeadTransform.localScale.y, runeOverHeadTransform.localScale.z);
+                runeOverHeadTransform.localScale = new Vector3(runeOverHeadTransform.localScale.x * -1, runeOverHeadTransform.localScale.y, runeOverHeadTransform.localScale.z);
                 startFlip = newFlip;
             }
         }

@@ -1,4 +1,3 @@
-using Supyrb;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,7 @@
 /// <summary>
 /// A class, so every holder of one instance sees the same WorkDone flag.
 /// </summary>
-class BoolHolder
+public class BoolHolder
 {
     internal bool WorkDone;
 }

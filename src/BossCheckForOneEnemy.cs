@@ -46,13 +46,13 @@ public class BossCheckForOneEnemy : EnemyStates, IAdditiveState<Enemy>
                 case MachineMarker.Ashbel:
                     user.DisableAllAdditiveStates();
                     user.MachineInstance.ChangeState(BossWalkToMiddle.Instance, user);
-                    ObjectPooling.UnityObjectPool.Despawn(AshbelScriptedCast.Instance.ArchSpell);
+                    UnityObjectPool.Despawn(AshbelScriptedCast.Instance.ArchSpell);
                     break;
                 case MachineMarker.Elymas:
                     user.DisableAllAdditiveStates();
                     user.MachineInstance.ActivateAdditiveState(user, BossTrackPlayer.Instance);
                     user.MachineInstance.ActivateAdditiveState(user, ElymasCastEvaluator.Instance);
-                    ObjectPooling.UnityObjectPool.Despawn(ElymasScriptedCast.Instance.ArchSpell);
+                    UnityObjectPool.Despawn(ElymasScriptedCast.Instance.ArchSpell);
                     break;
                 case MachineMarker.Neve:
                     user.DisableAllAdditiveStates();

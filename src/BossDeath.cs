@@ -17,14 +17,14 @@ public class BossDeath : EnemyDeath {
         // Iterates over a copy, since despawning a spell can change ActiveSpells.
         foreach (SpellObject spell in GameManager.Instance.ActiveSpells.ToArray())
         {
-            ObjectPooling.UnityObjectPool.Despawn(spell);
+            UnityObjectPool.Despawn(spell);
         }
 
         for (int i = 0; i < GameManager.Instance.EnemySpells.Count; i++)
         {
             if (GameManager.Instance.EnemySpells[i] != null && GameManager.Instance.EnemySpells[i].gameObject != null)
             {
-                ObjectPooling.UnityObjectPool.Despawn(GameManager.Instance.EnemySpells[i]);
+                UnityObjectPool.Despawn(GameManager.Instance.EnemySpells[i]);
             }
         }
 

@@ -1,4 +1,3 @@
-using MenuButtons;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -382,14 +381,14 @@ public class Button2DArray : ButtonContainer
 			// aligned with their text markers.
 			controller.DescriptionText.text = spell.Description + "\n" + LocalizationKit.Instance[TextMarker.SpellbookButtonHoverElement] + " " +
 				LocalizationKit.Instance[(TextMarker)spell.Element];
-			if (spell.SecondElement != ElementType.None)
+			if (spell.SecondElement != SpellElement.None)
 			{
 				controller.DescriptionText.text += "\n" + LocalizationKit.Instance[TextMarker.SpellbookButtonHoverSecondElement] + " " + LocalizationKit.Instance[(TextMarker)spell.SecondElement];
 			}
 			string tiedChannelingTime = spell.SpellPrefab.ChannelingTime.ToString();
 			// In every language but English the decimal point of the channeling time is shown as a
 			// comma.
-			if (LocalizationKit.Instance.ChosenLanguage != LocalizationKit.Language.English)
+			if (LocalizationKit.Instance.ChosenLanguage != Languages.SettingsEnglish)
 			{
 				tiedChannelingTime = tiedChannelingTime.Replace('.', ',');
 			}

@@ -1,7 +1,5 @@
-using B83.Localization;
 using DarkTonic.MasterAudio;
 using System.Linq;
-using Spells;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -115,7 +113,7 @@ public class ChallengeButton : MonoBehaviour
                 GameManager.Instance.RewardSpell = null;
 
                 //get a random spell reward, else if ALL are unlocked, just give the spell from this challenge if selected
-                var unlockedSpell = PlayerInfo.Instance.CreditSeen ? GameManager.StaticData.Spells.Where(x => x.Unlocked == false).ToList() : GameManager.StaticData.Spells.Where(x => x.Unlocked == false && x.Element != Spells.SpellElement.Blood && x.Element != Spells.SpellElement.Light).ToList();
+                var unlockedSpell = PlayerInfo.Instance.CreditSeen ? GameManager.StaticData.Spells.Where(x => x.Unlocked == false).ToList() : GameManager.StaticData.Spells.Where(x => x.Unlocked == false && x.Element != SpellElement.Blood && x.Element != SpellElement.Light).ToList();
 
 
                 GameManager.Instance.ActiveChallenge = challenge;

@@ -50,7 +50,7 @@ public class CherufeFireBall : AllyStates {
                 fireballObject.TargetPos = user.Target;
                 bool throaway = false;
                 // Only the damage value is used; the out flag is discarded.
-                fireballObject.Damage = (int)user.MyInfo.PlayerDamage(out throaway);
+                fireballObject.Damage = (int)user.MyInfo.PlayerDamage(ref throaway);
                 fireballObject.AliveTime = 5;
                 fireballObject.detectAlly = true;
                 fireballObject.spellElement = new SpellElement[1] { SpellElement.Fire };

@@ -21,7 +21,7 @@ public class ChestGameController : MonoBehaviour
 
         SceneManager.activeSceneChanged -= InstantiateNewOjects;
         // Skips spawning if an interact master clone is already found.
-        if (GameObject.Find("ChestInteractMaster (Clone)"))
+        if (GameObject.Find("ChestInteractMaster(Clone)"))
             return;
         // The master sits at spawn point 1, and both chests become its children.
         interactMaster = Instantiate(interactMasterPrefap, chestSpawnPoints[1].transform.position, Quaternion.identity);

@@ -38,7 +38,7 @@ public class ContagiousFireStatusEffect : StatusEffect
     {
         // Dummy targets get no death hook, no rune scaling and no offset, so they never spread
         // fire.
-        if (Target && Target.TargetMachine != META.MachineMarker.Dummy)
+        if (Target && Target.TargetMachine != MachineMarker.Dummy)
         {
             if (Target.transform.localScale.x > 0)
             {
@@ -61,96 +61,96 @@ public class ContagiousFireStatusEffect : StatusEffect
             {
                 // Kinds with only a break keep the prefab rune position; the Dummy case is never
                 // reached because of the guard above.
-                case META.MachineMarker.ArcaneOrb:
+                case MachineMarker.ArcaneOrb:
                     break;
-                case META.MachineMarker.BloodSlime:
+                case MachineMarker.BloodSlime:
                     break;
-                case META.MachineMarker.Dummy:
+                case MachineMarker.Dummy:
                     break;
-                case META.MachineMarker.Chicken:
+                case MachineMarker.Chicken:
                     break;
-                case META.MachineMarker.FireImp:
+                case MachineMarker.FireImp:
                     break;
-                case META.MachineMarker.Skeleton:
+                case MachineMarker.Skeleton:
                     break;
-                case META.MachineMarker.BloodHound:
+                case MachineMarker.BloodHound:
                     break;
-                case META.MachineMarker.Terrarian:
+                case MachineMarker.Terrarian:
                     break;
-                case META.MachineMarker.Hrimthur:
+                case MachineMarker.Hrimthur:
                     break;
-                case META.MachineMarker.Grootslang:
+                case MachineMarker.Grootslang:
                     break;
-                case META.MachineMarker.Cherufe:
+                case MachineMarker.Cherufe:
                     break;
-                case META.MachineMarker.Lampetia:
+                case MachineMarker.Lampetia:
                     break;
-                case META.MachineMarker.Charybdis:
+                case MachineMarker.Charybdis:
                     break;
-                case META.MachineMarker.Reaper:
+                case MachineMarker.Reaper:
                     break;
-                case META.MachineMarker.EarthGolem:
+                case MachineMarker.EarthGolem:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 2.2f);
                     break;
-                case META.MachineMarker.EarthSlime:
+                case MachineMarker.EarthSlime:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 1f);
                     break;
-                case META.MachineMarker.EarthImp:
+                case MachineMarker.EarthImp:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 2f);
                     break;
-                case META.MachineMarker.Venus:
+                case MachineMarker.Venus:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 2f);
                     break;
-                case META.MachineMarker.FafnirianDragon:
+                case MachineMarker.FafnirianDragon:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 2f);
                     break;
-                case META.MachineMarker.FlameServant1:
+                case MachineMarker.FlameServant1:
                     break;
-                case META.MachineMarker.FlameServant2:
+                case MachineMarker.FlameServant2:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 1.9f);
                     break;
-                case META.MachineMarker.FlameServant3:
+                case MachineMarker.FlameServant3:
                     break;
-                case META.MachineMarker.Gullinbursti:
+                case MachineMarker.Gullinbursti:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 1.8f);
                     break;
-                case META.MachineMarker.Surtr:
+                case MachineMarker.Surtr:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 2.6f);
                     break;
-                case META.MachineMarker.CoilEel:
+                case MachineMarker.CoilEel:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 2f);
                     break;
-                case META.MachineMarker.CoralTrickster:
+                case MachineMarker.CoralTrickster:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 2.5f);
                     break;
-                case META.MachineMarker.Medusozoa:
+                case MachineMarker.Medusozoa:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 2.4f);
                     break;
-                case META.MachineMarker.YoungHafgufa:
+                case MachineMarker.YoungHafgufa:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 3.8f);
                     break;
-                case META.MachineMarker.Bluecap:
+                case MachineMarker.Bluecap:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 2.22f);
                     break;
-                case META.MachineMarker.Catoblepas:
+                case MachineMarker.Catoblepas:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 2.5f);
                     break;
-                case META.MachineMarker.Jotunn:
+                case MachineMarker.Jotunn:
                     runeOverHeadTransform.localPosition = new Vector2(-0.5f, 2.9f);
                     break;
-                case META.MachineMarker.PolarChameleon:
+                case MachineMarker.PolarChameleon:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 1.77f);
                     break;
-                case META.MachineMarker.GhoulTree:
+                case MachineMarker.GhoulTree:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 4.1f);
                     break;
-                case META.MachineMarker.Graven:
+                case MachineMarker.Graven:
                     runeOverHeadTransform.localPosition = new Vector2(-0.16f, 2.75f);
                     break;
-                case META.MachineMarker.RedMistRaven:
+                case MachineMarker.RedMistRaven:
                     runeOverHeadTransform.localPosition = new Vector2(0f, 3.4f);
                     break;
-                case META.MachineMarker.WildHunt:
+                case MachineMarker.WildHunt:
                     runeOverHeadTransform.localPosition = new Vector2(0.4f, 1.44f);
                     break;
                 default:
@@ -236,7 +236,7 @@ public class ContagiousFireStatusEffect : StatusEffect
     protected override void OnDestroy()
     {
         // Same guard as Start, so only a hook that Start pushed is removed.
-        if (Target && Target.TargetMachine != META.MachineMarker.Dummy)
+        if (Target && Target.TargetMachine != MachineMarker.Dummy)
         {
             // Start uses PushOnDeathAction, while this removes from Ondeath. It only unhooks if
             // the push adds to that event.

@@ -1,5 +1,4 @@
 using System;
-using DoDestroy;
 using System.Collections.Generic;
 using UnityEngine;
 

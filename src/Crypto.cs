@@ -53,7 +53,7 @@ public static class Crypto
                 // Padded ciphertext is never shorter than the plaintext, so this buffer is large
                 // enough.
                 byte[] plainTextBytes = new byte[cipherTextBytes.Length];
-                int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+                int decryptedByteCount = cryptoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, false);
                 memoryStream.Close();
                 cryptoStream.Close();
                 // Only decryptedByteCount bytes are used; the rest of the buffer stays zero.

@@ -78,7 +78,7 @@ public class DoubleStrike : SpellEffect
                     GameManager.Instance.StartCoroutine(SpawnDelayed());
                 else
                 {
-                    StrikeSpellObject NewMeteor = UnityObjectPool.Spawn(chosenPrefab, forceInit: true);
+                    StrikeSpellObject NewMeteor = UnityObjectPool.Spawn(chosenPrefab, true);
                     NewMeteor.Init(new SpellCreationParams(GameManager.Player, GameManager.Player.transform.position, spell.transform.position, Vector2.zero));
                     NewMeteor.SpellObject = strikeSpell;
                     strikeSpell.IsDoubled = true;
@@ -99,7 +99,7 @@ public class DoubleStrike : SpellEffect
             yield return new WaitForSeconds(0.5f);
         else
             yield return new WaitForSeconds(1);
-        StrikeSpellObject NewMeteor = UnityObjectPool.Spawn(chosenPrefab, forceInit: true);
+        StrikeSpellObject NewMeteor = UnityObjectPool.Spawn(chosenPrefab, true);
         NewMeteor.Init(new SpellCreationParams(GameManager.Player, GameManager.Player.transform.position, spell.transform.position, Vector2.zero));
         NewMeteor.SpellObject = strikeSpell;
         strikeSpell.IsDoubled = true;

@@ -73,6 +73,7 @@ public class DropDownHandling : MonoBehaviour, IPointerClickHandler
                     {
                         dropdownElements.Add(str);
                     }
+                    else { supported.RemoveAt(dropdownElements.IndexOf(str)); i--; }
                 }
                 dropdown.ClearOptions();
                 dropdown.AddOptions(dropdownElements);
@@ -116,7 +117,6 @@ public class DropDownHandling : MonoBehaviour, IPointerClickHandler
         if (arg0 == supported.Count - 1 && fullscreenHandler != null)
         {
             fullscreenHandler.CamShake(true);
-            // Entry indexes match supported only if no labels were merged as duplicates.
             Screen.SetResolution(supported[arg0].width, supported[arg0].height, true, supported[arg0].refreshRate);
         }
         else

@@ -672,7 +672,7 @@ public class Enemy : MachineOperator<Enemy>, IPoolableUnityObject
     /// </summary>
     /// <param name="points">The value to subtract from our health.</param>
     /// <param name="elements">The elements of the attack, compared with our own element.</param>
-    public bool TakeDamage(float points, SpellElement[] elements, SpellType spellType, bool crit)
+    public bool TakeDamage(float points, SpellElement[] elements, SpellType spellType = SpellType.None, bool crit = false)
     {
         // Immune, freshly spawned enemies and any hit landed while a boss is talking are ignored
         // completely, with no label, no event and a false result.

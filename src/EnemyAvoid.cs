@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "EnemyAvoid", menuName = "States/EnemyAvoid", order = 1)]

@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "EnemyBloodPool", menuName = "States/EnemyBloodPool", order = 1)]

@@ -1,4 +1,3 @@
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "EnemyBloom", menuName = "States/EnemyBloom", order = 1)]

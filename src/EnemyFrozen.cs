@@ -146,8 +146,7 @@ public class EnemyFrozen : EnemyStatusStates
         {
             return true;
         }
-        // The exit check reads the heat-wave burn timer, not the freeze timer.
-        if (user.HeatWaveBurnTimer <= 0)
+        if (user.ImmobilizedTimer <= 0)
         {
             return true;
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Pathfinding;
-using Marker.FrameWork;
 using System.Collections.Generic;
 
 [RequireState(typeof(EnemyTargeting))]

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Marker.FrameWork;
-using Pathfinding;
 
 [CreateAssetMenu(fileName = "EnemyRespawn", menuName = "States/EnemyRespawn", order = 1)]
 public class EnemyRespawn : EnemyStates

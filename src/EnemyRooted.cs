@@ -1,4 +1,3 @@
-using Marker.FrameWork;
 using UnityEngine;
 
 /// <summary>

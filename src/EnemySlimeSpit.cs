@@ -1,5 +1,4 @@
 using DarkTonic.MasterAudio;
-using Marker.FrameWork;
 using Pathfinding;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Marker.FrameWork;
 using System.Collections.Generic;
 using UnityEngine;
 

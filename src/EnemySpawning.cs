@@ -1,4 +1,3 @@
-using Marker.FrameWork;
 using System.Collections.ObjectModel;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
-using DarkTonic;
-using Marker.FrameWork;
+using MasterAudio = DarkTonic.MasterAudio;
 using System.Collections.Generic;
 using UnityEngine;
 

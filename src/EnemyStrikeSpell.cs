@@ -106,7 +106,7 @@ public class EnemyStrikeSpell : EnemySpell, IDisable
                         {
                             // Meteor allies take the table damage; the player takes a fixed 30
                             // through DamagePlayer.
-                            alliesInRange[i].TakeDamage((int)stats.EnemyDamage);
+                            alliesInRange[i].TakeDamage((int)sInfo.EnemyDamage);
                         }
 
                         if (playerInRange)

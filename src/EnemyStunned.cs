@@ -1,4 +1,3 @@
-using Marker.FrameWork;
 using UnityEngine;
 /// <summary>
 /// Default stun status state of enemies. Inherits from <see cref="EnemyStatusStates"/>

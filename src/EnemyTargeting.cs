@@ -1,6 +1,4 @@
 using UnityEngine;
-using Pathfinding;
-using Marker.FrameWork;
 using System.Linq;
 
 

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.ObjectModel;
 using UnityEngine;
 
 public static class Extensions
@@ -48,5 +50,20 @@ public static class Extensions
             parsedVal = 0;
             return false;
         }
+    }
+
+    /// <summary>
+    /// The first element that matches, or the default when none does.
+    /// </summary>
+    public static T Find<T>(this ReadOnlyCollection<T> collection, Predicate<T> match)
+    {
+        foreach (T item in collection)
+        {
+            if (match(item))
+            {
+                return item;
+            }
+        }
+        return default(T);
     }
 }

@@ -65,7 +65,7 @@ public class GameLoading : MonoBehaviour
 
                     //Get and Display the last time it was saved
                     DateTime lastWriteTime = info.LastWriteTimeUtc;
-                    if (LocalizationKit.Instance.ChosenLanguage == Languages.English)
+                    if (LocalizationKit.Instance.ChosenLanguage == Languages.SettingsEnglish)
                     {
                         lastSaveTime[i].text = lastWriteTime.ToString().Replace(':', '-').Replace('/', '-');
                     }

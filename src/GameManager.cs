@@ -9,17 +9,11 @@ using DarkTonic.MasterAudio;
 
 using Storage;
 
-using Pathfinding.Serialization.JsonFx;
-
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Audio;
 
-using XInputDotNetPure;
-
-using GamepadInput;
 using static GameManager;
-using ExtensionMethods;
 using static XboxSignInManager;
 using TextSystems;
 
@@ -463,7 +457,7 @@ public class GameManager : UnitySingleton<GameManager>
 	/// Only one transition runs at a time. A call made while a scene is still loading returns
 	/// early, but it has already set CanSpawnAlly and cleared CanPause.
 	/// </summary>
-	public void SceneTransition(string targetScene, bool useFade, float transitionTime, Action sceneLoadedAction = null)
+	public void SceneTransition(string targetScene, bool useFade = true, float transitionTime = 1.5f, Action sceneLoadedAction = null)
 	{
 		CanSpawnAlly = true;
 		CanPause = false;

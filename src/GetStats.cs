@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Main.ProjectConstants;
 
 /// <summary>
 /// Stats page. While enabled, the game is paused, dashing is off, and only menu toggle and interact
@@ -56,7 +55,7 @@ public class GetStats : MonoBehaviour
     }
     public void WriteStatsPotion(Text statsPotionInput)
     {
-        statsPotionInput.text = string.Format(LocalizationKit.Instance[Main.ProjectConstants.TextMarker.PotionStrengthDesc],
+        statsPotionInput.text = string.Format(LocalizationKit.Instance[TextMarker.PotionStrengthDesc],
             (30 * (int)SeasonManager.Instance.CurrentSeason - 1).ToString(),
             ((PlayerInfo.Instance.CurrentMaxHealth * PlayerInfo.Instance.HealthPotion.ConsumeEffectPercentage) / 100).ToString(),
             (15 * (int)SeasonManager.Instance.CurrentSeason - 1).ToString(),

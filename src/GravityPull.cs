@@ -1,4 +1,3 @@
-using MoreMountains.Feedbacks;
 using System.Collections.Generic;
 using UnityEngine;
 

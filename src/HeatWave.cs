@@ -1,5 +1,3 @@
-using DarkTonic.MasterAudio;
-using MoreMountains.Feedbacks;
 using UnityEngine;
 using UnityEngine.Rendering;
 

@@ -45,7 +45,7 @@ public class IceFog : EnemySpell
         if(movement != null)
         {
             //Random index
-            var randomIndex = Random.Range(0, positionsAvailable.Length  - 1);
+            var randomIndex = Random.Range(0, positionsAvailable.Length);
             chosenPos = positionsAvailable[randomIndex];
             // A point within one unit counts as already reached, so a neighbouring entry is taken
             // instead.

@@ -169,7 +169,7 @@ public class IntensifyStatusEffect : StatusEffect
     void ExtraDamage(object elementsArray, CustomEventArgs args)
     {
         var elements = (SpellElement[])elementsArray;
-        if (!elements.Any(e => e == SpellElement.Fire) && elements[0] != SpellElement.Neutral)
+        if (!elements.Any(e => e == SpellElement.Fire) && elements[0] != SpellElement.None)
         {
             // With damage 2 and an extra of 1, a qualifying 8 damage hit becomes 11.
             args.UpdatedValue += damage + extraDamageForEachTick;

@@ -585,7 +585,7 @@ public class InteractDialogue : MonoBehaviour
     {
         // Keyboard placeholders are swapped per layout, such as health on Q for Qwerty and A for
         // the other layout.
-        if (LocalizationKit.Instance.SelctedKeyboard == Keyboard.Qwerty)
+        if (LocalizationKit.Instance.SelctedKeyboard == KeyboardSelections.QWERTY)
         {
             return text.Replace("{KeyboardMovement}", LocalizationKit.Instance[TextMarker.WASDKeyBoard]).Replace("{PotionConsume}", LocalizationKit.Instance[TextMarker.PotionConsumeButtonsNonFrench]).Replace("{HealthConsume}", "Q").Replace("{ManaConsume}", "E");
         }

@@ -38,7 +38,7 @@ public class ItemTooltip : Tooltip
 
             // The second element is appended to infoField as it stands; when no stats entry was
             // found, that text was never reset here.
-            if (spell.SecondElement != Element.None)
+            if (spell.SecondElement != SpellElement.None)
             {
                 infoField.text += $"/<color=\"{Utils.GetColorForElement(spell.SecondElement)}\">{spell.SecondElement}</color>";
             }

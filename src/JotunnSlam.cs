@@ -1,5 +1,4 @@
 using System.Linq;
-using Sirenix.OdinInspector;
 using UnityEngine;
 using DarkTonic.MasterAudio;
 

@@ -1,4 +1,3 @@
-using CielaSpike;
 using DarkTonic.MasterAudio;
 using System.Collections;
 using System.Collections.Generic;

@@ -37,9 +37,8 @@ public class MeduzaMovement : EnemyMovement
         {
             if (movementTimer[user] <= 0f)
             {
-                // Integer Range excludes the maximum, so the last entry (-1,0) is never chosen.
                 // Diagonal vectors are not normalized.
-                user.Character.MoveDirection = directions[UnityEngine.Random.Range(0, directions.Length - 1)];
+                user.Character.MoveDirection = directions[UnityEngine.Random.Range(0, directions.Length)];
                 movementTimer[user] = 1.5f;
             }
         }

@@ -44,7 +44,7 @@ public class MultiTextThroughUI : MonoBehaviour
     private string ReplacePlaceholders(string text)
     {
         // QWERTY gets WASD and Q/E keys; any other layout gets ZQSD and A/E.
-        if (LocalizationKit.Instance.SelctedKeyboard == KeyboardType.QWERTY)
+        if (LocalizationKit.Instance.SelctedKeyboard == KeyboardSelections.QWERTY)
         {
             return text
                 .Replace("{KeyboardMovement}", LocalizationKit.Instance[TextMarker.WASDKeyBoard])

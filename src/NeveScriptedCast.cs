@@ -1,4 +1,3 @@
-using Lean.Pool;
 using System;
 using System.Collections.Generic;
 using System.Linq;

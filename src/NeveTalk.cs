@@ -1,4 +1,3 @@
-using Lean.Pool;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "NeveTalk", menuName = "States/NeveTalk", order = 1)]

@@ -1,11 +1,4 @@
 using UnityEngine;
-public enum PierceState
-{
-    None,
-    Pierced,
-    DoneLastPierce
-}
-
 /// <summary>
 /// Script to pierce through enemies on projectile spells with chance
 /// </summary>

@@ -1068,7 +1068,7 @@ public class Player : MachineOperator<Player>
     /// then the shield, then invincibility. The shield absorbs a hit even during invincibility, and
     /// it is used up by a single hit.
     /// </summary>
-    public void TakeDamage(int points, Enemy attacker, bool setInvincible = true)
+    public void TakeDamage(int points, Enemy attacker = null, bool setInvincible = true)
     {
         if (ActiveState == PlayerDead.Instance || cheatInvincible)
         {

@@ -688,7 +688,7 @@ public class PlayerActions : PlayerActionSet
     /// matches. A successful press then starts a cooldown, 0.01s by default, unless
     /// setWaitForseconds is false.
     /// </summary>
-    internal bool InputDown(ControlActions action,int priority, bool setWaitForseconds = true, float waitingTime = .01f)
+    internal bool InputDown(ControlActions action,int priority, bool setWaitForseconds = true, float lift = .01f)
     {
         if (pausedActions.Contains(action))
         {
@@ -709,7 +709,7 @@ public class PlayerActions : PlayerActionSet
                     bool cache = inputsDictionary[action].WasPressed;
                     if (cache && setWaitForseconds)
                     {
-                        WaitForSeceonds = waitingTime;
+                        WaitForSeceonds = lift;
                     }
                     return cache;
                 }

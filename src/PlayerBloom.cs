@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lean.Pool;
 
 [CreateAssetMenuAttribute(fileName = "PlayerBloom", menuName = "States/PlayerBloom", order = 1)]
 public class PlayerBloom : PlayerStates, IAdditiveState<Player>

@@ -86,7 +86,7 @@ public class PlayerChanneling : PlayerStates
             else if (SpellToCast.Spell.Type == SpellType.Projectile)
             {
 
-                if (SpellToCast.Spell.SpellPrefab.Spell == SpellEnum.FrostBurst)
+                if (SpellToCast.Spell.SpellPrefab.Spell == SpellEnum.IceShards)
                 {
                     MasterAudio.PlaySound("Fafnirian_Dragon_NA_1");
                 }

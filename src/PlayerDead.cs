@@ -98,11 +98,11 @@ public class PlayerDead : PlayerStates
             if (PlayerInfo.Instance.PermaDeath)
             {
                 SaveManager.Instance.DeleteSave(SaveManager.Instance.ActiveSave);
-                GameManager.Instance.SceneTransition("DeathScene", true, TransitionTime: 2f);
+                GameManager.Instance.SceneTransition("DeathScene", true, transitionTime: 2f);
             }
             else
             {
-                GameManager.Instance.SceneTransition("Lobby", true, TransitionTime: 1.5f);
+                GameManager.Instance.SceneTransition("Lobby", true, transitionTime: 1.5f);
                 // Integer or float halving depends on the type of CurrentGold. For an int, 7
                 // becomes 3.
                 PlayerInfo.Instance.CurrentGold /= 2; 

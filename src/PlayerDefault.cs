@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pathfinding;
 
 /// <summary>
 /// Ordinary movement state, and the source of the MoveReact dead-zone that PlayerChanneling also

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DarkTonic.MasterAudio;
 using System;
-using SaveSystem;
 [CreateAssetMenu(fileName = "PlayerInfo", menuName = "Save/PlayerInfo", order = 1)]
 public sealed class PlayerInfo : SavableObject, ISetInstance
 {
@@ -30,6 +29,10 @@ public sealed class PlayerInfo : SavableObject, ISetInstance
     [NonSerialized, SaveField(CollectionMode.NoneCollection)]int currentGold = 0;
     [NonSerialized, SaveField(CollectionMode.NoneCollection)]int spellPoints;
     [NonSerialized, SaveField(CollectionMode.NoneCollection)] internal int Ending = -1;
+    // Ending values as ChooseEnding sets them: Spirit Signal unlocked, then Parthax alive.
+    public const int GoodGood = 0;
+    public const int GoodBad = 1;
+    public const int BadGood = 2;
     [SerializeField]Potion manaPotion;
     [SerializeField]Potion healthPotion;
     [SerializeField] int baseMana = 80;
@@ -58,6 +61,7 @@ public sealed class PlayerInfo : SavableObject, ISetInstance
     [NonSerialized] internal MenuController MenuController;
     [NonSerialized] internal GameObject GameModePanel;
     [NonSerialized] internal bool exist;
+    [NonSerialized] float timeAtLastSave;
 
     [NonSerialized, SaveField(CollectionMode.NoneCollection)] internal bool AlreadyDied = false;
     [NonSerialized, SaveField(CollectionMode.NoneCollection)] internal bool CastNonFireSpell = false;
@@ -264,7 +268,8 @@ public sealed class PlayerInfo : SavableObject, ISetInstance
     private void BeforeSave()
     {
         var save = SaveManager.Instance.ActiveSave;
-        save.TimePlayed += (int)Time.realtimeSinceStartup;
+        save.TimePlayed += (int)(Time.realtimeSinceStartup - timeAtLastSave);
+        timeAtLastSave = Time.realtimeSinceStartup;
         save.Ending = Ending;
         save.PermaDeath = PermaDeath;
         save.CurrentLevel = currentLevel;
@@ -329,6 +334,10 @@ public sealed class PlayerInfo : SavableObject, ISetInstance
             currentAmountOfManaPots = save.CurrentAmountOfManaPots;
             currentAmountOfHealthPots = save.CurrentAmountOfHealthPots;
             spellBookIsConnected = save.SpellBookIsConnected;
+            timeAtLastSave = Time.realtimeSinceStartup;
+            Array.Clear(unlockedRunes, 0, unlockedRunes.Length);
+            Array.Clear(unlockedSpells, 0, unlockedSpells.Length);
+            Array.Clear(unlockedArchSpells, 0, unlockedArchSpells.Length);
 
             // Every saved ID must exist in the static data, because the found item is dereferenced
             // right away. The saved count must not exceed the array length.
@@ -540,11 +549,11 @@ public sealed class PlayerInfo : SavableObject, ISetInstance
             for(int i = 0; i < SpellbarManager.Instance.SpellBar.SpellbarCount; i++)
             {
                 // A spell with four runes is full, so the rune goes only to spells with an open
-                // slot. A match on the second element does not count when the rune requires
-                // Nature.
+                // slot. A match on the second element does not count when the rune requires no
+                // element.
                 if(SpellbarManager.Instance.SpellBar.ActiveSpells[i].GetRuneCount() < 4)
                 {
-                    if(SpellbarManager.Instance.SpellBar.ActiveSpells[i].Spell.Element == rune.RequiredElement || (SpellbarManager.Instance.SpellBar.ActiveSpells[i].Spell.SecondElement == rune.RequiredElement && rune.RequiredElement != Element.Nature)||SpellbarManager.Instance.SpellBar.ActiveSpells[i].Spell.Type == rune.RequiredType)
+                    if(SpellbarManager.Instance.SpellBar.ActiveSpells[i].Spell.Element == rune.RequiredElement || (SpellbarManager.Instance.SpellBar.ActiveSpells[i].Spell.SecondElement == rune.RequiredElement && rune.RequiredElement != SpellElement.None)||SpellbarManager.Instance.SpellBar.ActiveSpells[i].Spell.Type == rune.RequiredType)
                         SpellbarManager.Instance.SpellBar.ActiveSpells[i].SetRune(SpellbarManager.Instance.SpellBar.ActiveSpells[i].GetOpenRuneSlot(), rune);                   
                 }
             }

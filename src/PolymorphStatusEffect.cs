@@ -46,13 +46,9 @@ public class PolymorphStatusEffect : StatusEffect
         }
     }
 
-    /// <summary>
-    /// Restores the target even when the polymorph was never applied, forcing it into movement
-    /// state.
-    /// </summary>
     protected override void OnDestroy()
     {
-        if (Target)
+        if (Target && targetController)
         {
             Target.Anim.runtimeAnimatorController = targetController;
             Target.MachineInstance.ChangeState<EnemyMovement>(Target);

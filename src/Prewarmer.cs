@@ -223,7 +223,7 @@ public class Prewarmer : MonoBehaviour {
     /// </summary>
     private string ReplacePlaceholders(string text)
     {
-        if (LocalizationKit.Instance.SelctedKeyboard == LocalizationKit.KeyboardType.QWERTY)
+        if (LocalizationKit.Instance.SelctedKeyboard == KeyboardSelections.QWERTY)
         {
             return text.Replace("{KeyboardMovement}", LocalizationKit.Instance[TextMarker.WASDKeyBoard])
                 .Replace("{PotionConsume}", LocalizationKit.Instance[TextMarker.PotionConsumeButtonsNonFrench])

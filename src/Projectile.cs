@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DoDestroy;
 using UnityEngine;
 
 /// <summary>
@@ -253,7 +252,7 @@ public class Projectile : MonoBehaviour
             {
                 if (owner != null)
                 {
-                    owner.DamagePlayer(player, sender);
+                    owner.DamagePlayer(player, sender, 0);
                     owner.DespawnProjectile(this);
                     damageGiven = true;
                 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DoDestroy;
 using Pathfinding;
 using UnityEngine;
 

@@ -226,8 +226,7 @@ public class RewardController : MonoBehaviour
                     return;
                 }
             }
-            // No spell step here: once the experience line is shown, the close button follows as
-            // soon as the challenge name is visible.
+            // No spell step here: the close button follows once the experience line is visible.
             switch (fadeInCounter)
             {
                 case 0:
@@ -252,7 +251,7 @@ public class RewardController : MonoBehaviour
                     expGained.gameObject.SetActive(true);
                     break;
                 case 2:
-                    if (challengeNameText.color.a < 0.5f) break;
+                    if (expGained.color.a < 0.5f) break;
                     closeButton.SetActive(true);
                     break;
             }

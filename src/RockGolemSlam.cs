@@ -49,7 +49,7 @@ public class RockGolemSlam : AllyStates
                         // Sets the immobilized time before activating the stun state, which is
                         // expected to read it.
                         GameManager.Instance.EnemiesInArena[i].ImmobilizedTimer = 2f;
-                        GameManager.Instance.EnemiesInArena[i].MachineInstance.ActivateAdditiveState<EnemyStunned>(GameManager.Instance.EnemiesInArena[i]);
+                        GameManager.Instance.EnemiesInArena[i].MachineInstance.ChangeState(EnemyStunned.Instance, GameManager.Instance.EnemiesInArena[i]);
                     }
                 }
             }

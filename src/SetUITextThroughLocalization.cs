@@ -101,7 +101,7 @@ public class SetUITextThroughLocalization : MonoBehaviour
 
         // A set controllerMark takes precedence and always replaces the text, so plus and mark
         // have no effect then.
-        if (controllerMark == TextMarker.Null)
+        if (controllerMark == TextMarker.None)
         {
             // Appending keeps any earlier text, so each call adds one more entry unless first
             // clears it beforehand.
@@ -158,10 +158,10 @@ public class SetUITextThroughLocalization : MonoBehaviour
 
     string ReplacePlaceholders(string text)
     {
-        // Azerty picks the WASD marker and Q for health, while any other layout picks ZQSD and A
+        // Qwerty picks the WASD marker and Q for health, while any other layout picks ZQSD and A
         // for health; mana is E on both.
         return
-            LocalizationKit.Instance.SelctedKeyboard == LocalizationKit.Keyboard.Azerty
+            LocalizationKit.Instance.SelctedKeyboard == KeyboardSelections.QWERTY
                 ? text
                     .Replace("{KeyboardMovement}", LocalizationKit.Instance[TextMarker.WASDKeyBoard])
                     .Replace("{PotionConsume}",

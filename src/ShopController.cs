@@ -556,7 +556,7 @@ public class ShopController : MonoBehaviour
                 // Priority is written to the prefab before Instantiate so that the clone copies
                 // the value. Afterwards it is set back to 0 so the prefab itself keeps its
                 // default.
-                this.shopButtonPrefab.GetComponent<AddToButtonContainer>().Priority = priority;
+                this.shopButtonPrefab.GetComponent<AddToButtonContainer>().Priority = priority++;
                 ShopButton shopButton = UnityEngine.Object.Instantiate<ShopButton>(this.shopButtonPrefab, this.shopGridPrefab.transform);
                 shopButton.Init(shopItem, this, this.buyButton, this.buyMultiButton);
                 // Resets the scale that parenting under the grid transform may have changed, so
@@ -592,7 +592,7 @@ public class ShopController : MonoBehaviour
             int priority = 0;
             foreach (ShopItem shopItem in this.shopItems)
             {
-                this.shopButtonPrefab.GetComponent<AddToButtonContainer>().Priority = priority;
+                this.shopButtonPrefab.GetComponent<AddToButtonContainer>().Priority = priority++;
                 ShopButton shopButton = UnityEngine.Object.Instantiate<ShopButton>(this.shopButtonPrefab, this.shopGridPrefab.transform);
                 shopButton.Init(shopItem, this, this.buyButton, this.buyMultiButton);
                 shopButton.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -622,7 +622,7 @@ public class ShopController : MonoBehaviour
             int priority = 0;
             foreach (ShopItem shopItem in this.shopItems)
             {
-                this.shopButtonPrefab.GetComponent<AddToButtonContainer>().Priority = priority;
+                this.shopButtonPrefab.GetComponent<AddToButtonContainer>().Priority = priority++;
                 ShopButton shopButton = UnityEngine.Object.Instantiate<ShopButton>(this.shopButtonPrefab, this.shopGridPrefab.transform);
                 shopButton.Init(shopItem, this, this.buyButton, this.buyMultiButton);
                 shopButton.transform.localScale = new Vector3(1f, 1f, 1f);

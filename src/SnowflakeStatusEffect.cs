@@ -37,7 +37,7 @@ public class SnowflakeStatusEffect : StatusEffect
                 freezeObject.transform.localPosition = Vector2.zero;
 
                 // Freeze is started with no spell and zero values for its numeric settings.
-                freezeObject.Init(null, enemiesInRange[i], 0, 0.0f, 0);
+                freezeObject.Init(null, enemiesInRange[i], 0, 0.0f, 0, null);
             }
         }
     }

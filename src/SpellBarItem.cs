@@ -182,7 +182,7 @@ public class SpellBarItem : MonoBehaviour {
         // Only regular slots (index below 4) can take runes. The arch slot is skipped.
         if (ui.Controller.runesMenu.activeSelf && targetSpellbarIndex < 4) {
 
-            SelectableArrayManager selectableArray = ui.Controller.array;
+            Button2DArray selectableArray = ui.Controller.array;
 
             // Check if it's possible to select an element
             GameManager.Player.PlayerUI.SuccesfulInput 

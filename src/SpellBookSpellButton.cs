@@ -195,7 +195,7 @@ public class SpellBookSpellButton : MonoBehaviour, IBeginDragHandler, IEndDragHa
                 {
                     controller.SpellName.text = this.spell.ItemName;
                     controller.DescriptionText.text = this.spell.Description + "\n";
-                    if (this.spell.SecondElement == Elementalist.None)
+                    if (this.spell.SecondElement == SpellElement.None)
                     {
                         controller.DescriptionText.text += LocalizationKit.Instance[TextMarker.SpellbookButtonHoverElement] + " - " + LocalizationKit.Instance[(TextMarker)this.spell.Element];
                     }
@@ -206,7 +206,7 @@ public class SpellBookSpellButton : MonoBehaviour, IBeginDragHandler, IEndDragHa
                     }
                     // Non English languages get a decimal comma, for example 1.5 becomes 1,5.
                     string channel = this.spell.SpellPrefab.ChannelingTime.ToString();
-                    if(LocalizationKit.Instance.ChosenLanguage != Language.ENGLISH)
+                    if(LocalizationKit.Instance.ChosenLanguage != Languages.SettingsEnglish)
                     {
                         channel = channel.Replace('.', ',');
                     }

@@ -1,4 +1,3 @@
-using MoreMountains.Feedbacks;
 using System;
 using UnityEngine;
 

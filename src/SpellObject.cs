@@ -1,5 +1,4 @@
 using System;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 /// <summary>
@@ -101,14 +100,14 @@ public abstract class SpellObject : MonoBehaviour, IPoolableUnityObject
 	}
 	#endregion
 
-	public void DamageEnemy(Enemy target, float targetsInAttack, bool destroySelf, int moreDmg = 0)
+	public void DamageEnemy(Enemy target, float targetsInAttack = 1, bool destroySelf = false, int xBoom = 0)
 	{
 		if (stats == null)
 			GetStats();
 		bool isCrit = false;
 		// Example: 10 damage, 5 extra damage for each rune, 2 runes and 2 targets gives (10 + 10)
 		// / 2 = 10 per target.
-		if (target.TakeDamage(((stats.PlayerDamage(out isCrit) + moreDmg) + (stats.ExtraDamageForEachRune * creationParams.RuneAmount)) / targetsInAttack, stats.Elements, myType, isCrit)
+		if (target.TakeDamage(((stats.PlayerDamage(ref isCrit) + xBoom) + (stats.ExtraDamageForEachRune * creationParams.RuneAmount)) / targetsInAttack, stats.Elements, myType, isCrit)
 			&& EnemyHit != null&& target.TargetMachine != MachineMarker.Ashbel &&
 			target.TargetMachine != MachineMarker.Terrarian && target.TargetMachine != MachineMarker.Elymas
 			&& target.TargetMachine != MachineMarker.Neve && target.TargetMachine != MachineMarker.Parthax && target.TargetMachine != MachineMarker.Dummy)

@@ -145,6 +145,7 @@ public class SpiritualBurdenEffect : StatusEffect
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        if (!Target) return;
         Target.BeforeTakeDamage -= TakeMoreDamage;
         Target.LessDamageDealt -= lessDamageDealt;
         Target.AIPath.speed /= movementReduction;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Vexe.Runtime.Extensions;
 
 public class StoryController : MonoBehaviour
 {

@@ -70,7 +70,7 @@ public class Suction : SpellEffect
 			}
 			if (pullClose && enemiesToPull.Count > 0)
 			{
-				if (!MasterAudio.IsSoundGroupPlaying("Suction1"))
+				if (!MasterAudio.IsSoundGroupPlaying("Suction_1"))
 				{
 					MasterAudio.PlaySound("Suction_1");
 				}

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Steamworks;
-using Vexe.Runtime.Extensions;
 
 /// <summary>
 /// One tutorial step: the text markers shown together in a single dialogue.

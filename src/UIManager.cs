@@ -1,9 +1,7 @@
-using InControl;
 
 using System;
 using System.Collections.Generic;
 
-using TMPro;
 
 using UnityEngine;
 using UnityEngine.SceneManagement;

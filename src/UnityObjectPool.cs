@@ -129,7 +129,7 @@ public static class UnityObjectPool
     /// <param name="prewarm">If true, don't call OnSpawned upon respawn.</param>
     /// <param name="dontDestroyOnLoad">If true, object will persist when another scene is loaded.</param>
     /// <returns></returns>
-    public static T Spawn<T>(T prefab, bool sceneBound,  bool prewarm = false, bool dontDestroyOnLoad = true) where T : MonoBehaviour, IPoolableUnityObject
+    public static T Spawn<T>(T prefab, bool sceneBound = true,  bool prewarm = false, bool dontDestroyOnLoad = true) where T : MonoBehaviour, IPoolableUnityObject
     {
 
         T found = null;

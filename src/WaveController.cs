@@ -330,14 +330,13 @@ public class WaveController : MonoBehaviour
                     break;
             }
 
-            // Enlarges the banner each frame while grow is set. The stop test reads fontSize,
-            // which the scale change does not alter.
+            // Enlarges the banner each frame while grow is set.
             if (grow)
             {
                 if (tmp == null)
                     return;
                 tmp.gameObject.transform.localScale += Vector3.one * textGrowRate * Time.deltaTime;
-                if (tmp.fontSize >= maxTextGrowth)
+                if (tmp.transform.localScale.x >= 1 + maxTextGrowth)
                 {
                     grow = false;
                 }

@@ -32,8 +32,8 @@ public class YIsDown : MonoBehaviour
             {
                 placeholder = actives[0];
                 placeholder.gameObject.SetActive(false);
-                actives[0] = actives[1];
-                actives[1] = placeholder;
+                actives[0] = actives[actives.Count - 1];
+                actives[actives.Count - 1] = placeholder;
                 placeholder = null;
             }
         }

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>The game's assets in their plainest working form: what the asset files of the engine project would hold.</summary>
+static class HostAssets
+{
+	public static T So<T>(string name) where T : ScriptableObject
+	{
+		var asset = ScriptableObject.CreateInstance<T>();
+		asset.name = name;
+		return asset;
+	}
+
+	/// <summary>The localization table: English texts from the embedded Localization.txt.</summary>
+	public static LocalizationKit Kit()
+	{
+		var texts = new List<MarkedText>();
+		using var reader = new StreamReader(typeof(HostAssets).Assembly.GetManifestResourceStream("Localization.txt"));
+		for (string line; (line = reader.ReadLine()) != null;)
+		{
+			if (line.Length == 0 || line[0] == '#') continue;
+			var tab = line.IndexOf('\t');
+			var mark = Enum.Parse<TextMarker>(line[..tab]);
+			texts.Add(new MarkedText(mark).AddText(Languages.SettingsEnglish, line[(tab + 1)..].Replace("\\n", "\n")));
+		}
+		return So<LocalizationKit>("TextHandler").Set("text", texts);
+	}
+
+	public static PlayerCasting Casting() => So<PlayerCasting>("PlayerCasting")
+		.Set("Mana", new Color(0.3f, 0.5f, 1f)).Set("Damage", Color.red).Set("PickUp", Color.yellow).Set("Heal", Color.green);
+
+	public static List<ScriptableObjectManager> InfoManagers() => new()
+	{
+		So<SpellInfoManager>("SpellInfoManager").Set("trapStats", new List<TrapSpellObjectStats>()).Set("spawnStats", new List<SpawnSpellObjectStats>())
+			.Set("strikeStats", new List<StrikeSpellObjectStats>()).Set("followerStats", new List<FollowerSpellObjectStats>())
+			.Set("projectileStats", new List<ProjectileSpellObjectStats>()).Set("continuationStats", new List<ContinuationSpellObjectStats>()),
+		So<EnemyInfoManager>("EnemyInfoManager").Set("enemyInfos", new List<EnemyInfo>()),
+	};
+
+	/// <summary>The save-tracked assets that SaveManagerMonoBehaviour sets up on Start.</summary>
+	public static List<SavableObject> Savables() => new()
+	{
+		So<PlayerInfo>("PlayerInfo"),
+		So<Functions>("Functions").Set("itemEntries", new ItemEntry[0]).Set("checkOnBosses", new BossEntry[0]),
+		So<SeasonManager>("SeasonManager"),
+		So<SpellbarManager>("SpellbarManager").Set("startingSpells", new List<Spell>()),
+		So<TutorialManager>("TutorialManager"),
+	};
+
+	/// <summary>Resources the game loads by path: the singleton bases' assets under their type names, items under "Items".</summary>
+	public static void Register()
+	{
+		EngineHost.RegisterAsset("SaveManager", So<SaveManager>("SaveManager"));
+		EngineHost.RegisterAsset("Items/Runes/Burn", So<Rune>("Burn").Set("nameOfItem", TextMarker.BurnName).Set("requiredElement", SpellElement.Fire));
+	}
+}

@@ -1,0 +1,132 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Out = System.IO.TextWriter;
+
+/// <summary>
+/// Plays the engine's part: boots the persistent scene, then turns input commands into frames,
+/// key states and pointer events, and prints the screen.
+/// </summary>
+public static class HostRunner
+{
+	static Out output = Console.Out;
+	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+	/// <summary>Starts the game afresh with its saves and settings in dataPath.</summary>
+	public static void Boot(string dataPath, Out writer = null)
+	{
+		output = writer ?? Console.Out;
+		EngineHost.Reset();
+		Build.Reset();
+		ResetSingletons();
+		Directory.CreateDirectory(dataPath);
+		EngineHost.SetPersistentDataPath(Path.GetFullPath(dataPath));
+		HostAssets.Register();
+		HostScenes.Register();
+		SceneManager.sceneLoaded += (scene, mode) => output.WriteLine("scene loaded: " + scene.name);
+		EngineHost.LoadFirstScene(HostScenes.Boot);
+	}
+
+	/// <summary>Runs commands one a line until the input ends or a quit.</summary>
+	public static void Run(TextReader input)
+	{
+		for (string line; (line = input.ReadLine()) != null;)
+			if (!Execute(line)) break;
+	}
+
+	/// <summary>Runs one command; false once the game should end.</summary>
+	public static bool Execute(string line)
+	{
+		var args = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		if (args.Length == 0 || args[0].StartsWith("#")) return true;
+		switch (args[0])
+		{
+			case "wait": EngineHost.RunFor(Num(args[1])); break;
+			case "press":
+				EngineHost.SetKey(Key(args[1]), true);
+				EngineHost.Step();
+				EngineHost.SetKey(Key(args[1]), false);
+				break;
+			case "hold": EngineHost.SetKey(Key(args[1]), true); break;
+			case "release": EngineHost.SetKey(Key(args[1]), false); break;
+			case "pad": Pad(args[1], args.Length > 2 ? Num(args[2]) : 1f); break;
+			case "mouse":
+				var cam = Camera.main;
+				EngineHost.SetMousePosition(cam.WorldToScreenPoint(new Vector3(Num(args[1]), Num(args[2]), 0)));
+				break;
+			case "click": EngineHost.Click(args[1]); break;
+			case "drag": EngineHost.Drag(args[1], args[2]); break;
+			case "screen": output.Write(Screen()); break;
+			case "quit": return false;
+			default: output.WriteLine("unknown command: " + line); break;
+		}
+		return !EngineHost.QuitRequested;
+	}
+
+	static float Num(string s) => float.Parse(s, Inv);
+	static KeyCode Key(string s) => Enum.Parse<KeyCode>(s, true);
+
+	/// <summary>A gamepad control for one frame; the first use plugs the pad in.</summary>
+	static void Pad(string control, float value)
+	{
+		InControl.InControlHost.SetControl(Enum.Parse<InControl.InputControlType>(control, true), value);
+		EngineHost.Step();
+		InControl.InControlHost.ClearFrame();
+	}
+
+	/// <summary>Loaded scenes, active UI texts, and each active object with a renderer or health.</summary>
+	public static string Screen()
+	{
+		var sb = new StringBuilder();
+		sb.Append("scenes:");
+		for (int i = 0; i < SceneManager.sceneCount; i++)
+		{
+			var scene = SceneManager.GetSceneAt(i);
+			sb.Append(' ').Append(scene.name).Append(scene == SceneManager.GetActiveScene() ? "*" : "");
+		}
+		sb.AppendLine();
+		foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().OrderBy(t => t.GetInstanceID()))
+			if (!string.IsNullOrEmpty(text.text))
+				sb.Append("text ").Append(HierarchyPath(text.transform)).Append(": ").AppendLine(text.text.Replace("\n", "\\n"));
+		var shown = UnityEngine.Object.FindObjectsOfType<Renderer>().Select(r => r.gameObject)
+			.Concat(UnityEngine.Object.FindObjectsOfType<Health>().Select(h => h.gameObject))
+			.Concat(UnityEngine.Object.FindObjectsOfType<Player>().Select(p => p.gameObject))
+			.Distinct().OrderBy(g => g.GetInstanceID());
+		foreach (var go in shown)
+		{
+			var p = go.transform.position;
+			sb.Append("object ").Append(go.name).Append(" at ").Append(p.x.ToString("0.##", Inv)).Append(' ').Append(p.y.ToString("0.##", Inv));
+			var player = go.GetComponent<Player>();
+			var health = go.GetComponent<Health>();
+			if (player != null) sb.Append(" health ").Append(player.CurrentHealth);
+			else if (health != null) sb.Append(" health ").Append(health.CurrentHealth.ToString("0.##", Inv)).Append('/').Append(health.MaxHealth);
+			sb.AppendLine();
+		}
+		return sb.ToString();
+	}
+
+	static string HierarchyPath(Transform t) => t.parent == null ? t.name : HierarchyPath(t.parent) + "/" + t.name;
+
+	/// <summary>
+	/// A fresh boot in the same process starts like a fresh process: the game's singleton bases keep
+	/// their instances in statics, which a new run of the engine would not have.
+	/// </summary>
+	static void ResetSingletons()
+	{
+		var bases = new[] { typeof(RSingletonSO<>), typeof(RSingletonMB<>), typeof(SCSingletonSO<>), typeof(SCSingletonMB<>), typeof(SceneSingletonMB<>), typeof(UnitySingleton<>) };
+		const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly;
+		foreach (var type in typeof(GameManager).Assembly.GetTypes())
+			for (var t = type.BaseType; t != null; t = t.BaseType)
+				if (t.IsGenericType && !t.ContainsGenericParameters && bases.Contains(t.GetGenericTypeDefinition()))
+					foreach (var f in t.GetFields(flags))
+						if (f.Name is "_instance" or "instance" or "_destroyed")
+							f.SetValue(null, f.FieldType == typeof(bool) ? false : null);
+		typeof(SelfCreateSingletonBaseMB).GetField("_gameObject", flags).SetValue(null, null);
+	}
+}

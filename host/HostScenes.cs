@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>The scene builders: what the engine project's scene files hold, registered in build-index order.</summary>
+static class HostScenes
+{
+	/// <summary>The persistent scene (build index 0): GameManager and the managers the code expects to find there.</summary>
+	public const string Boot = "MasterScene";
+
+	public static void Register()
+	{
+		Add(Boot, MasterScene);
+		Add("IntroImage", IntroImage);
+		Add("MainMenu", MainMenu);
+	}
+
+	static void Add(string name, Action builder) => EngineHost.RegisterScene(name, builder);
+
+	static void MasterScene()
+	{
+		Build.Root("GameManager").Add<GameManager>()
+			.Set("inDevelopment", false)
+			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
+			.Set("infoManagers", HostAssets.InfoManagers())
+			.Set("textHandlerSO", HostAssets.Kit())
+			.Set("controlManagerSO", HostAssets.So<ControlManager>("ControlManager"))
+			.Set("cursor", new global::Cursor().Set("variations", new List<CursorVariation>
+			{
+				new CursorVariation().Set("targetStyle", CursorStyle.Normal).Set("texture", Placeholder.Texture("CursorNormal")),
+				new CursorVariation().Set("targetStyle", CursorStyle.Interactable).Set("texture", Placeholder.Texture("CursorInteractable")),
+			}))
+			.Set("objectBuilder", new ObjectBuilder())
+			.Set("transitionPrefab", Build.Prefab("Transition").Add<Transition>().Set("texture", Placeholder.Texture("TransitionBlack")))
+			.Set("_casting", HostAssets.Casting());
+
+		var cam = Build.Root("Main Camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -10);
+		var camera = cam.Add<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 8;
+		cam.Add<CameraManager>();
+		cam.Add<TrackingCamera>();
+
+		Build.Root("UIManager").Add<UIManager>();
+		Build.Root("SaveManager").Add<SaveManagerMonoBehaviour>()
+			.Set("saveFilesData", new List<string> { "SaveSlot1", "SaveSlot2", "SaveSlot3" })
+			.Set("savableObjectsSO", HostAssets.Savables());
+		Build.Root("EventSystem").Add<EventSystem>();
+		var managers = Build.Root("Managers");
+		managers.Add<SteamAchievements>();
+		managers.Add<SpecialFourStackRune>();
+		PauseCanvas();
+	}
+
+	/// <summary>The pause menu: MasterController hands itself to GameManager on Awake and hides.</summary>
+	static void PauseCanvas()
+	{
+		var root = Build.Root("PauseCanvas");
+		var canvas = root.Add<Canvas>();
+		var settingPanel = root.Child("SettingPanel", false);
+		root.Add<MasterController>()
+			.Set("playerCanvas", canvas)
+			.Set("bookAnimator", Placeholder.Animator(root.Child("PauseBook"), "PauseBook", "IdleBook"))
+			.Set("panelImage", root.Child("PanelImage").Add<Image>())
+			.Set("settingPanel", settingPanel)
+			.Set("settings", settingPanel.Child("Settings"))
+			.Set("controllerPanel", settingPanel.Child("ControllerPanel", false));
+	}
+
+	/// <summary>The first picture: any key or button goes on to the main menu.</summary>
+	static void IntroImage()
+	{
+		var canvas = Build.Root("IntroCanvas");
+		canvas.Add<Canvas>();
+		canvas.Child("IntroImage").Add<Image>().sprite = Placeholder.Sprite("IntroImage");
+		canvas.LocalizedText("PressAnyButton", TextMarker.PressAnyButton);
+		Build.Root("AnyKeyNewScene").Add<AnyKeyNewScene>();
+	}
+
+	/// <summary>The menu book: new game, load, settings, quit.</summary>
+	static void MainMenu()
+	{
+		var root = Build.Root("MenuCanvas");
+		root.Add<Canvas>();
+		var menu = root.Add<MenuController>();
+		var book = root.Child("Book");
+		book.Add<SpriteRenderer>().sprite = Placeholder.Sprite("MenuBook");
+		var list = root.Child("MainMenuList");
+		var buttonList = list.Add<ButtonList>().Set("isMainMenu", true).Set("leftStickReading", list.Add<LeftStickUIMovement>());
+		var buttons = new List<Button>();
+		foreach (var (name, mark, click) in new[]
+		{
+			("NewGameButton", TextMarker.NewGame, "NewGame"), ("LoadGameButton", TextMarker.LoadGame, "LoadGame"),
+			("SettingsButton", TextMarker.Settings, "Settings"), ("QuitButton", TextMarker.Quit, "Quit"),
+		})
+		{
+			var go = list.Child(name);
+			var button = go.Add<Button>();
+			EngineHost.AddPersistentListener(button.onClick, menu, click);
+			if (mark == TextMarker.LoadGame) go.Add<LoadGameButton>();
+			go.Add<AddToButtonContainer>().Set("container", buttonList).Set("button", button).Set("priority", buttons.Count);
+			go.LocalizedText("Text", mark);
+			buttons.Add(button);
+		}
+		var decorations = new List<GameObject>();
+		for (int i = 0; i < 6; i++) decorations.Add(root.Child("MenuDecoration" + i, false));
+		var flame = root.Child("BookFlame", false);
+		Placeholder.Animator(flame, "BookFlame", "Flame");
+		decorations.Add(flame);
+		var settingsMenu = root.Child("SettingsMenu", false);
+		menu.Set("menuButtons", buttons)
+			.Set("canvasParent", root.transform)
+			.Set("bookMaterials", new List<Material>())
+			.Set("objectsToHideFromStart", decorations)
+			.Set("bookAnimator", Placeholder.Animator(book, "MenuBook", "IdleBookAnimation"))
+			.Set("introText", root.Child("IntroText", false))
+			.Set("introImage", root.Child("IntroImage", false))
+			.Set("settingsMenu", settingsMenu)
+			.Set("settingsPanel", settingsMenu.Child("SettingsPanel"))
+			.Set("controlsPanel", settingsMenu.Child("ControlsPanel", false))
+			.Set("languageSelect", root.Child("LanguageSelect", false))
+			.Set("loadMenu", root.Child("LoadMenu", false))
+			.Set("buttonsForNewGame", new Button[0])
+			.Set("rightBumber", root.Child("RightBumper", false))
+			.Set("leftBumber", root.Child("LeftBumper", false))
+			.Set("mainMenuList", buttonList);
+	}
+}

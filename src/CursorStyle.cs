@@ -1,0 +1,8 @@
+/// <summary>
+/// Cursor looks, matched against CursorVariation.TargetStyle.
+/// </summary>
+public enum CursorStyle
+{
+    Normal,
+    Interactable
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// How InteractDialogue shows its messages.
+/// </summary>
+public enum DisplayType
+{
+    DialogueBox,
+    Scroll
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What a DropDownHandling lists.
+/// </summary>
+public enum DropDownType
+{
+    Resolution,
+    Language
+}

@@ -1,0 +1,7 @@
+public enum FacingDirection
+{
+    Up,
+    Down,
+    Left,
+    Right
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Every save slot, kept in one file under persistentDataPath and written through JsonDataWrapper.
+/// </summary>
+[CreateAssetMenu(fileName = "SaveManager", menuName = "Save/SaveManager", order = 1)]
+public class SaveManager : RSingletonSO<SaveManager>
+{
+    private const string FILE_NAME = "Saves.json";
+
+    public bool _UseEncryption;
+    public string _EncryptionKey;
+    /// <summary>
+    /// 16 bytes, the block size of the cipher.
+    /// </summary>
+    public byte[] _IV = new byte[16];
+
+    [NonSerialized]
+    public List<SavedData> _Saves = new List<SavedData>();
+
+    public SavedData ActiveSave { get; private set; }
+    public GameObject LoadGameButton { get; set; }
+
+    public event Action BeforeSaving;
+    public event Action AfterLoading;
+
+    private string SavePath { get { return Application.persistentDataPath + "/" + FILE_NAME; } }
+
+    public override void OnInstantiated()
+    {
+        _Saves = File.Exists(SavePath) ? JsonDataWrapper.FromJson(SavePath)._Saves : new List<SavedData>();
+    }
+
+    public void StartSave()
+    {
+        BeforeSaving?.Invoke();
+        Write();
+    }
+
+    public void Load(int slot)
+    {
+        ActiveSave = _Saves.Find(s => s.SaveID == slot);
+        AfterLoading?.Invoke();
+    }
+
+    /// <summary>
+    /// Makes the slot's save active, creating it if the slot is empty. Nothing is loaded or written.
+    /// </summary>
+    public void CreateSave(int slot, out bool existed)
+    {
+        ActiveSave = _Saves.Find(s => s.SaveID == slot);
+        existed = ActiveSave != null;
+        if (!existed)
+        {
+            ActiveSave = new SavedData { SaveID = slot };
+            _Saves.Add(ActiveSave);
+        }
+    }
+
+    public void DeleteSave(SavedData save)
+    {
+        _Saves.Remove(save);
+        Write();
+    }
+
+    private void Write()
+    {
+        File.WriteAllText(SavePath, new JsonDataWrapper().ToJson(_Saves));
+    }
+}

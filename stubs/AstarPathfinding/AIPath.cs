@@ -1,0 +1,58 @@
+// Stand-in for the A* Pathfinding Project: AIPath, the path-following mover, as this game modified it
+// (the `targets` list and the `OnReachedTarget` event are the game's own additions). No graph is searched:
+// the object goes in a straight line toward the nearest of its targets at `speed` while `canMove`;
+// `canSearch` off keeps the last chosen destination. Declared in the global namespace, where callers
+// without `using Pathfinding` (Enemy.cs) find it.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AIPath : MonoBehaviour
+{
+    public float speed = 3f;
+    public bool canMove = true;
+    public bool canSearch = true;
+    public float endReachedDistance = 0.2f;
+    public List<Transform> targets = new List<Transform>();
+
+    /// <summary>Raised once on each arrival within endReachedDistance of the destination.</summary>
+    public event Action OnReachedTarget;
+
+    private Vector2? destination;
+    private bool reached;
+
+    private void Update()
+    {
+        Vector2 pos = transform.position;
+        if (canSearch) destination = NearestTarget(pos);
+        if (!canMove || destination == null) return;
+        Vector2 to = destination.Value - pos;
+        float dist = to.magnitude;
+        if (dist <= endReachedDistance)
+        {
+            if (!reached)
+            {
+                reached = true;
+                OnReachedTarget?.Invoke();
+            }
+            return;
+        }
+        reached = false;
+        Vector2 next = pos + to * Mathf.Min(1f, speed * Time.deltaTime / dist);
+        transform.position = new Vector3(next.x, next.y, transform.position.z);
+    }
+
+    private Vector2? NearestTarget(Vector2 pos)
+    {
+        Vector2? best = null;
+        float bestDist = float.MaxValue;
+        if (targets == null) return null;
+        foreach (var t in targets)
+        {
+            if (t == null || !t.gameObject.activeInHierarchy) continue;
+            float d = ((Vector2)t.position - pos).sqrMagnitude;
+            if (d < bestDist) { bestDist = d; best = t.position; }
+        }
+        return best;
+    }
+}

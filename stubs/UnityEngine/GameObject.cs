@@ -1,0 +1,139 @@
+// Stand-in for the engine (UnityEngine): GameObject (components, activation, tags, layers, Find, SendMessage).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    public sealed class GameObject : Object
+    {
+        internal Transform _transform;
+        internal readonly List<Component> components = new List<Component>();
+        internal bool _activeSelf = true;
+        internal SceneManagement.SceneData sceneData;
+        string _tag = "Untagged";
+        public int layer;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name, params Type[] components)
+        {
+            _name0 = name;
+            MakeTransform(components?.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform));
+            sceneData = Engine.NewObjectScene();
+            Engine.Register(this);
+            foreach (var t in components ?? Type.EmptyTypes)
+                if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
+        }
+
+        // A copy made by Instantiate: not registered yet, no components but its transform.
+        internal GameObject(GameObject src, Type transformType)
+        {
+            _name0 = src.name;
+            _tag = src._tag;
+            layer = src.layer;
+            _activeSelf = src._activeSelf;
+            MakeTransform(transformType);
+        }
+
+        void MakeTransform(Type t)
+        {
+            _transform = (Transform)Create(t);
+            _transform.go = this;
+            components.Add(_transform);
+        }
+
+        public Transform transform => _transform;
+        public GameObject gameObject => this;
+        public bool activeSelf => _activeSelf;
+        public bool activeInHierarchy => _activeSelf && (ReferenceEquals(_transform._parent, null) || _transform._parent.go.activeInHierarchy);
+        public string tag { get => _tag; set => _tag = value; }
+        public bool CompareTag(string tag) => _tag == tag;
+
+        public void SetActive(bool value)
+        {
+            if (_activeSelf == value) return;
+            bool was = activeInHierarchy;
+            _activeSelf = value;
+            Engine.ActiveChanged(this, was);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                if (type.IsInstanceOfType(_transform)) return null;
+                _transform.ReplaceWith((Transform)Create(type));
+                return _transform;
+            }
+            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null)
+            {
+                Debug.LogWarning("Can't add component '" + type.Name + "' to " + name + " because such a component is already added to the game object!");
+                return null;
+            }
+            foreach (var req in type.GetCustomAttributes<RequireComponent>(true))
+                foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                    if (r != null && !r.IsAbstract && GetComponent(r) == null) AddComponent(r);
+            var c = (Component)Create(type);
+            c.go = this;
+            components.Add(c);
+            if (c is MonoBehaviour mb && Engine.Live(this) && activeInHierarchy) Engine.TurnOn(mb);
+            return c;
+        }
+
+        public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
+        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+        public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            void Walk(GameObject g)
+            {
+                if (!includeInactive && !g.activeInHierarchy) return;
+                list.AddRange(g.components.OfType<T>());
+                foreach (var ch in g._transform._children) Walk(ch.go);
+            }
+            Walk(this);
+            return list.ToArray();
+        }
+        public T GetComponentInParent<T>(bool includeInactive = false)
+        {
+            for (var t = _transform; !ReferenceEquals(t, null); t = t._parent)
+                if ((includeInactive || t.go.activeInHierarchy) && t.go.GetComponent<T>() is T found && found != null) return found;
+            return default;
+        }
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool found = false;
+            foreach (var c in components.ToArray())
+                if (c is MonoBehaviour mb && !mb.destroyed) found |= Engine.Send(mb, methodName, value, true);
+            if (!found && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+
+        static IEnumerable<GameObject> LiveActive() => Engine.objects.Where(g => !g.destroyed && Engine.Live(g) && g.activeInHierarchy).ToArray();
+
+        public static GameObject Find(string name)
+        {
+            var parts = name.Split('/');
+            bool rooted = name.StartsWith("/");
+            parts = parts.Where(p => p.Length > 0).ToArray();
+            foreach (var g in LiveActive())
+            {
+                var t = g._transform;
+                int i = parts.Length - 1;
+                while (i >= 0 && !ReferenceEquals(t, null) && t.go.name == parts[i]) { t = t._parent; i--; }
+                if (i < 0 && (!rooted || ReferenceEquals(t, null))) return g;
+            }
+            return null;
+        }
+        public static GameObject FindGameObjectWithTag(string tag) => LiveActive().FirstOrDefault(g => g._tag == tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => LiveActive().Where(g => g._tag == tag).ToArray();
+    }
+}
