@@ -7,24 +7,13 @@ using UnityEngine.UI;
 /// </summary>
 static class Build
 {
-	public static GameObject Root(string name, float x = 0, float y = 0)
-	{
-		var go = new GameObject(name);
-		go.transform.position = new Vector3(x, y, 0);
-		return go;
-	}
+	public static GameObject Root(string name) => new GameObject(name);
 
 	public static GameObject Child(this GameObject parent, string name, bool active = true)
 	{
 		var go = new GameObject(name);
 		go.transform.SetParent(parent.transform, false);
 		if (!active) go.SetActive(false);
-		return go;
-	}
-
-	public static GameObject At(this GameObject go, float x, float y)
-	{
-		go.transform.localPosition = new Vector3(x, y, 0);
 		return go;
 	}
 

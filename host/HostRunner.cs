@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -24,7 +26,7 @@ public static class HostRunner
 		output = writer ?? Console.Out;
 		EngineHost.Reset();
 		Build.Reset();
-		ResetSingletons();
+		ResetGameStatics();
 		Directory.CreateDirectory(dataPath);
 		EngineHost.SetPersistentDataPath(Path.GetFullPath(dataPath));
 		HostAssets.Register();
@@ -56,12 +58,9 @@ public static class HostRunner
 			case "hold": EngineHost.SetKey(Key(args[1]), true); break;
 			case "release": EngineHost.SetKey(Key(args[1]), false); break;
 			case "pad": Pad(args[1], args.Length > 2 ? Num(args[2]) : 1f); break;
-			case "mouse":
-				var cam = Camera.main;
-				EngineHost.SetMousePosition(cam.WorldToScreenPoint(new Vector3(Num(args[1]), Num(args[2]), 0)));
-				break;
-			case "click": EngineHost.Click(args[1]); break;
-			case "drag": EngineHost.Drag(args[1], args[2]); break;
+			case "mouse": EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(Num(args[1]), Num(args[2]), 0))); break;
+			case "click": if (!EngineHost.Click(args[1])) output.WriteLine("click: no active " + args[1]); break;
+			case "drag": if (!EngineHost.Drag(args[1], args[2])) output.WriteLine("drag: no active " + args[1] + " or " + args[2]); break;
 			case "screen": output.Write(Screen()); break;
 			case "quit": return false;
 			default: output.WriteLine("unknown command: " + line); break;
@@ -114,19 +113,32 @@ public static class HostRunner
 	static string HierarchyPath(Transform t) => t.parent == null ? t.name : HierarchyPath(t.parent) + "/" + t.name;
 
 	/// <summary>
-	/// A fresh boot in the same process starts like a fresh process: the game's singleton bases keep
-	/// their instances in statics, which a new run of the engine would not have.
+	/// A fresh boot in the same process starts like a fresh process: the static fields of the game and of the
+	/// outside libraries' stand-ins (singleton instances, registries, devices, events, flags) go back to their first
+	/// values and their static lists and dictionaries are emptied. The engine stand-in resets itself.
 	/// </summary>
-	static void ResetSingletons()
+	static void ResetGameStatics()
 	{
-		var bases = new[] { typeof(RSingletonSO<>), typeof(RSingletonMB<>), typeof(SCSingletonSO<>), typeof(SCSingletonMB<>), typeof(SceneSingletonMB<>), typeof(UnitySingleton<>) };
 		const BindingFlags flags = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly;
-		foreach (var type in typeof(GameManager).Assembly.GetTypes())
-			for (var t = type.BaseType; t != null; t = t.BaseType)
-				if (t.IsGenericType && !t.ContainsGenericParameters && bases.Contains(t.GetGenericTypeDefinition()))
-					foreach (var f in t.GetFields(flags))
-						if (f.Name is "_instance" or "instance" or "_destroyed")
-							f.SetValue(null, f.FieldType == typeof(bool) ? false : null);
-		typeof(SelfCreateSingletonBaseMB).GetField("_gameObject", flags).SetValue(null, null);
+		var first = initial == null;
+		initial ??= new();
+		var assemblies = new[] { typeof(GameManager), typeof(InControl.InputManager), typeof(DarkTonic.MasterAudio.MasterAudio), typeof(Steamworks.SteamAPI), typeof(AIPath) };
+		var types = assemblies.SelectMany(a => a.Assembly.GetTypes()).Where(t => !t.ContainsGenericParameters)
+			.SelectMany(Lineage).Append(typeof(PlayerFollowing<PlayerFollower>)).Distinct();
+		foreach (var f in types.SelectMany(t => t.GetFields(flags)).Where(f => !f.IsLiteral))
+		{
+			var value = f.GetValue(null);
+			if (value is IList { IsReadOnly: false, IsFixedSize: false } list) list.Clear();
+			else if (value is IDictionary dictionary) dictionary.Clear();
+			else if (f.IsInitOnly) continue;
+			else if (first) initial[f] = value;
+			else if (initial.TryGetValue(f, out var start)) f.SetValue(null, start);
+		}
+	}
+	static Dictionary<FieldInfo, object> initial;
+
+	static IEnumerable<Type> Lineage(Type t)
+	{
+		for (; t != null; t = t.BaseType) yield return t;
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -12,12 +11,10 @@ static class HostScenes
 
 	public static void Register()
 	{
-		Add(Boot, MasterScene);
-		Add("IntroImage", IntroImage);
-		Add("MainMenu", MainMenu);
+		EngineHost.RegisterScene(Boot, MasterScene);
+		EngineHost.RegisterScene("IntroImage", IntroImage);
+		EngineHost.RegisterScene("MainMenu", MainMenu);
 	}
-
-	static void Add(string name, Action builder) => EngineHost.RegisterScene(name, builder);
 
 	static void MasterScene()
 	{

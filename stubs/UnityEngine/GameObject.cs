@@ -77,7 +77,7 @@ namespace UnityEngine
             foreach (var req in type.GetCustomAttributes<RequireComponent>(true))
                 foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (r != null && !r.IsAbstract && GetComponent(r) == null) AddComponent(r);
-            var c = (Component)Create(type);
+            var c = (Component)Fill(Create(type));
             c.go = this;
             components.Add(c);
             if (c is MonoBehaviour mb && Engine.Live(this) && activeInHierarchy) Engine.TurnOn(mb);

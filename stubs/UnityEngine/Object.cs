@@ -155,6 +155,22 @@ namespace UnityEngine
         static bool DeepCopied(Type t) => !t.IsInterface && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System")
             && (t.IsDefined(typeof(SerializableAttribute), false) || (t.Namespace ?? "").StartsWith("UnityEngine"));
 
+        // As a scene or asset file is read: serialized strings, lists, arrays and [Serializable] classes of the
+        // game's types are never null (nested classes to the engine's depth limit).
+        internal static object Fill(object o, int depth = 0)
+        {
+            if (o.GetType().Assembly == engineAssembly || depth > 7) return o;
+            foreach (var f in Fields(o.GetType()))
+            {
+                if (f.GetValue(o) != null || f.FieldType.IsValueType || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                var t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(o, "");
+                else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+                else if (!t.IsAbstract && (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || DeepCopied(t))) f.SetValue(o, Fill(Create(t), depth + 1));
+            }
+            return o;
+        }
+
         static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
             foreach (var f in Fields(src.GetType()))
@@ -200,7 +216,7 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type)
         {
-            var so = (ScriptableObject)Create(type);
+            var so = (ScriptableObject)Fill(Create(type));
             Register(so);
             return so;
         }

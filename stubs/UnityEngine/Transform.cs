@@ -26,11 +26,8 @@ namespace UnityEngine
             get => ReferenceEquals(_parent, null) ? lr : _parent.rotation * lr;
             set => lr = ReferenceEquals(_parent, null) ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => ReferenceEquals(_parent, null) ? ls : Vector3.Scale(_parent.lossyScale, ls);
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {

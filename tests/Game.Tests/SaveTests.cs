@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests
+{
+	static T Set<T>(T target, string field, object value)
+	{
+		for (var t = target.GetType(); t != null; t = t.BaseType)
+			if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is { } f)
+			{
+				f.SetValue(target, value);
+				return target;
+			}
+		throw new MissingFieldException(field);
+	}
+
+	static T Item<T>(string id) where T : ScriptableObject => Set(ScriptableObject.CreateInstance<T>(), "id", id);
+
+	/// <summary>
+	/// Boots on folder and runs the first frames, in which the save-tracked assets set themselves up. A spell and a
+	/// second rune join the items first, as the asset files would hold them; encryption, when asked, is set on the
+	/// SaveManager asset before its instance is made.
+	/// </summary>
+	static void Boot(string folder, bool encrypt = false)
+	{
+		HostRunner.Boot(folder, System.IO.TextWriter.Null);
+		EngineHost.RegisterAsset("Items/Spells/Fireball", Item<Spell>("spell-fireball"));
+		EngineHost.RegisterAsset("Items/Runes/Frost", Item<Rune>("rune-frost"));
+		Set(GameManager.Instance, "staticData", null);
+		if (encrypt)
+		{
+			var asset = Resources.Load<SaveManager>("SaveManager");
+			asset._UseEncryption = true;
+			asset._EncryptionKey = "slots";
+			asset._IV = Encoding.ASCII.GetBytes("0123456789abcdef");
+		}
+		HostRunner.Execute("wait 1");
+	}
+
+	static Spell Fireball => GameManager.StaticData.Spells.Single(s => s.ID == "spell-fireball");
+	static Rune Frost => GameManager.StaticData.Runes.Single(r => r.ID == "rune-frost");
+	static Rune Burn => GameManager.StaticData.Runes.Single(r => r.NameOfItem == TextMarker.BurnName);
+
+	static ItemEntry Entry(string scene, string item, ItemBehaviour behaviour) =>
+		Set(Set(Set(new ItemEntry(), "Scene", scene), "Item", item), "Behaviour", behaviour);
+
+	[Fact]
+	public void ProgressSavedToASlotLoadsBackAsItWasAndEachSlotKeepsItsOwn()
+	{
+		Boot(StartTests.NewFolder());
+		var saves = SaveManager.Instance;
+		var player = PlayerInfo.Instance;
+		Set(Functions.Instance, "itemEntries", new[] { Entry("Lobby", "Chest", ItemBehaviour.PickUp), Entry("Arena", "Vase", ItemBehaviour.Breakable) });
+		Set(Functions.Instance, "checkOnBosses", new[] { Set(new BossEntry(), "BossName", "Parthax"), Set(new BossEntry(), "BossName", "Golem") });
+
+		saves.CreateSave(0, out var existed);
+		Assert.False(existed);
+		player.CurrentGold = 120;
+		player.GainXP(300);
+		player.UnlockSpell(Fireball);
+		player.UnlockRune(Frost, false);
+		SpellbarManager.Instance.SpellBar.ActiveSpells[0].SetRune(2, Frost);
+		SeasonManager.Instance.CurrentSeason = Season.Fall;
+		SeasonManager.Instance.ReachInSeason = 3;
+		Functions.Instance.UpdateItem("Lobby", "Chest");
+		Functions.Instance.GoodOrEvilChoice(true, "Parthax"); // the first outcome of a boss saves
+
+		// The second slot: a new game's progress, which the first slot's must not leak into.
+		saves.CreateSave(1, out existed);
+		Assert.False(existed);
+		player.CurrentGold = 7;
+		player.GainXP(-300);
+		player.SpellPoints = 0;
+		Array.Clear(player.UnlockedSpells);
+		Fireball.Unlocked = false;
+		Array.Clear(player.UnlockedRunes);
+		player.UnlockRune(Burn, false);
+		SpellbarManager.Instance.SpellBar.ClearAll();
+		SeasonManager.Instance.CurrentSeason = Season.Spring;
+		SeasonManager.Instance.ReachInSeason = 1;
+		Functions.Instance.ResetEntries();
+		Functions.Instance.GoodOrEvilChoice(false, "Golem");
+
+		saves.CreateSave(0, out existed);
+		Assert.True(existed);
+		saves.Load(0);
+		Assert.Equal(120, player.CurrentGold);
+		Assert.Equal(2, player.CurrentLvl);
+		Assert.Equal(300, player.CurrentExp);
+		Assert.Equal(3, player.SpellPoints);
+		Assert.Equal(new[] { Fireball }, player.UnlockedSpells.Where(s => s != null));
+		Assert.Equal(new[] { Burn, Frost }, player.UnlockedRunes.Where(r => r != null));
+		Assert.True(Fireball.Unlocked && Frost.Unlocked && Burn.Unlocked);
+		var bar = SpellbarManager.Instance.SpellBar.ActiveSpells.Single();
+		Assert.Same(Fireball, bar.Spell);
+		Assert.Equal(new[] { null, null, Frost, null }, bar.Runes);
+		Assert.Equal(Season.Fall, SeasonManager.Instance.CurrentSeason);
+		Assert.Equal(3, SeasonManager.Instance.ReachInSeason);
+		Assert.True(Functions.Instance.HasBeenPickedUp("Lobby", "Chest"));
+		Assert.False(Functions.Instance.HasBeenPickedUp("Arena", "Vase"));
+		Assert.True(Functions.Instance.CheckIfGoodOrEvilChoice("Parthax"));
+		Assert.True(Functions.Instance.CheckIfBossIsDead("Parthax"));
+		Assert.False(Functions.Instance.CheckIfGoodOrEvilChoice("Golem"));
+
+		saves.Load(1);
+		Assert.Equal(7, player.CurrentGold);
+		Assert.Equal(1, player.CurrentLvl);
+		Assert.Equal(0, player.SpellPoints);
+		Assert.DoesNotContain(player.UnlockedSpells, s => s != null);
+		Assert.False(Fireball.Unlocked || Frost.Unlocked);
+		Assert.Equal(new[] { Burn }, player.UnlockedRunes.Where(r => r != null));
+		Assert.Empty(SpellbarManager.Instance.SpellBar.ActiveSpells);
+		Assert.Equal(Season.Spring, SeasonManager.Instance.CurrentSeason);
+		Assert.False(Functions.Instance.HasBeenPickedUp("Lobby", "Chest"));
+		Assert.False(Functions.Instance.CheckIfGoodOrEvilChoice("Parthax"));
+		Assert.True(Functions.Instance.CheckIfGoodOrEvilChoice("Golem"));
+		Assert.False(Functions.Instance.CheckIfBossIsDead("Golem"));
+	}
+
+	[Fact]
+	public void AnEncryptedFileIsNoJsonReadsBackAfterARebootAndLosesADeletedSlot()
+	{
+		var folder = StartTests.NewFolder();
+		Boot(folder, encrypt: true);
+		var saves = SaveManager.Instance;
+		for (int slot = 0; slot < 3; slot++)
+		{
+			saves.CreateSave(slot, out _);
+			PlayerInfo.Instance.CurrentGold = 100 + slot;
+			saves.StartSave();
+		}
+		saves.DeleteSave(saves._Saves.Single(s => s.SaveID == 1));
+
+		var text = File.ReadAllText(Path.Combine(folder, "Saves.json"));
+		Assert.ThrowsAny<JsonException>(() => JsonDocument.Parse(text));
+		Assert.DoesNotContain("_currentGold", text);
+
+		Boot(folder, encrypt: true);
+		Assert.Equal(new[] { 0, 2 }, SaveManager.Instance._Saves.Select(s => s.SaveID));
+		SaveManager.Instance.Load(2);
+		Assert.Equal(102, PlayerInfo.Instance.CurrentGold);
+		SaveManager.Instance.Load(0);
+		Assert.Equal(100, PlayerInfo.Instance.CurrentGold);
+
+		// Text far longer than one read of the cipher stream decrypts whole.
+		var longText = string.Concat(Enumerable.Range(0, 20000).Select(i => i + ","));
+		Assert.Equal(longText, Crypto.DecryptString(Crypto.EncryptString(longText, "slots", saves._IV), "slots", saves._IV));
+	}
+}
