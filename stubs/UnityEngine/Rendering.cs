@@ -109,13 +109,3 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image) { }
     }
 }
-
-namespace UnityEngine.Rendering
-{
-    // Draws a renderer hierarchy as one unit in the sorting order.
-    public sealed class SortingGroup : Behaviour
-    {
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-    }
-}

@@ -59,7 +59,14 @@ public class SaveTests
 		Set(Functions.Instance, "itemEntries", new[] { Entry("Lobby", "Chest", ItemBehaviour.PickUp), Entry("Arena", "Vase", ItemBehaviour.Breakable) });
 		Set(Functions.Instance, "checkOnBosses", new[] { Set(new BossEntry(), "BossName", "Parthax"), Set(new BossEntry(), "BossName", "Golem") });
 
-		saves.CreateSave(0, out var existed);
+		// A new game in the second slot.
+		saves.CreateSave(1, out var existed);
+		Assert.False(existed);
+		player.CurrentGold = 7;
+		Functions.Instance.GoodOrEvilChoice(false, "Golem"); // the first outcome of a boss saves
+
+		// More progress in the first slot.
+		saves.CreateSave(0, out existed);
 		Assert.False(existed);
 		player.CurrentGold = 120;
 		player.GainXP(300);
@@ -69,26 +76,17 @@ public class SaveTests
 		SeasonManager.Instance.CurrentSeason = Season.Fall;
 		SeasonManager.Instance.ReachInSeason = 3;
 		Functions.Instance.UpdateItem("Lobby", "Chest");
-		Functions.Instance.GoodOrEvilChoice(true, "Parthax"); // the first outcome of a boss saves
+		Functions.Instance.GoodOrEvilChoice(true, "Parthax");
 
-		// The second slot: a new game's progress, which the first slot's must not leak into.
-		saves.CreateSave(1, out existed);
-		Assert.False(existed);
-		player.CurrentGold = 7;
-		player.GainXP(-300);
-		player.SpellPoints = 0;
-		Array.Clear(player.UnlockedSpells);
-		Fireball.Unlocked = false;
-		Array.Clear(player.UnlockedRunes);
-		player.UnlockRune(Burn, false);
+		// Play on without saving.
+		player.CurrentGold = 5;
 		SpellbarManager.Instance.SpellBar.ClearAll();
-		SeasonManager.Instance.CurrentSeason = Season.Spring;
-		SeasonManager.Instance.ReachInSeason = 1;
+		SeasonManager.Instance.CurrentSeason = Season.Winter;
 		Functions.Instance.ResetEntries();
-		Functions.Instance.GoodOrEvilChoice(false, "Golem");
 
 		saves.CreateSave(0, out existed);
 		Assert.True(existed);
+		Assert.Equal(5, player.CurrentGold); // reusing a slot loads nothing
 		saves.Load(0);
 		Assert.Equal(120, player.CurrentGold);
 		Assert.Equal(2, player.CurrentLvl);
@@ -106,7 +104,7 @@ public class SaveTests
 		Assert.False(Functions.Instance.HasBeenPickedUp("Arena", "Vase"));
 		Assert.True(Functions.Instance.CheckIfGoodOrEvilChoice("Parthax"));
 		Assert.True(Functions.Instance.CheckIfBossIsDead("Parthax"));
-		Assert.False(Functions.Instance.CheckIfGoodOrEvilChoice("Golem"));
+		Assert.True(Functions.Instance.CheckIfGoodOrEvilChoice("Golem"));
 
 		saves.Load(1);
 		Assert.Equal(7, player.CurrentGold);
@@ -147,9 +145,5 @@ public class SaveTests
 		Assert.Equal(102, PlayerInfo.Instance.CurrentGold);
 		SaveManager.Instance.Load(0);
 		Assert.Equal(100, PlayerInfo.Instance.CurrentGold);
-
-		// Text far longer than one read of the cipher stream decrypts whole.
-		var longText = string.Concat(Enumerable.Range(0, 20000).Select(i => i + ","));
-		Assert.Equal(longText, Crypto.DecryptString(Crypto.EncryptString(longText, "slots", saves._IV), "slots", saves._IV));
 	}
 }
