@@ -335,6 +335,9 @@ public sealed class PlayerInfo : SavableObject, ISetInstance
             currentAmountOfHealthPots = save.CurrentAmountOfHealthPots;
             spellBookIsConnected = save.SpellBookIsConnected;
             timeAtLastSave = Time.realtimeSinceStartup;
+            Array.Clear(unlockedRunes, 0, unlockedRunes.Length);
+            Array.Clear(unlockedSpells, 0, unlockedSpells.Length);
+            Array.Clear(unlockedArchSpells, 0, unlockedArchSpells.Length);
 
             // Every saved ID must exist in the static data, because the found item is dereferenced
             // right away. The saved count must not exceed the array length.

@@ -32,7 +32,7 @@ public class SaveTests
 		HostRunner.Boot(folder, System.IO.TextWriter.Null);
 		EngineHost.RegisterAsset("Items/Spells/Fireball", Item<Spell>("spell-fireball"));
 		EngineHost.RegisterAsset("Items/Runes/Frost", Item<Rune>("rune-frost"));
-		Set(GameManager.Instance, "staticData", null);
+		Set(GameManager.Instance, "staticData", null); // made again with them on its next read
 		if (encrypt)
 		{
 			var asset = Resources.Load<SaveManager>("SaveManager");
