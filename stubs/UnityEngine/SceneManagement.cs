@@ -122,8 +122,8 @@ namespace UnityEngine.SceneManagement
             (Engine.building, Engine.built) = outer;
             s.building = false;
             s.isLoaded = true;
-            Engine.AwakenBuilt(made);
             if (active == null || mode == LoadSceneMode.Single) ChangeActive(s);
+            Engine.AwakenBuilt(made);
             Raise(sceneLoaded, h => h(new Scene(s), mode));
         }
 
