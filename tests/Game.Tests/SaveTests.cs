@@ -146,4 +146,18 @@ public class SaveTests
 		SaveManager.Instance.Load(0);
 		Assert.Equal(100, PlayerInfo.Instance.CurrentGold);
 	}
+
+	[Fact]
+	public void EachSaveAddsOnlyThePlayTimeSinceTheLastOne()
+	{
+		Boot(StartTests.NewFolder());
+		SaveManager.Instance.CreateSave(0, out _);
+		HostRunner.Execute("wait 2");
+		SaveManager.Instance.StartSave();
+		HostRunner.Execute("wait 2");
+		SaveManager.Instance.StartSave();
+
+		var played = SaveManager.Instance.ActiveSave.TimePlayed;
+		Assert.InRange(played, (int)Time.realtimeSinceStartup - 2, (int)Time.realtimeSinceStartup);
+	}
 }
