@@ -49,6 +49,7 @@ static class HostScenes
 		Build.Root("EventSystem").Add<EventSystem>();
 		var managers = Build.Root("Managers");
 		managers.Add<SteamAchievements>();
+		managers.Add<Overlay>();
 		managers.Add<SpecialFourStackRune>();
 		PauseCanvas();
 	}
