@@ -331,12 +331,41 @@ namespace UnityEngine
             }
         }
 
+        static GameObject mouseOver;
+
+        // OnMouseEnter/Over/Exit/Down on the object whose collider lies under the pointer, as the main camera sees it
+        // (the Ignore Raycast layer is skipped, triggers only while queries hit them).
+        static void MouseMessages()
+        {
+            GameObject hit = null;
+            if (Camera.main is Camera cam)
+            {
+                Vector2 p = cam.ScreenToWorldPoint(Input.mousePosition);
+                foreach (var c in PhysicsWorld2D.ActiveColliders())
+                {
+                    if (c.gameObject.layer == 2 || (c.isTrigger && !Physics2D.queriesHitTriggers)) continue;
+                    c.World(out var cen, out var h, out var r);
+                    if (PhysicsWorld2D.Inside(p, cen, h, r)) { hit = c.gameObject; break; }
+                }
+            }
+            if (mouseOver != hit)
+            {
+                if (mouseOver) mouseOver.SendMessage("OnMouseExit", null, SendMessageOptions.DontRequireReceiver);
+                mouseOver = hit;
+                if (hit) hit.SendMessage("OnMouseEnter", null, SendMessageOptions.DontRequireReceiver);
+            }
+            if (!hit) return;
+            hit.SendMessage("OnMouseOver", null, SendMessageOptions.DontRequireReceiver);
+            if (Input.GetMouseButtonDown(0)) hit.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+        }
+
         internal static void Frame(float dt)
         {
             Time.Advance(dt);
             Input.BeginFrame();
             SceneManager.RunPending();
             RunStarts();
+            MouseMessages();
             while (Time.ft + Time.fixedDeltaTime <= Time.t + 1e-6)
             {
                 Time.ft += Time.fixedDeltaTime;
