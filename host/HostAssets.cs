@@ -33,19 +33,17 @@ static class HostAssets
 
 	public static List<ScriptableObjectManager> InfoManagers() => new()
 	{
-		So<SpellInfoManager>("SpellInfoManager").Set("trapStats", new List<TrapSpellObjectStats>()).Set("spawnStats", new List<SpawnSpellObjectStats>())
-			.Set("strikeStats", new List<StrikeSpellObjectStats>()).Set("followerStats", new List<FollowerSpellObjectStats>())
-			.Set("projectileStats", new List<ProjectileSpellObjectStats>()).Set("continuationStats", new List<ContinuationSpellObjectStats>()),
-		So<EnemyInfoManager>("EnemyInfoManager").Set("enemyInfos", new List<EnemyInfo>()),
+		So<SpellInfoManager>("SpellInfoManager"),
+		So<EnemyInfoManager>("EnemyInfoManager"),
 	};
 
 	/// <summary>The save-tracked assets that SaveManagerMonoBehaviour sets up on Start.</summary>
 	public static List<SavableObject> Savables() => new()
 	{
 		So<PlayerInfo>("PlayerInfo"),
-		So<Functions>("Functions").Set("itemEntries", new ItemEntry[0]).Set("checkOnBosses", new BossEntry[0]),
+		So<Functions>("Functions"),
 		So<SeasonManager>("SeasonManager"),
-		So<SpellbarManager>("SpellbarManager").Set("startingSpells", new List<Spell>()),
+		So<SpellbarManager>("SpellbarManager"),
 		So<TutorialManager>("TutorialManager"),
 	};
 

@@ -1,14 +1,10 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Hands the singleton bases their asset and keeps the instances made from them. Each asset lives
-/// in Resources under its type's name.
+/// Hands the singleton bases their asset. Each asset lives in Resources under its type's name.
 /// </summary>
 public class SingletonManager
 {
-    private readonly List<ISingleton> _instances = new List<ISingleton>();
-
     public static SingletonManager Instance { get; } = new SingletonManager();
 
     public T GetAsset<T>() where T : Object
@@ -16,8 +12,10 @@ public class SingletonManager
         return Resources.Load<T>(typeof(T).Name);
     }
 
+    /// <summary>
+    /// Nothing reads the instances back: each base keeps its own in its static Instance.
+    /// </summary>
     public void AddInstance(ISingleton instance)
     {
-        _instances.Add(instance);
     }
 }

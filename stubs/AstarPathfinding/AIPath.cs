@@ -12,10 +12,10 @@ public class AIPath : MonoBehaviour
     public float speed = 3f;
     public bool canMove = true;
     public bool canSearch = true;
-    public float endReachedDistance = 0.2f;
+    private const float EndReachedDistance = 0.2f;
     public List<Transform> targets = new List<Transform>();
 
-    /// <summary>Raised once on each arrival within endReachedDistance of the destination.</summary>
+    /// <summary>Raised once on each arrival within EndReachedDistance of the destination.</summary>
     public event Action OnReachedTarget;
 
     private Vector2? destination;
@@ -28,7 +28,7 @@ public class AIPath : MonoBehaviour
         if (!canMove || destination == null) return;
         Vector2 to = destination.Value - pos;
         float dist = to.magnitude;
-        if (dist <= endReachedDistance)
+        if (dist <= EndReachedDistance)
         {
             if (!reached)
             {

@@ -1,6 +1,6 @@
 // Stand-in for the InControl input library: binding sources, what an action reads its value from. Keys and
-// mouse buttons come from the engine's Input; the scroll wheel from InControlHost; device controls from the
-// action set's device.
+// mouse buttons come from the engine's Input (nothing drives the scroll wheel, so it reads zero); device controls
+// from the action set's device.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,7 +20,6 @@ namespace InControl
 
         public KeyBindingSource(Key key)
         {
-            Key = key;
             string[] names = key == Key.Shift ? new[] { "LeftShift", "RightShift" }
                 : key >= Key.Key1 && key <= Key.Key4 ? new[] { "Alpha" + key.ToString().Substring(3) }
                 : new[] { key.ToString() };
@@ -28,7 +27,6 @@ namespace InControl
                 if (Enum.TryParse(name, out KeyCode code)) keyCodes.Add(code);
         }
 
-        public Key Key { get; }
         public override BindingSourceType BindingSourceType => BindingSourceType.KeyBindingSource;
         public override float GetValue(InputDevice inputDevice) =>
             keyCodes.Exists(Input.GetKey) ? 1f : 0f;
@@ -47,8 +45,6 @@ namespace InControl
             {
                 case Mouse.LeftButton: return Input.GetMouseButton(0) ? 1f : 0f;
                 case Mouse.RightButton: return Input.GetMouseButton(1) ? 1f : 0f;
-                case Mouse.PositiveScrollWheel: return Mathf.Max(0f, InControlHost.MouseScroll);
-                case Mouse.NegativeScrollWheel: return Mathf.Max(0f, -InControlHost.MouseScroll);
                 default: return 0f;
             }
         }

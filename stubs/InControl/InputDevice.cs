@@ -10,24 +10,15 @@ namespace InControl
     public class InputDevice
     {
         /// <summary>The device reported when none is attached: all its controls read zero.</summary>
-        public static readonly InputDevice Null = new InputDevice("None");
+        public static readonly InputDevice Null = new InputDevice();
 
-        internal readonly Dictionary<InputControlType, float> held = new Dictionary<InputControlType, float>();
         internal readonly Dictionary<InputControlType, float> thisFrame = new Dictionary<InputControlType, float>();
 
-        public InputDevice(string name) => Name = name;
+        public void Vibrate(float intensity) { }
 
-        public string Name { get; }
+        internal float GetValue(InputControlType control) => thisFrame.TryGetValue(control, out var v) ? v : 0f;
 
-        /// <summary>The last intensity asked of the rumble motors (host-facing read).</summary>
-        public float VibrationIntensity { get; private set; }
-
-        public void Vibrate(float intensity) => VibrationIntensity = intensity;
-
-        internal float GetValue(InputControlType control) =>
-            thisFrame.TryGetValue(control, out var v) || held.TryGetValue(control, out v) ? v : 0f;
-
-        public bool AnyButtonIsPressed => held.Keys.Concat(thisFrame.Keys).Any(c => IsButton(c) && GetValue(c) != 0f);
+        public bool AnyButtonIsPressed => thisFrame.Any(kv => IsButton(kv.Key) && kv.Value != 0f);
 
         private static bool IsButton(InputControlType c) =>
             c >= InputControlType.Action1 || c == InputControlType.RightStickButton ||
@@ -45,6 +36,7 @@ namespace InControl
         public static InputDevice ActiveDevice => activeDevice ?? (devices.Count > 0 ? devices[0] : InputDevice.Null);
 
         public static event Action<InputDevice> OnDeviceAttached;
+        // The host never unplugs its device.
         public static event Action<InputDevice> OnDeviceDetached;
 
         internal static void Attach(InputDevice device)
@@ -52,48 +44,26 @@ namespace InControl
             devices.Add(device);
             OnDeviceAttached?.Invoke(device);
         }
-
-        internal static void Detach(InputDevice device)
-        {
-            if (!devices.Remove(device)) return;
-            if (activeDevice == device) activeDevice = null;
-            OnDeviceDetached?.Invoke(device);
-        }
     }
 
     /// <summary>
-    /// Host-facing: what the engine's input layer and a plugged-in controller would give. Call ClearFrame
-    /// after every frame, so one-frame controls and the scroll wheel go back to rest.
+    /// Host-facing: what a plugged-in controller would give. Call ClearFrame after every frame, so one-frame
+    /// controls go back to rest.
     /// </summary>
     public static class InControlHost
     {
-        /// <summary>The mouse scroll wheel this frame (positive is up).</summary>
-        public static float MouseScroll;
-
-        public static InputDevice AttachDevice(string name = "Gamepad")
+        /// <summary>Sets a control of the first attached device (a device is attached if none is) for this frame.</summary>
+        public static void SetControl(InputControlType control, float value)
         {
-            var device = new InputDevice(name);
-            InputManager.Attach(device);
-            return device;
-        }
-
-        public static void DetachDevice(InputDevice device) => InputManager.Detach(device);
-
-        /// <summary>
-        /// Sets a control of the first attached device (a device is attached if none is) for this frame only,
-        /// or until set again when hold is true.
-        /// </summary>
-        public static void SetControl(InputControlType control, float value = 1f, bool hold = false)
-        {
-            var device = InputManager.Devices.Count > 0 ? InputManager.Devices[0] : AttachDevice();
-            if (hold) device.held[control] = value;
-            else device.thisFrame[control] = value;
+            InputDevice device;
+            if (InputManager.Devices.Count > 0) device = InputManager.Devices[0];
+            else InputManager.Attach(device = new InputDevice());
+            device.thisFrame[control] = value;
             if (value != 0f) InputManager.activeDevice = device;
         }
 
         public static void ClearFrame()
         {
-            MouseScroll = 0f;
             foreach (var device in InputManager.Devices) device.thisFrame.Clear();
         }
     }

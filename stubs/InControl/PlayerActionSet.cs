@@ -17,13 +17,13 @@ namespace InControl
         /// <summary>The device whose controls the actions read; null means InputManager.ActiveDevice.</summary>
         public InputDevice Device { get; set; }
 
-        public BindingSourceType LastInputType { get; private set; }
+        private BindingSourceType lastInputType;
 
         public event Action<BindingSourceType> OnLastInputTypeChanged;
 
         protected PlayerAction CreatePlayerAction(string name)
         {
-            var action = new PlayerAction(name, this);
+            var action = new PlayerAction(this);
             actions.Add(action);
             return action;
         }
@@ -41,13 +41,13 @@ namespace InControl
             if (frame == Time.frameCount) return;
             frame = Time.frameCount;
             var device = Device ?? InputManager.ActiveDevice;
-            var lastInputType = LastInputType;
+            var inputType = lastInputType;
             foreach (var action in actions)
-                if (action.Update(device)) lastInputType = action.LastInputType;
+                if (action.Update(device)) inputType = action.LastInputType;
             foreach (var action in twoAxisActions) action.Update();
-            if (lastInputType == LastInputType) return;
-            LastInputType = lastInputType;
-            OnLastInputTypeChanged?.Invoke(lastInputType);
+            if (inputType == lastInputType) return;
+            lastInputType = inputType;
+            OnLastInputTypeChanged?.Invoke(inputType);
         }
     }
 
@@ -57,13 +57,7 @@ namespace InControl
         private readonly List<BindingSource> bindings = new List<BindingSource>();
         private float value, lastValue;
 
-        internal PlayerAction(string name, PlayerActionSet owner)
-        {
-            Name = name;
-            this.owner = owner;
-        }
-
-        public string Name { get; }
+        internal PlayerAction(PlayerActionSet owner) => this.owner = owner;
 
         /// <summary>The kind of binding that last started this action.</summary>
         public BindingSourceType LastInputType { get; private set; }

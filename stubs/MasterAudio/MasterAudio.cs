@@ -1,6 +1,6 @@
-// Stand-in for the MasterAudio library (DarkTonic): the static sound API. Sound groups are named clips
-// that play for a length (looping ones until stopped) on a bus; playlists are named and step clip by clip.
-// Nothing is heard; the state (what plays, what is paused, the playlist) is kept for the game to read.
+// Stand-in for the MasterAudio library (DarkTonic): the static sound API. Every sound group is what the host's
+// blank sounds make: a one-second clip on the "SFX" bus. Nothing is heard; which groups play, paused or not, is kept
+// for the game to read, and the playlist and clip that would be heard.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,28 +8,12 @@ namespace DarkTonic.MasterAudio
 {
     public class MasterAudio : MonoBehaviour
     {
-        private sealed class Group { public string Bus; public float Length; public bool Loop; public readonly List<Voice> Voices = new(); }
         private sealed class Voice { public float Remaining; public bool Paused; }
 
-        private static readonly Dictionary<string, Group> groups = new();
+        private const float ClipLength = 1f;
+        private const string Bus = "SFX";
+        private static readonly Dictionary<string, List<Voice>> groups = new();
         private static float lastTime;
-
-        // Host-facing: the length and bus of a group that the host did not register.
-        public static float DefaultClipLength = 1f;
-        public static string DefaultBus = "SFX";
-
-        /// <summary>Host-facing: declares a sound group (what the MasterAudio prefab would hold).</summary>
-        public static void AddSoundGroup(string name, float clipLength, string bus = null, bool loop = false) =>
-            groups[name] = new Group { Bus = bus ?? DefaultBus, Length = clipLength, Loop = loop };
-
-        public static string PlaylistName { get; private set; }
-        public static int PlaylistClipIndex { get; private set; }
-
-        private static Group GetGroup(string name)
-        {
-            if (!groups.ContainsKey(name)) AddSoundGroup(name, DefaultClipLength);
-            return groups[name];
-        }
 
         // Advances every unpaused voice by the real time gone since the last call and drops finished ones.
         private static void Advance()
@@ -37,56 +21,51 @@ namespace DarkTonic.MasterAudio
             float now = Time.realtimeSinceStartup, dt = now - lastTime;
             lastTime = now;
             if (dt <= 0f) return;
-            foreach (var g in groups.Values)
+            foreach (var voices in groups.Values)
             {
-                if (g.Loop) continue;
-                foreach (var v in g.Voices) if (!v.Paused) v.Remaining -= dt;
-                g.Voices.RemoveAll(v => v.Remaining <= 0f);
+                foreach (var v in voices) if (!v.Paused) v.Remaining -= dt;
+                voices.RemoveAll(v => v.Remaining <= 0f);
             }
         }
 
-        public static PlaySoundResult PlaySound(string sType, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f,
+        public static void PlaySound(string sType, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f,
             string variationName = null, double? timeToSchedulePlay = null, bool isChaining = false, bool isSingleSubscribedPlay = false)
         {
             Advance();
-            var g = GetGroup(sType);
-            g.Voices.Add(new Voice { Remaining = delaySoundTime + g.Length });
-            return new PlaySoundResult { SoundPlayed = delaySoundTime <= 0f, SoundScheduled = delaySoundTime > 0f };
+            if (!groups.TryGetValue(sType, out var voices)) groups[sType] = voices = new List<Voice>();
+            voices.Add(new Voice { Remaining = delaySoundTime + ClipLength });
         }
 
         public static bool IsSoundGroupPlaying(string sType)
         {
             Advance();
-            return groups.TryGetValue(sType, out var g) && g.Voices.Count > 0;
+            return groups.TryGetValue(sType, out var voices) && voices.Count > 0;
         }
 
         public static void StopAllOfSound(string sType)
         {
-            if (groups.TryGetValue(sType, out var g)) g.Voices.Clear();
+            if (groups.TryGetValue(sType, out var voices)) voices.Clear();
         }
 
-        private static void ForBus(string busName, System.Action<Group> action)
+        private static void ForBus(string busName, System.Action<List<Voice>> action)
         {
             Advance();
-            foreach (var g in groups.Values) if (g.Bus == busName) action(g);
+            if (busName == Bus) foreach (var voices in groups.Values) action(voices);
         }
 
-        public static void StopBus(string busName) => ForBus(busName, g => g.Voices.Clear());
-        public static void PauseBus(string busName) => ForBus(busName, g => g.Voices.ForEach(v => v.Paused = true));
-        public static void UnpauseBus(string busName) => ForBus(busName, g => g.Voices.ForEach(v => v.Paused = false));
+        public static void StopBus(string busName) => ForBus(busName, g => g.Clear());
+        public static void PauseBus(string busName) => ForBus(busName, g => g.ForEach(v => v.Paused = true));
+        public static void UnpauseBus(string busName) => ForBus(busName, g => g.ForEach(v => v.Paused = false));
+
+        public static string CurrentPlaylist { get; private set; }
+        public static int CurrentClip { get; private set; }
 
         public static void ChangePlaylistByName(string playlistName, bool playFirstClip = true)
         {
-            PlaylistName = playlistName;
-            PlaylistClipIndex = 0;
+            CurrentPlaylist = playlistName;
+            CurrentClip = 0;
         }
 
-        public static void TriggerNextClipAllPlaylists() => PlaylistClipIndex++;
-    }
-
-    public class PlaySoundResult
-    {
-        public bool SoundPlayed;
-        public bool SoundScheduled;
+        public static void TriggerNextClipAllPlaylists() => CurrentClip++;
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Steamworks.NET: the user stats and achievements (kept in memory), the client's UI language,
-// and callbacks and call results, which are queued and handed to their handlers by SteamAPI.RunCallbacks
-// (SteamManager runs it every frame). SteamHost is the host-facing side.
+// callbacks (nothing posts any here) and call results, which are queued and handed to their handlers by
+// SteamAPI.RunCallbacks (SteamManager runs it every frame).
 using System;
 using System.Collections.Generic;
 
@@ -23,19 +23,10 @@ namespace Steamworks
         public int m_cPlayers;
     }
 
-    /// <summary>Host-facing: what the Steam client would answer, and callbacks it would post.</summary>
-    public static class SteamHost
+    public static class SteamAPI
     {
-        public static string UILanguage = "english";
-        public static int CurrentPlayers = 1;
-        public static readonly Dictionary<string, int> Stats = new Dictionary<string, int>();
-        public static readonly Dictionary<string, bool> Achievements = new Dictionary<string, bool>();
-
-        internal static readonly List<Action> pending = new List<Action>();
+        private static readonly List<Action> pending = new List<Action>();
         private static ulong lastCall;
-
-        /// <summary>Posts a callback (e.g. GameOverlayActivated_t) to every Callback of its type at the next RunCallbacks.</summary>
-        public static void Post<T>(T data) => pending.Add(() => Callback<T>.Dispatch(data));
 
         internal static SteamAPICall_t StartCall(object result)
         {
@@ -43,78 +34,64 @@ namespace Steamworks
             pending.Add(() => CallResult.Complete(handle.m_SteamAPICall, result));
             return handle;
         }
-    }
 
-    public static class SteamAPI
-    {
         public static void RunCallbacks()
         {
-            var now = SteamHost.pending.ToArray();
-            SteamHost.pending.Clear();
+            var now = pending.ToArray();
+            pending.Clear();
             foreach (var run in now) run();
         }
     }
 
     public static class SteamUserStats
     {
+        private static readonly Dictionary<string, int> stats = new Dictionary<string, int>();
+        private static readonly Dictionary<string, bool> achievements = new Dictionary<string, bool>();
+
         public static bool GetStat(string pchName, out int pData)
         {
-            SteamHost.Stats.TryGetValue(pchName, out pData);
+            stats.TryGetValue(pchName, out pData);
             return true;
         }
 
         public static bool SetStat(string pchName, int nData)
         {
-            SteamHost.Stats[pchName] = nData;
+            stats[pchName] = nData;
             return true;
         }
 
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
-            SteamHost.Achievements.TryGetValue(pchName, out pbAchieved);
+            achievements.TryGetValue(pchName, out pbAchieved);
             return true;
         }
 
-        public static bool SetAchievement(string pchName) => SteamHost.Achievements[pchName] = true;
+        public static bool SetAchievement(string pchName) => achievements[pchName] = true;
 
         public static bool ClearAchievement(string pchName)
         {
-            SteamHost.Achievements[pchName] = false;
+            achievements[pchName] = false;
             return true;
         }
 
         /// <summary>Stats live in memory only, so storing them has nothing left to do.</summary>
         public static bool StoreStats() => true;
 
+        // The one player is this one.
         public static SteamAPICall_t GetNumberOfCurrentPlayers() =>
-            SteamHost.StartCall(new NumberOfCurrentPlayers_t { m_bSuccess = 1, m_cPlayers = SteamHost.CurrentPlayers });
+            SteamAPI.StartCall(new NumberOfCurrentPlayers_t { m_bSuccess = 1, m_cPlayers = 1 });
     }
 
     public static class SteamUtils
     {
-        public static string GetSteamUILanguage() => SteamHost.UILanguage;
+        public static string GetSteamUILanguage() => "english";
     }
 
     public sealed class Callback<T>
     {
         public delegate void DispatchDelegate(T param);
 
-        private static readonly List<Callback<T>> all = new List<Callback<T>>();
-        private readonly DispatchDelegate func;
-
-        private Callback(DispatchDelegate func) => this.func = func;
-
-        public static Callback<T> Create(DispatchDelegate func)
-        {
-            var callback = new Callback<T>(func);
-            all.Add(callback);
-            return callback;
-        }
-
-        internal static void Dispatch(T data)
-        {
-            foreach (var callback in all.ToArray()) callback.func(data);
-        }
+        public static Callback<T> Create(DispatchDelegate func) => new Callback<T>();
     }
 
     internal static class CallResult
@@ -139,12 +116,11 @@ namespace Steamworks
         public static CallResult<T> Create(APIDispatchDelegate func = null) => new CallResult<T>(func);
 
         /// <summary>Waits for the call's result; a later Set replaces an earlier one, as in the library.</summary>
-        public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
+        public void Set(SteamAPICall_t hAPICall)
         {
-            var handler = func ?? this.func;
             CallResult.waiting.Remove(current);
             current = hAPICall.m_SteamAPICall;
-            CallResult.waiting[current] = result => handler?.Invoke((T)result, false);
+            CallResult.waiting[current] = result => func?.Invoke((T)result, false);
         }
     }
 }

@@ -4,11 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, PS4 = 25, XboxOne = 27, Switch = 32
-    }
+    public enum RuntimePlatform { LinuxPlayer = 13, XboxOne = 27 }
 
     public static class Application
     {
@@ -55,7 +51,7 @@ namespace UnityEngine
         internal static void Reset() { width = 1920; height = 1080; fullScreen = true; }
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 
     public static class Cursor
     {

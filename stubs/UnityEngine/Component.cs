@@ -10,14 +10,26 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go?._transform;
-        public string tag { get => go.tag; set => go.tag = value; }
+        public string tag => go.tag;
         public bool CompareTag(string tag) => go.CompareTag(tag);
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
+        public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
+        public T GetComponentInChildren<T>() => InChildren<T>(go);
+        static T InChildren<T>(GameObject g)
+        {
+            if (!g.activeInHierarchy) return default;
+            if (g.GetComponent<T>() is T own) return own;
+            foreach (var ch in g._transform._children) if (InChildren<T>(ch.go) is T found) return found;
+            return default;
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; !ReferenceEquals(t, null); t = t._parent)
+                if (t.go.activeInHierarchy && t.go.GetComponent<T>() is T found) return found;
+            return default;
+        }
     }
 
     public class Behaviour : Component

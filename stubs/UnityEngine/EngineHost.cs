@@ -37,7 +37,6 @@ namespace UnityEngine
         }
 
         public static void SetKey(KeyCode key, bool down) { if (down) Input.held.Add(key); else Input.held.Remove(key); }
-        public static void SetMouseButton(int button, bool down) => SetKey(KeyCode.Mouse0 + button, down);
         public static void SetMousePosition(Vector3 screen) => Input.mouse = screen;
 
         public static bool QuitRequested => Application.quit;

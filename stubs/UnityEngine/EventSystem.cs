@@ -120,33 +120,6 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Select = 9, Deselect = 10, BeginDrag = 13, EndDrag = 14 }
-
-    // The events it receives call the listeners of its entries of that type.
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-        IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler, ISelectHandler, IDeselectHandler
-    {
-        [System.Serializable] public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
-        [System.Serializable] public class Entry { public EventTriggerType eventID = EventTriggerType.PointerClick; public TriggerEvent callback = new TriggerEvent(); }
-
-        public List<Entry> triggers = new List<Entry>();
-
-        void Fire(EventTriggerType id, BaseEventData e)
-        {
-            foreach (var entry in triggers.ToArray())
-                if (entry.eventID == id) entry.callback?.Invoke(e);
-        }
-
-        public void OnPointerEnter(PointerEventData e) => Fire(EventTriggerType.PointerEnter, e);
-        public void OnPointerExit(PointerEventData e) => Fire(EventTriggerType.PointerExit, e);
-        public void OnPointerDown(PointerEventData e) => Fire(EventTriggerType.PointerDown, e);
-        public void OnPointerUp(PointerEventData e) => Fire(EventTriggerType.PointerUp, e);
-        public void OnPointerClick(PointerEventData e) => Fire(EventTriggerType.PointerClick, e);
-        public void OnBeginDrag(PointerEventData e) => Fire(EventTriggerType.BeginDrag, e);
-        public void OnDrag(PointerEventData e) => Fire(EventTriggerType.Drag, e);
-        public void OnEndDrag(PointerEventData e) => Fire(EventTriggerType.EndDrag, e);
-        public void OnDrop(PointerEventData e) => Fire(EventTriggerType.Drop, e);
-        public void OnSelect(BaseEventData e) => Fire(EventTriggerType.Select, e);
-        public void OnDeselect(BaseEventData e) => Fire(EventTriggerType.Deselect, e);
-    }
+    // The game only keeps a reference to one; nothing adds entries, so it has no events to pass on.
+    public class EventTrigger : MonoBehaviour { }
 }

@@ -14,13 +14,11 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool _activeSelf = true;
         internal SceneManagement.SceneData sceneData;
-        string _tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
-            _name0 = name;
+            this.name = name;
             MakeTransform(components?.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform));
             sceneData = Engine.NewObjectScene();
             Engine.Register(this);
@@ -31,8 +29,8 @@ namespace UnityEngine
         // A copy made by Instantiate: not registered yet, no components but its transform.
         internal GameObject(GameObject src, Type transformType)
         {
-            _name0 = src.name;
-            _tag = src._tag;
+            name = src.name;
+            tag = src.tag;
             layer = src.layer;
             _activeSelf = src._activeSelf;
             MakeTransform(transformType);
@@ -49,8 +47,8 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && (ReferenceEquals(_transform._parent, null) || _transform._parent.go.activeInHierarchy);
-        public string tag { get => _tag; set => _tag = value; }
-        public bool CompareTag(string tag) => _tag == tag;
+        public string tag { get; set; } = "Untagged";
+        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {
@@ -61,7 +59,7 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type type)
+        Component AddComponent(Type type)
         {
             if (typeof(Transform).IsAssignableFrom(type))
             {
@@ -69,14 +67,14 @@ namespace UnityEngine
                 _transform.ReplaceWith((Transform)Create(type));
                 return _transform;
             }
-            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null)
+            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && Has(type))
             {
                 Debug.LogWarning("Can't add component '" + type.Name + "' to " + name + " because such a component is already added to the game object!");
                 return null;
             }
             foreach (var req in type.GetCustomAttributes<RequireComponent>(true))
-                foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (r != null && !r.IsAbstract && GetComponent(r) == null) AddComponent(r);
+                foreach (var r in req.types)
+                    if (!r.IsAbstract && !Has(r)) AddComponent(r);
             var c = (Component)Fill(Create(type));
             c.go = this;
             components.Add(c);
@@ -84,29 +82,9 @@ namespace UnityEngine
             return c;
         }
 
+        bool Has(Type type) => components.Any(type.IsInstanceOfType);
         public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            void Walk(GameObject g)
-            {
-                if (!includeInactive && !g.activeInHierarchy) return;
-                list.AddRange(g.components.OfType<T>());
-                foreach (var ch in g._transform._children) Walk(ch.go);
-            }
-            Walk(this);
-            return list.ToArray();
-        }
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (var t = _transform; !ReferenceEquals(t, null); t = t._parent)
-                if ((includeInactive || t.go.activeInHierarchy) && t.go.GetComponent<T>() is T found && found != null) return found;
-            return default;
-        }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
@@ -117,13 +95,12 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        static IEnumerable<GameObject> LiveActive() => Engine.objects.Where(g => !g.destroyed && Engine.Live(g) && g.activeInHierarchy).ToArray();
+        internal static GameObject[] LiveActive() => Engine.objects.Where(g => !g.destroyed && Engine.Live(g) && g.activeInHierarchy).ToArray();
 
         public static GameObject Find(string name)
         {
-            var parts = name.Split('/');
+            var parts = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
             bool rooted = name.StartsWith("/");
-            parts = parts.Where(p => p.Length > 0).ToArray();
             foreach (var g in LiveActive())
             {
                 var t = g._transform;
@@ -133,7 +110,7 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) => LiveActive().FirstOrDefault(g => g._tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => LiveActive().Where(g => g._tag == tag).ToArray();
+        public static GameObject FindGameObjectWithTag(string tag) => LiveActive().FirstOrDefault(g => g.tag == tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => LiveActive().Where(g => g.tag == tag).ToArray();
     }
 }

@@ -19,34 +19,15 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public sealed class WaitForSecondsRealtime : YieldInstruction
     {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        double until = -1;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (until < 0) until = Time.ut + waitTime;
-                if (Time.ut < until) return true;
-                until = -1;
-                return false;
-            }
-        }
+        internal readonly float seconds;
+        public WaitForSecondsRealtime(float time) { seconds = time; }
     }
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Seconds, EndOfFrame, Other, Custom, Async }
+        internal enum Wait { Frame, Seconds, Realtime, EndOfFrame, Other, Async }
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal Wait wait;
@@ -273,12 +254,12 @@ namespace UnityEngine
                 switch (y)
                 {
                     case WaitForSeconds s: c.wait = Coroutine.Wait.Seconds; c.until = Time.t + s.seconds; return;
+                    case WaitForSecondsRealtime r: c.wait = Coroutine.Wait.Realtime; c.until = Time.ut + r.seconds; return;
                     case WaitForEndOfFrame _: c.wait = Coroutine.Wait.EndOfFrame; if (endOfFrame) c.frame++; return;
                     case Coroutine inner:
                         if (inner.done) continue;
                         c.wait = Coroutine.Wait.Other; inner.waiter = c; return;
                     case AsyncOperation _: c.wait = Coroutine.Wait.Async; return;
-                    case CustomYieldInstruction cy: c.wait = Coroutine.Wait.Custom; if (!cy.keepWaiting) c.wait = Coroutine.Wait.Frame; return;
                     case IEnumerator e:
                         c.wait = Coroutine.Wait.Other;
                         var child = new Coroutine(c.owner, e) { waiter = c };
@@ -299,7 +280,7 @@ namespace UnityEngine
                 {
                     Coroutine.Wait.Frame => !eof && c.frame < Time.frameCount,
                     Coroutine.Wait.Seconds => !eof && c.frame < Time.frameCount && Time.t >= c.until,
-                    Coroutine.Wait.Custom => !eof && c.frame < Time.frameCount && !((CustomYieldInstruction)c.on).keepWaiting,
+                    Coroutine.Wait.Realtime => !eof && c.frame < Time.frameCount && Time.ut >= c.until,
                     Coroutine.Wait.Async => !eof && ((AsyncOperation)c.on).isDone,
                     Coroutine.Wait.EndOfFrame => eof && c.frame <= Time.frameCount,
                     _ => false,

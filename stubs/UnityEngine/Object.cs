@@ -17,10 +17,9 @@ namespace UnityEngine
 
         public string name
         {
-            get => this is Component c && !ReferenceEquals(c.go, null) ? c.go._name0 : _name;
-            set { if (this is Component c && !ReferenceEquals(c.go, null)) c.go._name0 = value; else _name = value; }
+            get => this is Component c && !ReferenceEquals(c.go, null) ? c.go.name : _name;
+            set { if (this is Component c && !ReferenceEquals(c.go, null)) c.go.name = value; else _name = value ?? ""; }
         }
-        internal string _name0 { get => _name; set => _name = value ?? ""; }
 
         public int GetInstanceID() => id;
         public override int GetHashCode() => id;
@@ -39,16 +38,11 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f) { if (Alive(obj)) Engine.QueueDestroy(obj, t); }
         public static void DontDestroyOnLoad(Object target) => SceneManagement.SceneManager.KeepOnLoad(target);
 
-        public static Object Instantiate(Object original) => Clone(original, null, false, default, default, false);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, default, default, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, false, default, default, instantiateInWorldSpace);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation, false);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, true, position, rotation, false);
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, false, true, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, false, true, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object => (T)Find(typeof(T)).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Find(typeof(T)).Cast<T>().ToArray();
@@ -57,13 +51,13 @@ namespace UnityEngine
         {
             if (typeof(ScriptableObject).IsAssignableFrom(type))
                 return Engine.assets.Where(a => !a.destroyed && type.IsInstanceOfType(a)).ToArray();
-            var live = Engine.objects.Where(g => !g.destroyed && Engine.Live(g) && g.activeInHierarchy).ToArray();
+            var live = GameObject.LiveActive();
             if (type == typeof(GameObject)) return live;
             return live.SelectMany(g => g.components.Where(c => !c.destroyed && type.IsInstanceOfType(c))).ToArray();
         }
 
         // ---- Instantiate: a deep copy of a GameObject hierarchy (or a ScriptableObject) with the engine's field rules.
-        static Object Clone(Object original, Transform parent, bool place, Vector3 pos, Quaternion rot, bool worldStays)
+        static Object Clone(Object original, Transform parent, bool worldStays = false, bool place = false, Vector3 pos = default, Quaternion rot = default)
         {
             if (!Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -81,7 +75,7 @@ namespace UnityEngine
             var made = new List<GameObject>();
             var root = CloneTree(src, null, map, pairs, made);
             foreach (var (a, b) in pairs) CopyFields(a, b, map);
-            root._name0 = src.name + "(Clone)";
+            root.name = src.name + "(Clone)";
             var scene = !ReferenceEquals(parent, null) ? parent.go.sceneData : Engine.NewObjectScene();
             foreach (var g in made) { g.sceneData = scene; Engine.Register(g); }
             Transform rt = root._transform, st = src._transform;
@@ -93,7 +87,7 @@ namespace UnityEngine
             }
             if (place) { rt.position = pos; rt.rotation = rot; }
             Engine.Activate(root);
-            return map[original] as Object;
+            return (Object)map[original];
         }
 
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs, List<GameObject> made)

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get; internal set; }
+        internal bool isDone;
     }
 }
 
@@ -18,27 +18,21 @@ namespace UnityEngine.SceneManagement
 
     internal sealed class SceneData
     {
-        static int lastHandle;
-        internal readonly int handle = ++lastHandle;
         internal readonly string name;
         internal bool isLoaded, building;
         internal SceneData(string name) { this.name = name; }
     }
 
-    public struct Scene : IEquatable<Scene>
+    public struct Scene
     {
         internal readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
 
-        public int handle => data?.handle ?? 0;
         public string name => data?.name;
         public bool IsValid() => data != null && (data.isLoaded || data.building);
 
-        public bool Equals(Scene other) => handle == other.handle;
-        public override bool Equals(object obj) => obj is Scene s && Equals(s);
-        public override int GetHashCode() => handle;
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
+        public static bool operator ==(Scene a, Scene b) => ReferenceEquals(a.data, b.data);
+        public static bool operator !=(Scene a, Scene b) => !(a == b);
     }
 
     public static class SceneManager

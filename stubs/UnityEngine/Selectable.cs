@@ -79,18 +79,11 @@ namespace UnityEngine.UI
         }
     }
 
+    // Its range stays the default 0 to 1.
     public class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue = 0f, maxValue = 1f;
-
         float m_Value;
-        public float value
-        {
-            get => m_Value;
-            set { var v = Mathf.Clamp(value, minValue, maxValue); if (v == m_Value) return; m_Value = v; onValueChanged.Invoke(v); }
-        }
+        public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
     }
 
     // Show builds a child "Dropdown List" with one Toggle item per option, named "Item i: text" as in the engine;
@@ -101,12 +94,10 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
-        public Text captionText;
         public List<OptionData> options { get; set; } = new List<OptionData>();
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
         [NonSerialized] GameObject list;
@@ -119,28 +110,19 @@ namespace UnityEngine.UI
             {
                 if (value == m_Value || options.Count == 0) return;
                 m_Value = Mathf.Clamp(value, 0, options.Count - 1);
-                RefreshShownValue();
                 onValueChanged.Invoke(m_Value);
             }
-        }
-
-        public void RefreshShownValue()
-        {
-            if (captionText != null)
-                captionText.text = options.Count > 0 ? options[Mathf.Clamp(m_Value, 0, options.Count - 1)].text ?? "" : "";
         }
 
         public void AddOptions(List<string> texts)
         {
             foreach (var t in texts) options.Add(new OptionData(t));
-            RefreshShownValue();
         }
 
         public void ClearOptions()
         {
             options.Clear();
             m_Value = 0;
-            RefreshShownValue();
         }
 
         public void Show()

@@ -14,7 +14,7 @@ namespace UnityEngine
         public static float unscaledTime => (float)ut;
         public static float unscaledDeltaTime => udt;
         public static float fixedTime => (float)ft;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
         public static float realtimeSinceStartup => (float)ut;
         public static int frameCount { get; private set; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
@@ -30,7 +30,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            t = ut = ft = 0; dt = udt = 0; scale = 1f; inFixed = false; frameCount = 0; fixedDeltaTime = 0.02f;
+            t = ut = ft = 0; dt = udt = 0; scale = 1f; inFixed = false; frameCount = 0;
         }
     }
 }

@@ -29,12 +29,12 @@ namespace UnityEngine
         public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => ReferenceEquals(_parent, null) ? ls : Vector3.Scale(_parent.lossyScale, ls);
 
-        public Vector3 TransformPoint(Vector3 p)
+        Vector3 TransformPoint(Vector3 p)
         {
             var v = lp + lr * Vector3.Scale(ls, p);
             return ReferenceEquals(_parent, null) ? v : _parent.TransformPoint(v);
         }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        Vector3 InverseTransformPoint(Vector3 p)
         {
             var v = ReferenceEquals(_parent, null) ? p : _parent.InverseTransformPoint(p);
             v = Quaternion.Inverse(lr) * (v - lp);
@@ -45,7 +45,7 @@ namespace UnityEngine
         public void Translate(Vector3 translation) => position += rotation * translation;
         public void Rotate(Vector3 eulers) => lr = lr * Quaternion.Euler(eulers);
 
-        public Transform parent { get => _parent; set => SetParent(value); }
+        public Transform parent => _parent;
         public Transform root { get { var t = this; while (!ReferenceEquals(t._parent, null)) t = t._parent; return t; } }
         public int childCount => _children.Count;
         public Transform GetChild(int index) => _children[index];
@@ -71,8 +71,7 @@ namespace UnityEngine
             _parent._children.Insert(0, this);
         }
 
-        public void SetParent(Transform p) => SetParent(p, true);
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform p, bool worldPositionStays = true)
         {
             for (var t = p; !ReferenceEquals(t, null); t = t._parent)
                 if (ReferenceEquals(t, this)) { Debug.LogError("Can't parent a transform under itself or its children."); return; }

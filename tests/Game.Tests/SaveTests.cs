@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using UnityEngine;
@@ -9,18 +7,7 @@ using Xunit;
 
 public class SaveTests
 {
-	static T Set<T>(T target, string field, object value)
-	{
-		for (var t = target.GetType(); t != null; t = t.BaseType)
-			if (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is { } f)
-			{
-				f.SetValue(target, value);
-				return target;
-			}
-		throw new MissingFieldException(field);
-	}
-
-	static T Item<T>(string id) where T : ScriptableObject => Set(ScriptableObject.CreateInstance<T>(), "id", id);
+	static T Item<T>(string id) where T : ScriptableObject => ScriptableObject.CreateInstance<T>().Set("id", id);
 
 	/// <summary>
 	/// Boots on folder and runs the first frames, in which the save-tracked assets set themselves up. A spell and a
@@ -32,7 +19,7 @@ public class SaveTests
 		HostRunner.Boot(folder, System.IO.TextWriter.Null);
 		EngineHost.RegisterAsset("Items/Spells/Fireball", Item<Spell>("spell-fireball"));
 		EngineHost.RegisterAsset("Items/Runes/Frost", Item<Rune>("rune-frost"));
-		Set(GameManager.Instance, "staticData", null); // made again with them on its next read
+		GameManager.Instance.Set("staticData", null); // made again with them on its next read
 		if (encrypt)
 		{
 			var asset = Resources.Load<SaveManager>("SaveManager");
@@ -48,7 +35,7 @@ public class SaveTests
 	static Rune Burn => GameManager.StaticData.Runes.Single(r => r.NameOfItem == TextMarker.BurnName);
 
 	static ItemEntry Entry(string scene, string item, ItemBehaviour behaviour) =>
-		Set(Set(Set(new ItemEntry(), "Scene", scene), "Item", item), "Behaviour", behaviour);
+		new ItemEntry().Set("Scene", scene).Set("Item", item).Set("Behaviour", behaviour);
 
 	[Fact]
 	public void ProgressSavedToASlotLoadsBackAsItWasAndEachSlotKeepsItsOwn()
@@ -56,8 +43,8 @@ public class SaveTests
 		Boot(StartTests.NewFolder());
 		var saves = SaveManager.Instance;
 		var player = PlayerInfo.Instance;
-		Set(Functions.Instance, "itemEntries", new[] { Entry("Lobby", "Chest", ItemBehaviour.PickUp), Entry("Arena", "Vase", ItemBehaviour.Breakable) });
-		Set(Functions.Instance, "checkOnBosses", new[] { Set(new BossEntry(), "BossName", "Parthax"), Set(new BossEntry(), "BossName", "Golem") });
+		Functions.Instance.Set("itemEntries", new[] { Entry("Lobby", "Chest", ItemBehaviour.PickUp), Entry("Arena", "Vase", ItemBehaviour.Breakable) });
+		Functions.Instance.Set("checkOnBosses", new[] { new BossEntry().Set("BossName", "Parthax"), new BossEntry().Set("BossName", "Golem") });
 
 		// A new game in the second slot.
 		saves.CreateSave(1, out var existed);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -36,9 +35,8 @@ public class StateMachineTests : IDisposable
 	{
 		HostRunner.Boot(StartTests.NewFolder(), log);
 		EngineHost.Step();
-		var spawnStats = (List<SpawnSpellObjectStats>)typeof(SpellInfoManager).GetField("spawnStats", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SpellInfoManager.Instance);
-		spawnStats.Add(new SpawnSpellObjectStats().With("spell", GolemSpell).With("health", 200).With("aliveTime", 60f).With("moveSpeed", 2f)
-			.With("moveAccel", 10f).With("attackTimer", 1f).With("attackDamageDelayTime", 0.5f).With("deathAnimationTime", 1f));
+		SpellInfoManager.Instance.Set("spawnStats", new List<SpawnSpellObjectStats> { new SpawnSpellObjectStats().Set("spell", GolemSpell).Set("health", 200).Set("aliveTime", 60f).Set("moveSpeed", 2f)
+			.Set("moveAccel", 10f).Set("attackTimer", 1f).Set("attackDamageDelayTime", 0.5f).Set("deathAnimationTime", 1f) });
 		EngineHost.RegisterScene("Arena", Arena);
 		GameManager.Instance.SceneTransition("Arena", false);
 		EngineHost.Step();
@@ -48,29 +46,27 @@ public class StateMachineTests : IDisposable
 
 	void Arena()
 	{
-		var prefabs = new GameObject("Prefabs");
-		prefabs.SetActive(false);
-		var spawnFade = Child(prefabs, "EnemySpawnFade");
+		var spawnFade = Build.Prefab("EnemySpawnFade");
 		spawnFade.AddComponent<Animator>();
-		var timer = Child(prefabs, "AllyTimerBar");
-		var timerBar = timer.AddComponent<AllyTimerBar>().With("timerBar", timer.AddComponent<RectTransform>());
-		var bar = Child(prefabs, "AllyHealthBar");
-		var fill = Child(bar, "Fill");
+		var timer = Build.Prefab("AllyTimerBar");
+		var timerBar = timer.AddComponent<AllyTimerBar>().Set("timerBar", timer.AddComponent<RectTransform>());
+		var bar = Build.Prefab("AllyHealthBar");
+		var fill = bar.Child("Fill");
 		fill.AddComponent<CanvasGroup>();
-		var healthBar = bar.AddComponent<EnemyHealthBar>().With("healthBar", fill.AddComponent<RectTransform>())
-			.With("foregroundImage", Child(bar, "Foreground").AddComponent<CanvasGroup>()).With("allyTimerPrefab", timerBar);
+		var healthBar = bar.AddComponent<EnemyHealthBar>().Set("healthBar", fill.AddComponent<RectTransform>())
+			.Set("foregroundImage", bar.Child("Foreground").AddComponent<CanvasGroup>()).Set("allyTimerPrefab", timerBar);
 
-		var controller = ScriptableObject.CreateInstance<RockGolemController>().With("allowedStates", new List<State>
+		var controller = ScriptableObject.CreateInstance<RockGolemController>().Set("allowedStates", new List<State>
 		{
-			ScriptableObject.CreateInstance<AlllySpawn>().With("immobalizedTime", 0.5f)
-				.With("enemySpawnPrefab", spawnFade.AddComponent<EnemySpawnFade>().With("targetSprite", spawnFade.AddComponent<SpriteRenderer>())),
+			ScriptableObject.CreateInstance<AlllySpawn>().Set("immobalizedTime", 0.5f)
+				.Set("enemySpawnPrefab", spawnFade.AddComponent<EnemySpawnFade>().Set("targetSprite", spawnFade.AddComponent<SpriteRenderer>())),
 			ScriptableObject.CreateInstance<AllyMove>(),
 			ScriptableObject.CreateInstance<AllyTargeting>(),
 			ScriptableObject.CreateInstance<RockGolemSlam>(),
 			ScriptableObject.CreateInstance<AllyDeath>(),
 			(pulse = ScriptableObject.CreateInstance<PulseState>()),
 		});
-		new GameObject("AllyMachines").AddComponent<AllyMachine>().With("controller", controller).With("myMark", MachineMarker.EarthGolem);
+		new GameObject("AllyMachines").AddComponent<AllyMachine>().Set("controller", controller).Set("myMark", MachineMarker.EarthGolem);
 
 		var golem = new GameObject("RockGolem");
 		golem.transform.position = new Vector3(3, 0, 0);
@@ -81,19 +77,12 @@ public class StateMachineTests : IDisposable
 		golem.AddComponent<Character>();
 		golem.AddComponent<Health>();
 		golem.AddComponent<AIPath>();
-		golem.AddComponent<FadeIn>().With("targetSprite", sprite);
-		var fadeOut = golem.AddComponent<FadeOut>().With("targetSprite", sprite);
+		golem.AddComponent<FadeIn>().Set("targetSprite", sprite);
+		var fadeOut = golem.AddComponent<FadeOut>().Set("targetSprite", sprite);
 		fadeOut.enabled = false;
-		golem.AddComponent<SpawnSpellObject>().With("spell", GolemSpell);
-		golem.AddComponent<Ally>().With("targetMachine", MachineMarker.EarthGolem).With("spell", GolemSpell)
-			.With("healthbarPrefab", healthBar).With("spriteRenderer", sprite).With("FadeOut", fadeOut);
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go;
+		golem.AddComponent<SpawnSpellObject>().Set("spell", GolemSpell);
+		golem.AddComponent<Ally>().Set("targetMachine", MachineMarker.EarthGolem).Set("spell", GolemSpell)
+			.Set("healthbarPrefab", healthBar).Set("spriteRenderer", sprite).Set("FadeOut", fadeOut);
 	}
 
 	[Fact]
@@ -152,21 +141,5 @@ public class StateMachineTests : IDisposable
 		Assert.Equal(RigidbodyConstraints2D.FreezeAll, golem.RigidBody2D.constraints);
 		Assert.True(golem.CanAttack);
 		Assert.DoesNotContain("Exception", log.ToString());
-	}
-}
-
-static class StateMachineTestFields
-{
-	/// <summary>Sets a serialized field as the scene or asset file would, private ones included.</summary>
-	public static T With<T>(this T target, string field, object value)
-	{
-		for (var t = target.GetType(); t != null; t = t.BaseType)
-		{
-			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f == null) continue;
-			f.SetValue(target, value);
-			return target;
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
 	}
 }
