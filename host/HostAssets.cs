@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>The game's assets in their plainest working form: what the asset files of the engine project would hold.</summary>
-static class HostAssets
+static partial class HostAssets
 {
 	public static T So<T>(string name) where T : ScriptableObject
 	{

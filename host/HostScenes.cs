@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>The scene builders: what the engine project's scene files hold, registered in build-index order.</summary>
-static class HostScenes
+static partial class HostScenes
 {
 	/// <summary>The persistent scene (build index 0): GameManager and the managers the code expects to find there.</summary>
 	public const string Boot = "MasterScene";
