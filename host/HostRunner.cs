@@ -59,7 +59,9 @@ public static class HostRunner
 			case "release": EngineHost.SetKey(Key(args[1]), false); break;
 			case "pad": Pad(args[1], args.Length > 2 ? Num(args[2]) : 1f); break;
 			case "mouse": EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(Num(args[1]), Num(args[2]), 0))); break;
-			case "click": if (!EngineHost.Click(args[1])) output.WriteLine("click: no active " + args[1]); break;
+			case "click": if (!EngineHost.Click(Rest(line, 1))) output.WriteLine("click: no active " + Rest(line, 1)); break;
+			case "slide": if (!EngineHost.Slide(args[1], Num(args[2]))) output.WriteLine("slide: no active slider " + args[1]); break;
+			case "pick": if (!EngineHost.Pick(args[1], Rest(line, 2))) output.WriteLine("pick: no " + Rest(line, 2) + " in " + args[1]); break;
 			case "drag": if (!EngineHost.Drag(args[1], args[2])) output.WriteLine("drag: no active " + args[1] + " or " + args[2]); break;
 			case "screen": output.Write(Screen()); break;
 			case "quit": return false;
@@ -69,6 +71,14 @@ public static class HostRunner
 	}
 
 	static float Num(string s) => float.Parse(s, Inv);
+
+	/// <summary>The line after its first n words: a name or a choice that holds spaces.</summary>
+	static string Rest(string line, int n)
+	{
+		line = line.Trim();
+		for (int i = 0; i < n; i++) line = line[line.IndexOfAny(new[] { ' ', '\t' })..].TrimStart();
+		return line;
+	}
 	static KeyCode Key(string s) => Enum.Parse<KeyCode>(s, true);
 
 	/// <summary>A gamepad control for one frame; the first use plugs the pad in.</summary>
@@ -79,7 +89,7 @@ public static class HostRunner
 		InControl.InControlHost.ClearFrame();
 	}
 
-	/// <summary>Loaded scenes, active UI texts, and each active object with a renderer or health.</summary>
+	/// <summary>Loaded scenes, active UI texts and sliders, and each active object with a renderer or health.</summary>
 	public static string Screen()
 	{
 		var sb = new StringBuilder();
@@ -93,6 +103,8 @@ public static class HostRunner
 		foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().OrderBy(t => t.GetInstanceID()))
 			if (!string.IsNullOrEmpty(text.text))
 				sb.Append("text ").Append(HierarchyPath(text.transform)).Append(": ").AppendLine(text.text.Replace("\n", "\\n"));
+		foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>().OrderBy(s => s.GetInstanceID()))
+			sb.Append("slider ").Append(HierarchyPath(slider.transform)).Append(": ").AppendLine(slider.value.ToString("0.##", Inv));
 		var shown = UnityEngine.Object.FindObjectsOfType<Renderer>().Select(r => r.gameObject)
 			.Concat(UnityEngine.Object.FindObjectsOfType<Health>().Select(h => h.gameObject))
 			.Concat(UnityEngine.Object.FindObjectsOfType<Player>().Select(p => p.gameObject))

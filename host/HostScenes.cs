@@ -67,6 +67,7 @@ static partial class HostScenes
 			.Set("settingPanel", settingPanel)
 			.Set("settings", settingPanel.Child("Settings"))
 			.Set("controllerPanel", settingPanel.Child("ControllerPanel", false));
+		SettingsPanel(settingPanel.transform, "Settings", "ControllerPanel", root.GetComponent<MasterController>(), "CloseSettings");
 	}
 
 	/// <summary>The first picture: any key or button goes on to the main menu.</summary>
@@ -126,5 +127,6 @@ static partial class HostScenes
 			.Set("rightBumber", root.Child("RightBumper", false))
 			.Set("leftBumber", root.Child("LeftBumper", false))
 			.Set("mainMenuList", buttonList);
+		SettingsPanel(settingsMenu.transform, "SettingsPanel", "ControlsPanel", menu, "Back");
 	}
 }

@@ -588,16 +588,16 @@ public class GameManager : UnitySingleton<GameManager>
 
             if (paused)
             {
-                player.PlayerUI.dashCooldown.gameObject.SetActive(false);
-                player.PlayerUI.SelectedImage.gameObject.SetActive(false);
-                player.PlayerUI.MenuButton.SetActive(false);
+                Player.PlayerUI.dashCooldown.gameObject.SetActive(false);
+                Player.PlayerUI.SelectedImage.gameObject.SetActive(false);
+                Player.PlayerUI.MenuButton.SetActive(false);
                 MasterAudio.PauseBus("SFX");
             }
             else
             {
-                player.PlayerUI.dashCooldown.gameObject.SetActive(true);
-                player.PlayerUI.SelectedImage.gameObject.SetActive(true);
-                player.PlayerUI.MenuButton.SetActive(true);
+                Player.PlayerUI.dashCooldown.gameObject.SetActive(true);
+                Player.PlayerUI.SelectedImage.gameObject.SetActive(true);
+                Player.PlayerUI.MenuButton.SetActive(true);
                 MasterAudio.UnpauseBus("SFX");
 
             }

@@ -53,6 +53,9 @@ public class LocalizationKit : ScriptableObject, ISetInstance
     {
         chosenLanguage = Languages.SettingsEnglish;
         Instance = this;
+        saveLanguagePath = Application.persistentDataPath + "/Settings.dat";
+        ChosenResolution = Screen.currentResolution.ToString();
+        OnCreationFileWork();
 
         // Save dictionary for faster look up
         markedTexts = new Dictionary<TextMarker, string>();
@@ -115,6 +118,7 @@ public class LocalizationKit : ScriptableObject, ISetInstance
                 // Resolution
                 reswidth = file.ReadInt32();
                 resHeight = file.ReadInt32();
+                ChosenResolution = reswidth + " x " + resHeight;
 
                 // Sounds
                 GameManager.Instance.StartCoroutine(SetSoundSettings(file.ReadSingle(), file.ReadSingle(), file.ReadSingle()));
@@ -159,6 +163,22 @@ public class LocalizationKit : ScriptableObject, ISetInstance
     public void OnSettingsClose()
     {
         if (Singleton.IsApplicationClosing) return;
+
+        int reswidth, resHeight;
+        ResValues(out reswidth, out resHeight);
+        using (var file = new BinaryWriter(new FileStream(saveLanguagePath, FileMode.Create)))
+        {
+            // In the order OnCreationFileWork reads them.
+            file.Write(Screen.fullScreen);
+            file.Write(GameManager.Instance.ShakeCam);
+            file.Write((int)chosenLanguage);
+            file.Write(reswidth);
+            file.Write(resHeight);
+            file.Write(GameManager.MasterVol);
+            file.Write(GameManager.MusicVol);
+            file.Write(GameManager.SfxVol);
+            file.Write((int)SelctedKeyboard);
+        }
     }
 
     #endregion

@@ -95,7 +95,7 @@ public class UIManager : UnitySingleton<UIManager>
 		CastDelay -= Time.deltaTime;
 
 		// The back input closes only the most recently added agent, and never a dialogue.
-		if(!DontLetAgentReact && EscapeDelay <= 0 && !SceneChangeing && PlayerActions.Instance.InputDown(ControlActions.MenuReturn, PlayerActions.Instance.CurrentPriority) && activeAgents.Count > 0 && !activeAgents[activeAgents.Count - 1].IsDialouge)
+		if(!DontLetAgentReact && EscapeDelay <= 0 && !SceneChangeing && activeAgents.Count > 0 && PlayerActions.Instance.InputDown(ControlActions.MenuReturn, PlayerActions.Instance.CurrentPriority) && !activeAgents[activeAgents.Count - 1].IsDialouge)
         {
 			activeAgents[activeAgents.Count - 1].Stop();
         }

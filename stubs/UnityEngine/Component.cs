@@ -16,12 +16,13 @@ namespace UnityEngine
         public T GetComponent<T>() => go.GetComponent<T>();
         public bool TryGetComponent<T>(out T component) => (component = GetComponent<T>()) != null;
         public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => InChildren<T>(go);
-        static T InChildren<T>(GameObject g)
+        public T GetComponentInChildren<T>() => InChildren<T>(go, false);
+        public T GetComponentInChildren<T>(bool includeInactive) => InChildren<T>(go, includeInactive);
+        static T InChildren<T>(GameObject g, bool includeInactive)
         {
-            if (!g.activeInHierarchy) return default;
+            if (!includeInactive && !g.activeInHierarchy) return default;
             if (g.GetComponent<T>() is T own) return own;
-            foreach (var ch in g._transform._children) if (InChildren<T>(ch.go) is T found) return found;
+            foreach (var ch in g._transform._children) if (InChildren<T>(ch.go, includeInactive) is T found) return found;
             return default;
         }
         public T GetComponentInParent<T>()

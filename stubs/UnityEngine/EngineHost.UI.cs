@@ -49,6 +49,31 @@ namespace UnityEngine
             return true;
         }
 
+        // A drag of the active slider of that name to value (kept in its range). False when there is none to drag.
+        public static bool Slide(string objectName, float value)
+        {
+            var slider = GameObject.Find(objectName)?.GetComponent<UI.Slider>();
+            if (slider == null || !slider.isActiveAndEnabled || !slider.IsInteractable()) return false;
+            slider.value = value;
+            return true;
+        }
+
+        // A pick on the active object of that name: a dropdown is clicked open and its item with that text clicked;
+        // a toggle is clicked when it is not yet "on" or "off" as asked. False when there is nothing to pick.
+        public static bool Pick(string objectName, string choice)
+        {
+            var go = GameObject.Find(objectName);
+            if (go == null) return false;
+            if (go.GetComponent<UI.Toggle>() is UI.Toggle toggle)
+                return (toggle.isOn == (choice == "on")) || Click(objectName);
+            if (go.GetComponent<UI.Dropdown>() is UI.Dropdown dropdown && Click(objectName))
+            {
+                var item = dropdown.options.FindIndex(o => o.text == choice);
+                return item >= 0 && Click(objectName + "/Dropdown List/Item " + item + ": " + choice);
+            }
+            return false;
+        }
+
         // Adds an editor-style call (a public method on target by name) that Instantiate carries over to clones.
         public static void AddPersistentListener(UnityEventBase unityEvent, Object target, string methodName) =>
             unityEvent.m_PersistentCalls.Add(new UnityEventBase.PersistentCall { target = target, methodName = methodName });

@@ -17,6 +17,8 @@ namespace UnityEngine
             Input.Reset();
             Application.Reset();
             Screen.Reset();
+            EventSystems.EventSystem.Reset();
+            hovered = null;
         }
 
         // The builder makes the scene's objects as the scene file would.

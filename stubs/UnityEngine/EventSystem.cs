@@ -51,6 +51,7 @@ namespace UnityEngine.EventSystems
 
         void OnEnable() => systems.Add(this);
         void OnDisable() => systems.Remove(this);
+        internal static void Reset() => systems.Clear();
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 

@@ -79,15 +79,31 @@ namespace UnityEngine.UI
         }
     }
 
-    // Its range stays the default 0 to 1.
+    // A drag sets value; a value kept between minValue and maxValue, onValueChanged when it changes.
     public class Slider : Selectable
     {
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1;
+
         float m_Value;
-        public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
+        public float value
+        {
+            get => m_Value;
+            set
+            {
+                var v = Mathf.Clamp(value, minValue, maxValue);
+                if (v == m_Value) return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
     }
 
-    // Show builds a child "Dropdown List" with one Toggle item per option, named "Item i: text" as in the engine;
-    // picking an item sets value and closes the list.
+    // Show builds a child "Dropdown List" with one Toggle item per option, named "Item i: text" as in the engine,
+    // each a copy of the template's item (its Toggle with the calls wired on it) when there is a template;
+    // picking an item sets value and closes the list. The caption text shows the chosen option.
     public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
@@ -99,6 +115,8 @@ namespace UnityEngine.UI
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         public List<OptionData> options { get; set; } = new List<OptionData>();
+        public RectTransform template { get; set; }
+        public Text captionText { get; set; }
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
         [NonSerialized] GameObject list;
 
@@ -110,6 +128,7 @@ namespace UnityEngine.UI
             {
                 if (value == m_Value || options.Count == 0) return;
                 m_Value = Mathf.Clamp(value, 0, options.Count - 1);
+                RefreshShownValue();
                 onValueChanged.Invoke(m_Value);
             }
         }
@@ -117,12 +136,20 @@ namespace UnityEngine.UI
         public void AddOptions(List<string> texts)
         {
             foreach (var t in texts) options.Add(new OptionData(t));
+            RefreshShownValue();
         }
 
         public void ClearOptions()
         {
             options.Clear();
             m_Value = 0;
+            RefreshShownValue();
+        }
+
+        // The caption shows the chosen option's text.
+        void RefreshShownValue()
+        {
+            if (captionText != null) captionText.text = m_Value < options.Count ? options[m_Value].text : "";
         }
 
         public void Show()
@@ -134,10 +161,11 @@ namespace UnityEngine.UI
             for (int i = 0; i < options.Count; i++)
             {
                 int index = i;
-                var item = new GameObject("Item " + i + ": " + options[i].text, typeof(RectTransform));
+                var toggle = template != null ? Instantiate(template.GetComponentInChildren<Toggle>(true), list.transform) : new GameObject("Item", typeof(RectTransform)).AddComponent<Toggle>();
+                var item = toggle.gameObject;
+                item.name = "Item " + i + ": " + options[i].text;
                 item.transform.SetParent(list.transform, false);
-                item.AddComponent<Text>().text = options[i].text;
-                var toggle = item.AddComponent<Toggle>();
+                (toggle.GetComponentInChildren<Text>() ?? item.AddComponent<Text>()).text = options[i].text;
                 toggle.isOn = i == m_Value;
                 toggle.onValueChanged.AddListener(_ => { value = index; Hide(); });
                 if (i == m_Value) current = toggle;

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using UnityEngine;
@@ -146,5 +148,70 @@ public class SaveTests
 
 		var played = SaveManager.Instance.ActiveSave.TimePlayed;
 		Assert.InRange(played, (int)Time.realtimeSinceStartup - 2, (int)Time.realtimeSinceStartup);
+	}
+
+	/// <summary>
+	/// A save of the older format, as SaveManagerMonoBehaviour.Load reads it, of the save-tracked assets as they are
+	/// now: season and time played, every asset's ID, then each asset's save fields after its ID, in the reader's
+	/// order and forms (strings encrypted, the experience a float, [SaveClass] arrays in one buffer).
+	/// </summary>
+	static void WriteOlderSave(string path)
+	{
+		var reader = UnitySingleton<SaveManagerMonoBehaviour>.Instance;
+		var type = typeof(SaveManagerMonoBehaviour);
+		const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+		object Call(string method, params object[] args) => type.GetMethod(method, hidden).Invoke(reader, args);
+		string Encrypt(object value) => (string)Call("EncryptString", (value as SavableObject)?.ID ?? value?.ToString() ?? SaveManagerMonoBehaviour.NULL_ITEM_VALUE);
+		var savables = (List<SavableObject>)type.GetField("savableObjectsSO", hidden).GetValue(reader);
+		using var writer = new BinaryWriter(File.Create(path));
+		writer.Write(Encrypt(Season.Spring));
+		writer.Write(3725);
+		foreach (var savable in savables) writer.Write(Encrypt(savable));
+		foreach (var savable in savables)
+			foreach (var field in ((IEnumerable<AttributeFieldInfo>)Call("GetFieldsInfo", savable.GetType())).Reverse().Skip(1))
+			{
+				var value = field.Info.GetValue(savable);
+				if (field.Attr.CollectionMode == CollectionMode.Array && field.Attr.IsSavableObject)
+					foreach (var item in (object[])value) writer.Write(Encrypt(item));
+				else if (field.Attr.CollectionMode == CollectionMode.Array)
+				{
+					var buffer = (byte[])type.GetMethod("CreateBuffer", hidden).MakeGenericMethod(typeof(SavableObject)).Invoke(reader, new object[] { field.Info, savable });
+					writer.Write(buffer.Length);
+					writer.Write(buffer);
+				}
+				else if (field.Info.Name == "currentXP") writer.Write((float)(int)value);
+				else writer.Write(Encrypt(value));
+			}
+	}
+
+	[Fact]
+	public void ASaveOfTheOlderFormatIsOfferedLoadedThroughItsReaderAndSavedInTheCurrentFormat()
+	{
+		var folder = StartTests.NewFolder();
+		Boot(folder);
+		PlayerInfo.Instance.CurrentGold = 77;
+		PlayerInfo.Instance.Set("currentXP", 300);
+		SeasonManager.Instance.CurrentSeason = Season.Summer;
+		Functions.Instance.Set("checkOnBosses", new[] { new BossEntry().Set("BossName", "Parthax").Set("Set", true) });
+		Functions.Instance.Set("itemEntries", new[] { Entry("Lobby", "Chest", ItemBehaviour.PickUp).Set("Value", true) });
+		SpellbarManager.Instance.Set("spellBarIDS", new SpellComp[0]);
+		var oldSave = Path.Combine(folder, "StreamingAssets", "SaveSlot2.txt");
+		WriteOlderSave(oldSave);
+
+		Assert.Contains("LoadGameButton/Text: Load Game", StartTests.Play(folder, "wait 3", "press Space", "wait 3", "screen"));
+		Boot(folder);
+		Assert.Equal(0, PlayerInfo.Instance.CurrentGold);
+		UnitySingleton<SaveManagerMonoBehaviour>.Instance.Load(oldSave, 1); // as the load menu's slot 2 does
+
+		Assert.Equal(77, PlayerInfo.Instance.CurrentGold);
+		Assert.False(File.Exists(oldSave));
+		Boot(folder);
+		Assert.Equal(1, SaveManager.Instance._Saves.Single().SaveID);
+		SaveManager.Instance.Load(1);
+		Assert.Equal(77, PlayerInfo.Instance.CurrentGold);
+		Assert.Equal(300, PlayerInfo.Instance.CurrentExp);
+		Assert.Equal(Season.Summer, SeasonManager.Instance.CurrentSeason);
+		Assert.True(Functions.Instance.HasBeenPickedUp("Lobby", "Chest"));
+		Assert.True(Functions.Instance.CheckIfGoodOrEvilChoice("Parthax"));
 	}
 }
