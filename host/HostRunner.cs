@@ -29,7 +29,6 @@ public static class HostRunner
 		ResetGameStatics();
 		Directory.CreateDirectory(dataPath);
 		EngineHost.SetPersistentDataPath(Path.GetFullPath(dataPath));
-		HostAssets.Register();
 		HostScenes.Register();
 		SceneManager.sceneLoaded += (scene, mode) => output.WriteLine("scene loaded: " + scene.name);
 		EngineHost.LoadFirstScene(HostScenes.Boot);
@@ -55,6 +54,8 @@ public static class HostRunner
 				EngineHost.Step();
 				EngineHost.SetKey(Key(args[1]), false);
 				break;
+			case "hold" when args[1] == "pad": InControl.InControlHost.Hold(Control(args[2]), args.Length > 3 ? Num(args[3]) : 1f); break;
+			case "release" when args[1] == "pad": InControl.InControlHost.Hold(Control(args[2]), 0f); break;
 			case "hold": EngineHost.SetKey(Key(args[1]), true); break;
 			case "release": EngineHost.SetKey(Key(args[1]), false); break;
 			case "pad": Pad(args[1], args.Length > 2 ? Num(args[2]) : 1f); break;
@@ -70,11 +71,12 @@ public static class HostRunner
 
 	static float Num(string s) => float.Parse(s, Inv);
 	static KeyCode Key(string s) => Enum.Parse<KeyCode>(s, true);
+	static InControl.InputControlType Control(string s) => Enum.Parse<InControl.InputControlType>(s, true);
 
 	/// <summary>A gamepad control for one frame; the first use plugs the pad in.</summary>
 	static void Pad(string control, float value)
 	{
-		InControl.InControlHost.SetControl(Enum.Parse<InControl.InputControlType>(control, true), value);
+		InControl.InControlHost.SetControl(Control(control), value);
 		EngineHost.Step();
 		InControl.InControlHost.ClearFrame();
 	}

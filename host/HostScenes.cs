@@ -14,10 +14,13 @@ static partial class HostScenes
 		EngineHost.RegisterScene(Boot, MasterScene);
 		EngineHost.RegisterScene("IntroImage", IntroImage);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
+		EngineHost.RegisterScene("Lobby", Lobby);
 	}
 
 	static void MasterScene()
 	{
+		// The assets go in first, as the first scene starts: their prefabs then live with the persistent objects.
+		HostAssets.Register();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
@@ -29,7 +32,7 @@ static partial class HostScenes
 				new CursorVariation().Set("targetStyle", CursorStyle.Normal).Set("texture", Placeholder.Texture("CursorNormal")),
 				new CursorVariation().Set("targetStyle", CursorStyle.Interactable).Set("texture", Placeholder.Texture("CursorInteractable")),
 			}))
-			.Set("objectBuilder", new ObjectBuilder())
+			.Set("objectBuilder", new ObjectBuilder().Set("flyingLabelTextPrefab", FlyingLabel()))
 			.Set("transitionPrefab", Build.Prefab("Transition").Add<Transition>().Set("texture", Placeholder.Texture("TransitionBlack")))
 			.Set("_casting", HostAssets.Casting());
 
@@ -51,7 +54,16 @@ static partial class HostScenes
 		managers.Add<SteamAchievements>();
 		managers.Add<Overlay>();
 		managers.Add<SpecialFourStackRune>();
+		PlayerMachine();
 		PauseCanvas();
+	}
+
+	/// <summary>The pooled text that flies up from a point: damage, heals, pickups.</summary>
+	static FloatingText FlyingLabel()
+	{
+		var go = Build.Prefab("FlyingLabel");
+		go.Add<Text>();
+		return go.Add<FloatingText>();
 	}
 
 	/// <summary>The pause menu: MasterController hands itself to GameManager on Awake and hides.</summary>

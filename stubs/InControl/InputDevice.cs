@@ -13,12 +13,14 @@ namespace InControl
         public static readonly InputDevice Null = new InputDevice();
 
         internal readonly Dictionary<InputControlType, float> thisFrame = new Dictionary<InputControlType, float>();
+        internal readonly Dictionary<InputControlType, float> held = new Dictionary<InputControlType, float>();
 
         public void Vibrate(float intensity) { }
 
-        internal float GetValue(InputControlType control) => thisFrame.TryGetValue(control, out var v) ? v : 0f;
+        internal float GetValue(InputControlType control) =>
+            thisFrame.TryGetValue(control, out var v) || held.TryGetValue(control, out v) ? v : 0f;
 
-        public bool AnyButtonIsPressed => thisFrame.Any(kv => IsButton(kv.Key) && kv.Value != 0f);
+        public bool AnyButtonIsPressed => thisFrame.Concat(held).Any(kv => IsButton(kv.Key) && kv.Value != 0f);
 
         private static bool IsButton(InputControlType c) =>
             c >= InputControlType.Action1 || c == InputControlType.RightStickButton ||
@@ -48,18 +50,27 @@ namespace InControl
 
     /// <summary>
     /// Host-facing: what a plugged-in controller would give. Call ClearFrame after every frame, so one-frame
-    /// controls go back to rest.
+    /// controls go back to rest; held controls stay.
     /// </summary>
     public static class InControlHost
     {
         /// <summary>Sets a control of the first attached device (a device is attached if none is) for this frame.</summary>
-        public static void SetControl(InputControlType control, float value)
+        public static void SetControl(InputControlType control, float value) => Device(value).thisFrame[control] = value;
+
+        /// <summary>Holds a control of that device at value until it is held at 0.</summary>
+        public static void Hold(InputControlType control, float value)
+        {
+            if (value != 0f) Device(value).held[control] = value;
+            else Device(value).held.Remove(control);
+        }
+
+        static InputDevice Device(float value)
         {
             InputDevice device;
             if (InputManager.Devices.Count > 0) device = InputManager.Devices[0];
             else InputManager.Attach(device = new InputDevice());
-            device.thisFrame[control] = value;
             if (value != 0f) InputManager.activeDevice = device;
+            return device;
         }
 
         public static void ClearFrame()
