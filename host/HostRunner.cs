@@ -29,6 +29,7 @@ public static class HostRunner
 		ResetGameStatics();
 		Directory.CreateDirectory(dataPath);
 		EngineHost.SetPersistentDataPath(Path.GetFullPath(dataPath));
+		HostAssets.Register();
 		HostScenes.Register();
 		SceneManager.sceneLoaded += (scene, mode) => output.WriteLine("scene loaded: " + scene.name);
 		EngineHost.LoadFirstScene(HostScenes.Boot);

@@ -19,8 +19,6 @@ static partial class HostScenes
 
 	static void MasterScene()
 	{
-		// The assets go in first, as the first scene starts: their prefabs then live with the persistent objects.
-		HostAssets.Register();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
