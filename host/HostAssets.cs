@@ -33,7 +33,7 @@ static partial class HostAssets
 
 	public static List<ScriptableObjectManager> InfoManagers() => new()
 	{
-		So<SpellInfoManager>("SpellInfoManager"),
+		SpellInfo(),
 		So<EnemyInfoManager>("EnemyInfoManager"),
 	};
 
