@@ -17,4 +17,12 @@ static class Fields
 		}
 		throw new MissingFieldException(target.GetType().Name, field);
 	}
+
+	/// <summary>A serialized field's value, e.g. an event that the scene file wires but the game keeps internal.</summary>
+	public static T Get<T>(this object target, string field)
+	{
+		for (var t = target.GetType(); t != null; t = t.BaseType)
+			if (t.GetField(field, Flags) is FieldInfo f) return (T)f.GetValue(target);
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
 }

@@ -23,6 +23,8 @@ static partial class HostAssets
 			if (line.Length == 0 || line[0] == '#') continue;
 			var tab = line.IndexOf('\t');
 			var mark = Enum.Parse<TextMarker>(line[..tab]);
+			// Topics' blocks are merged as a union, so a row two topics read may come twice: the first one counts.
+			if (texts.Exists(t => t.Mark == mark)) continue;
 			texts.Add(new MarkedText(mark).AddText(Languages.SettingsEnglish, line[(tab + 1)..].Replace("\\n", "\n")));
 		}
 		return So<LocalizationKit>("TextHandler").Set("text", texts);
@@ -34,7 +36,7 @@ static partial class HostAssets
 	public static List<ScriptableObjectManager> InfoManagers() => new()
 	{
 		So<SpellInfoManager>("SpellInfoManager"),
-		So<EnemyInfoManager>("EnemyInfoManager"),
+		EnemyInfos(),
 	};
 
 	/// <summary>The save-tracked assets that SaveManagerMonoBehaviour sets up on Start.</summary>

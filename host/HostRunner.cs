@@ -134,6 +134,11 @@ public static class HostRunner
 			else if (first) initial[f] = value;
 			else if (initial.TryGetValue(f, out var start)) f.SetValue(null, start);
 		}
+		// An explicit static constructor (UnityObjectPool's subscribes to sceneUnloaded) runs once a process: from the
+		// second boot on it runs again, as in a fresh process.
+		foreach (var t in types.Where(t => t.TypeInitializer != null && !t.Attributes.HasFlag(TypeAttributes.BeforeFieldInit)))
+			if (first) System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			else t.TypeInitializer.Invoke(null, null);
 	}
 	static Dictionary<FieldInfo, object> initial;
 

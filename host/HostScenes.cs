@@ -14,10 +14,15 @@ static partial class HostScenes
 		EngineHost.RegisterScene(Boot, MasterScene);
 		EngineHost.RegisterScene("IntroImage", IntroImage);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
+		EngineHost.RegisterScene("Loading", Loading);
+		EngineHost.RegisterScene("Arena", Arena);
+		EngineHost.RegisterScene("RewardRoom", RewardRoom);
 	}
 
 	static void MasterScene()
 	{
+		HostAssets.MakeEnemies();
+		HostAssets.Challenges();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
@@ -52,6 +57,7 @@ static partial class HostScenes
 		managers.Add<Overlay>();
 		managers.Add<SpecialFourStackRune>();
 		PauseCanvas();
+		HostAssets.EnemyMachines();
 	}
 
 	/// <summary>The pause menu: MasterController hands itself to GameManager on Awake and hides.</summary>

@@ -1,8 +1,10 @@
 // Stand-in for the A* Pathfinding Project: AIPath, the path-following mover, as this game modified it
 // (the `targets` list and the `OnReachedTarget` event are the game's own additions). No graph is searched:
 // the object goes in a straight line toward the nearest of its targets at `speed` while `canMove`;
-// `canSearch` off keeps the last chosen destination. Declared in the global namespace, where callers
-// without `using Pathfinding` (Enemy.cs) find it.
+// `canSearch` off keeps the last chosen destination. Nothing in the game's code gives an enemy its targets,
+// so the game's modified AIPath does: on an object tagged Enemy whose target list is empty, the target is the
+// object tagged Player. Declared in the global namespace, where callers without `using Pathfinding` (Enemy.cs)
+// find it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,6 +49,11 @@ public class AIPath : MonoBehaviour
         Vector2? best = null;
         float bestDist = float.MaxValue;
         if (targets == null) return null;
+        if (targets.Count == 0 && CompareTag("Enemy"))
+        {
+            var player = GameObject.FindGameObjectWithTag("Player");
+            return player == null ? (Vector2?)null : player.transform.position;
+        }
         foreach (var t in targets)
         {
             if (t == null || !t.gameObject.activeInHierarchy) continue;
