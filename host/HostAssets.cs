@@ -35,7 +35,7 @@ static partial class HostAssets
 
 	public static List<ScriptableObjectManager> InfoManagers() => new()
 	{
-		So<SpellInfoManager>("SpellInfoManager"),
+		SpellInfo(),
 		EnemyInfos(),
 	};
 

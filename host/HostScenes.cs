@@ -14,6 +14,7 @@ static partial class HostScenes
 		EngineHost.RegisterScene(Boot, MasterScene);
 		EngineHost.RegisterScene("IntroImage", IntroImage);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
+		EngineHost.RegisterScene("Lobby", Lobby);
 		EngineHost.RegisterScene("Loading", Loading);
 		EngineHost.RegisterScene("Arena", Arena);
 		EngineHost.RegisterScene("RewardRoom", RewardRoom);
@@ -34,7 +35,7 @@ static partial class HostScenes
 				new CursorVariation().Set("targetStyle", CursorStyle.Normal).Set("texture", Placeholder.Texture("CursorNormal")),
 				new CursorVariation().Set("targetStyle", CursorStyle.Interactable).Set("texture", Placeholder.Texture("CursorInteractable")),
 			}))
-			.Set("objectBuilder", new ObjectBuilder())
+			.Set("objectBuilder", new ObjectBuilder().Set("flyingLabelTextPrefab", FlyingLabel()))
 			.Set("transitionPrefab", Build.Prefab("Transition").Add<Transition>().Set("texture", Placeholder.Texture("TransitionBlack")))
 			.Set("_casting", HostAssets.Casting());
 
@@ -56,8 +57,17 @@ static partial class HostScenes
 		managers.Add<SteamAchievements>();
 		managers.Add<Overlay>();
 		managers.Add<SpecialFourStackRune>();
+		PlayerMachine();
 		PauseCanvas();
 		HostAssets.EnemyMachines();
+	}
+
+	/// <summary>The pooled text that flies up from a point: damage, heals, pickups.</summary>
+	static FloatingText FlyingLabel()
+	{
+		var go = Build.Prefab("FlyingLabel");
+		go.Add<Text>();
+		return go.Add<FloatingText>();
 	}
 
 	/// <summary>The pause menu: MasterController hands itself to GameManager on Awake and hides.</summary>
