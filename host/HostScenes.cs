@@ -15,10 +15,15 @@ static partial class HostScenes
 		EngineHost.RegisterScene("IntroImage", IntroImage);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
 		EngineHost.RegisterScene("Lobby", Lobby);
+		EngineHost.RegisterScene("Loading", Loading);
+		EngineHost.RegisterScene("Arena", Arena);
+		EngineHost.RegisterScene("RewardRoom", RewardRoom);
 	}
 
 	static void MasterScene()
 	{
+		HostAssets.MakeEnemies();
+		HostAssets.Challenges();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
@@ -54,6 +59,7 @@ static partial class HostScenes
 		managers.Add<SpecialFourStackRune>();
 		PlayerMachine();
 		PauseCanvas();
+		HostAssets.EnemyMachines();
 	}
 
 	/// <summary>The pooled text that flies up from a point: damage, heals, pickups.</summary>
