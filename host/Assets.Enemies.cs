@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,6 +28,9 @@ static partial class HostAssets
 	/// <summary>Builds every kind; called once per boot by the MasterScene builder, before the managers that read them.</summary>
 	public static void MakeEnemies()
 	{
+		sharedStates.Clear();
+		// Every controller's states beside its own; the status states that spells lead to join this list, once per boot.
+		commonStates = new List<State> { State<EnemyTargeting>(), State<EnemyDeath>() };
 		var effect = Build.Prefab("EnemySpawnEffect");
 		Placeholder.Animator(effect, "EnemySpawnEffect", "Spawn");
 		EnemySpawnEffect = effect.Add<EnemySpawnFade>().Set("targetSprite", effect.Add<SpriteRenderer>());
@@ -38,6 +42,7 @@ static partial class HostAssets
 					.Set("attackAnimationTime", 0.6f).Set("attackAnimationDamageDelay", 0.3f).Set("deathAnimationTime", 0.5f),
 				Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>()),
 		};
+		Enemies.AddRange(SeasonKinds());
 	}
 
 	/// <summary>The MasterScene's EnemyMachines root: one machine per kind, so enemies made from the Loading scene on find theirs.</summary>
@@ -67,7 +72,17 @@ static partial class HostAssets
 
 	static EnemySpawning Spawning(float seconds) => State<EnemySpawning>().Set("immobalizedTime", seconds).Set("enemySpawnPrefab", EnemySpawnEffect);
 
-	static T State<T>() where T : State => So<T>(typeof(T).Name);
+	/// <summary>
+	/// The one asset of a state type that every controller naming it shares, as the engine project's controllers point at
+	/// one state asset: the states keep their enemies in dictionaries and other states compare with their static Instance.
+	/// </summary>
+	static T State<T>() where T : State
+	{
+		if (!sharedStates.TryGetValue(typeof(T), out var state)) sharedStates[typeof(T)] = state = So<T>(typeof(T).Name);
+		return (T)state;
+	}
+	static readonly Dictionary<System.Type, State> sharedStates = new();
+	static List<State> commonStates;
 
 	/// <summary>A kind: its controller asset with these states and its prefab, tagged Enemy, with what Enemy.Start and the states read.</summary>
 	static EnemyKind Kind(MachineMarker mark, string name, EnemyInfo info, params State[] states)
@@ -88,7 +103,7 @@ static partial class HostAssets
 		return new EnemyKind
 		{
 			Mark = mark,
-			Controller = So<EnemyController>(name + "Controller").Set("allowedStates", new List<State>(states)),
+			Controller = So<EnemyController>(name + "Controller").Set("allowedStates", new List<State>(states).Concat(commonStates).ToList()),
 			Prefab = enemy,
 			Info = info.Set("enemyInfoMark", mark),
 		};

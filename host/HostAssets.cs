@@ -35,7 +35,7 @@ static partial class HostAssets
 
 	public static List<ScriptableObjectManager> InfoManagers() => new()
 	{
-		SpellInfo(),
+		EnemySpellRows(SpellInfo()),
 		EnemyInfos(),
 	};
 
