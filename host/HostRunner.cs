@@ -50,10 +50,11 @@ public static class HostRunner
 		switch (args[0])
 		{
 			case "wait": EngineHost.RunFor(Num(args[1])); break;
-			case "press":
+			case "press": // down for a frame, up for a frame, so presses in a row are each a new press
 				EngineHost.SetKey(Key(args[1]), true);
 				EngineHost.Step();
 				EngineHost.SetKey(Key(args[1]), false);
+				EngineHost.Step();
 				break;
 			case "hold" when args[1] == "pad": InControl.InControlHost.Hold(Control(args[2]), args.Length > 3 ? Num(args[3]) : 1f); break;
 			case "release" when args[1] == "pad": InControl.InControlHost.Hold(Control(args[2]), 0f); break;

@@ -15,6 +15,7 @@ static partial class HostScenes
 		EngineHost.RegisterScene("IntroImage", IntroImage);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
 		EngineHost.RegisterScene("Lobby", Lobby);
+		EngineHost.RegisterScene("TutScene", () => { }); // a placeholder until the tutorial's builder, so TakeTut's transition ends
 	}
 
 	static void MasterScene()
@@ -87,54 +88,5 @@ static partial class HostScenes
 		canvas.Child("IntroImage").Add<Image>().sprite = Placeholder.Sprite("IntroImage");
 		canvas.LocalizedText("PressAnyButton", TextMarker.PressAnyButton);
 		Build.Root("AnyKeyNewScene").Add<AnyKeyNewScene>();
-	}
-
-	/// <summary>The menu book: new game, load, settings, quit.</summary>
-	static void MainMenu()
-	{
-		var root = Build.Root("MenuCanvas");
-		root.Add<Canvas>();
-		var menu = root.Add<MenuController>();
-		var book = root.Child("Book");
-		book.Add<SpriteRenderer>().sprite = Placeholder.Sprite("MenuBook");
-		var list = root.Child("MainMenuList");
-		var buttonList = list.Add<ButtonList>().Set("isMainMenu", true).Set("leftStickReading", list.Add<LeftStickUIMovement>());
-		var buttons = new List<Button>();
-		foreach (var (name, mark, click) in new[]
-		{
-			("NewGameButton", TextMarker.NewGame, "NewGame"), ("LoadGameButton", TextMarker.LoadGame, "LoadGame"),
-			("SettingsButton", TextMarker.Settings, "Settings"), ("QuitButton", TextMarker.Quit, "Quit"),
-		})
-		{
-			var go = list.Child(name);
-			var button = go.Add<Button>();
-			EngineHost.AddPersistentListener(button.onClick, menu, click);
-			if (mark == TextMarker.LoadGame) go.Add<LoadGameButton>();
-			go.Add<AddToButtonContainer>().Set("container", buttonList).Set("button", button).Set("priority", buttons.Count);
-			go.LocalizedText("Text", mark);
-			buttons.Add(button);
-		}
-		var decorations = new List<GameObject>();
-		for (int i = 0; i < 6; i++) decorations.Add(root.Child("MenuDecoration" + i, false));
-		var flame = root.Child("BookFlame", false);
-		Placeholder.Animator(flame, "BookFlame", "Flame");
-		decorations.Add(flame);
-		var settingsMenu = root.Child("SettingsMenu", false);
-		menu.Set("menuButtons", buttons)
-			.Set("canvasParent", root.transform)
-			.Set("bookMaterials", new List<Material>())
-			.Set("objectsToHideFromStart", decorations)
-			.Set("bookAnimator", Placeholder.Animator(book, "MenuBook", "IdleBookAnimation"))
-			.Set("introText", root.Child("IntroText", false))
-			.Set("introImage", root.Child("IntroImage", false))
-			.Set("settingsMenu", settingsMenu)
-			.Set("settingsPanel", settingsMenu.Child("SettingsPanel"))
-			.Set("controlsPanel", settingsMenu.Child("ControlsPanel", false))
-			.Set("languageSelect", root.Child("LanguageSelect", false))
-			.Set("loadMenu", root.Child("LoadMenu", false))
-			.Set("buttonsForNewGame", new Button[0])
-			.Set("rightBumber", root.Child("RightBumper", false))
-			.Set("leftBumber", root.Child("LeftBumper", false))
-			.Set("mainMenuList", buttonList);
 	}
 }

@@ -300,12 +300,13 @@ public class GameManager : UnitySingleton<GameManager>
 	}
 
 	/// <summary>
-	/// Returns season, spell bar and player progress to a fresh-game state. Each spell and rune
-	/// loses its Unlocked flag before its slot is nulled, otherwise the item would stay flagged
-	/// unlocked with no slot pointing to it.
+	/// Returns every save-tracked asset (level, gold, potions and the rest), then season, spell bar
+	/// and player progress to a fresh-game state. Each spell and rune loses its Unlocked flag before
+	/// its slot is nulled, otherwise the item would stay flagged unlocked with no slot pointing to it.
 	/// </summary>
 	private void ResetInfo()
     {
+		UnitySingleton<SaveManagerMonoBehaviour>.Instance.NewGame();
 		SeasonManager.Instance.ReachInSeason = 1;
 		SeasonManager.Instance.CurrentSeason = Season.Spring;
 		SeasonManager.Instance.LastChosenSeason = Season.Spring;

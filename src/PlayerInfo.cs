@@ -133,6 +133,15 @@ public sealed class PlayerInfo : SavableObject, ISetInstance
     }
 
    
+    /// <summary>
+    /// A new game's time played counts from now, not from the start of the session.
+    /// </summary>
+    public override void NewGame()
+    {
+        base.NewGame();
+        timeAtLastSave = Time.realtimeSinceStartup;
+    }
+
     public void getSaveFileIndex(bool exist)
     {        
         this.exist = exist;        

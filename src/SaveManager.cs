@@ -34,9 +34,17 @@ public class SaveManager : RSingletonSO<SaveManager>
         _Saves = File.Exists(SavePath) ? JsonDataWrapper.FromJson(SavePath)._Saves : new List<SavedData>();
     }
 
+    /// <summary>
+    /// The active save takes its slot's place in the list, then every save is written.
+    /// </summary>
     public void StartSave()
     {
         BeforeSaving?.Invoke();
+        _Saves.RemoveAll(s => s.SaveID == ActiveSave.SaveID && s != ActiveSave);
+        if (!_Saves.Contains(ActiveSave))
+        {
+            _Saves.Add(ActiveSave);
+        }
         Write();
     }
 
@@ -47,16 +55,17 @@ public class SaveManager : RSingletonSO<SaveManager>
     }
 
     /// <summary>
-    /// Makes the slot's save active, creating it if the slot is empty. Nothing is loaded or written.
+    /// Makes a new save for the slot the active one; nothing is loaded. An empty slot takes it at once and it is
+    /// written; a taken slot keeps its old save until the new one is saved, so declining to overwrite leaves it.
     /// </summary>
     public void CreateSave(int slot, out bool existed)
     {
-        ActiveSave = _Saves.Find(s => s.SaveID == slot);
-        existed = ActiveSave != null;
+        existed = _Saves.Exists(s => s.SaveID == slot);
+        ActiveSave = new SavedData { SaveID = slot };
         if (!existed)
         {
-            ActiveSave = new SavedData { SaveID = slot };
             _Saves.Add(ActiveSave);
+            Write();
         }
     }
 

@@ -125,6 +125,17 @@ public class SaveManagerMonoBehaviour : UnitySingleton<SaveManagerMonoBehaviour>
        
     }
     
+    /// <summary>
+    /// A new game: every save-tracked asset goes back to the values it had when the game started.
+    /// </summary>
+    public void NewGame()
+    {
+        for (int i = 0; i < savableObjectsSO.Count; i++)
+        {
+            savableObjectsSO[i].NewGame();
+        }
+    }
+
     public void ShowSave()
     {
         if(GameManager.Player != null)

@@ -53,6 +53,10 @@ namespace UnityEngine
         public static void AddPersistentListener(UnityEventBase unityEvent, Object target, string methodName) =>
             unityEvent.m_PersistentCalls.Add(new UnityEventBase.PersistentCall { target = target, methodName = methodName });
 
+        // The same with a constant argument (int, float, bool, string or an Object), passed on each call.
+        public static void AddPersistentListener(UnityEventBase unityEvent, Object target, string methodName, object argument) =>
+            unityEvent.m_PersistentCalls.Add(new UnityEventBase.PersistentCall { target = target, methodName = methodName, hasArgument = true, argument = argument });
+
         static PointerEventData Press(GameObject go, EventSystem system)
         {
             var e = new PointerEventData(system) { position = go.transform.position };

@@ -42,7 +42,7 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        static readonly List<EventSystem> systems = new List<EventSystem>();
+        internal static readonly List<EventSystem> systems = new List<EventSystem>();
         public static EventSystem current => systems.Count > 0 ? systems[0] : null;
 
         GameObject selected;

@@ -1,7 +1,8 @@
 // Stand-in for the engine (UnityEngine): UnityEvent and UnityAction. Listeners added in code are not serialized,
 // so a clone made by Instantiate starts without them, as in the engine. Persistent calls (what the editor wires:
-// a target object and a public method name, added through EngineHost.AddPersistentListener) are serialized
-// data, so Instantiate copies them and points them at the cloned target.
+// a target object, a public method name and, if the editor set one, a constant argument: int, float, bool, string or
+// Object; added through EngineHost.AddPersistentListener) are serialized data, so Instantiate copies them and points
+// them at the cloned target.
 using System;
 using System.Collections.Generic;
 
@@ -14,17 +15,25 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [Serializable]
-        internal class PersistentCall { public Object target; public string methodName; }
+        internal class PersistentCall { public Object target; public string methodName; public bool hasArgument; public object argument; }
 
         internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
-        // The named public method with no parameter, or with one taking the event's argument.
+        // The named public method with no parameter, or with one taking the event's argument; with a constant argument,
+        // the method taking that argument's type, called with it.
         protected void InvokePersistent(object[] args)
         {
             foreach (var call in m_PersistentCalls.ToArray())
             {
                 if (call.target == null) continue;
+                if (call.hasArgument)
+                {
+                    var constant = call.target.GetType().GetMethod(call.methodName, new[] { call.argument?.GetType() ?? typeof(Object) })
+                        ?? throw new MissingMethodException(call.target.GetType().Name, call.methodName);
+                    constant.Invoke(call.target, new[] { call.argument });
+                    continue;
+                }
                 var m = call.target.GetType().GetMethod(call.methodName, Array.ConvertAll(args, a => a?.GetType() ?? typeof(object)))
                     ?? call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes);
                 if (m == null) throw new MissingMethodException(call.target.GetType().Name, call.methodName);
