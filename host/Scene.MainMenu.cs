@@ -60,7 +60,7 @@ static partial class HostScenes
 	}
 
 	/// <summary>A labelled button in a button list, calling its methods in order when clicked.</summary>
-	static Button MenuButton(GameObject parent, string name, TextMarker mark, ButtonContainer container, int priority)
+	static Button MainMenuButton(GameObject parent, string name, TextMarker mark, ButtonContainer container, int priority)
 	{
 		var go = parent.Child(name);
 		go.Add<Image>();
@@ -70,13 +70,13 @@ static partial class HostScenes
 		return button;
 	}
 
-	static ButtonList List(GameObject go) => go.Add<ButtonList>().Set("leftStickReading", go.Add<LeftStickUIMovement>());
+	static ButtonList ButtonListOn(GameObject go) => go.Add<ButtonList>().Set("leftStickReading", go.Add<LeftStickUIMovement>());
 
 	/// <summary>The three save slots: each shows its season and time played, and loads or starts a game.</summary>
 	static GameObject LoadMenu(GameObject root, MenuController menu, out Button[] slots)
 	{
 		var go = root.Child("LoadMenu", false);
-		var slotList = List(go);
+		var slotList = ButtonListOn(go);
 		var loading = go.Add<GameLoading>();
 		slots = new Button[3];
 		var seasons = new Text[3];
@@ -84,7 +84,7 @@ static partial class HostScenes
 		var lastSaves = new Text[3];
 		for (int i = 0; i < 3; i++)
 		{
-			slots[i] = MenuButton(go, "Slot" + i, TextMarker.SaveSlot1 + i, slotList, i);
+			slots[i] = MainMenuButton(go, "Slot" + i, TextMarker.SaveSlot1 + i, slotList, i);
 			EngineHost.AddPersistentListener(slots[i].onClick, loading, "LoadIndex", i);
 			EngineHost.AddPersistentListener(slots[i].onClick, loading, "NewGameIndex", i);
 			seasons[i] = slots[i].gameObject.Child("Season").Add<Text>();
@@ -100,7 +100,7 @@ static partial class HostScenes
 	static GameObject GameModePanel(GameObject root, GameLoading loading, Button[] slots)
 	{
 		var go = root.Child("GameModePanel", false);
-		var modeList = List(go);
+		var modeList = ButtonListOn(go);
 		go.LocalizedText("Title", TextMarker.GameModeDesc);
 		go.Add<GameModeText>().Set("_easyTextDesc", go.Child("EasyDesc").Add<Text>())
 			.Set("normalText", go.Child("NormalDesc").Add<Text>()).Set("hardcoreText", go.Child("HardcoreDesc").Add<Text>());
@@ -112,7 +112,7 @@ static partial class HostScenes
 			("HardcoreButton", TextMarker.GameModeHardCoreButton, false, true),
 		})
 		{
-			var button = MenuButton(go, name, mark, modeList, priority++);
+			var button = MainMenuButton(go, name, mark, modeList, priority++);
 			EngineHost.AddPersistentListener(button.onClick, PlayerInfo.Instance, "SetXpBoost", boost);
 			EngineHost.AddPersistentListener(button.onClick, PlayerInfo.Instance, "SetPermaDeeath", permaDeath);
 		}
@@ -124,10 +124,10 @@ static partial class HostScenes
 	static GameObject OverwritePopUp()
 	{
 		var go = Build.Prefab("PopUp");
-		var list = List(go);
+		var list = ButtonListOn(go);
 		go.LocalizedText("Warning", TextMarker.FileDeletionWarning);
-		MenuButton(go, "YesButton", TextMarker.YesButton, list, 0);
-		MenuButton(go, "NoButton", TextMarker.NoButton, list, 1);
+		MainMenuButton(go, "YesButton", TextMarker.YesButton, list, 0);
+		MainMenuButton(go, "NoButton", TextMarker.NoButton, list, 1);
 		return go;
 	}
 
@@ -138,18 +138,18 @@ static partial class HostScenes
 		var marks = new[] { TextMarker.IntroLine1, TextMarker.IntroLine2, TextMarker.IntroLine3, TextMarker.IntroLine4, TextMarker.IntroLine5 };
 		var dialogue = new Dialogue().Set("markers", marks);
 		var writer = go.Add<TextWriter>().Set("textDialogues", new List<Dialogue> { dialogue }).Set("textUI", go.Child("Text").Add<Text>())
-			.Set("storyimages", marks.Select(m => StoryImage(go, m)).ToArray());
+			.Set("storyimages", marks.Select(m => IntroStoryImage(go, m)).ToArray());
 		var takeTut = go.Child("TakeTut", false);
 		var intro = go.Add<IntroController>().Set("controller", menu).Set("textWriter", writer).Set("takeTut", takeTut);
 		EngineHost.AddPersistentListener(dialogue.ChallengeEvent, intro, "CheckIfSKipped");
-		var choice = List(takeTut);
+		var choice = ButtonListOn(takeTut);
 		takeTut.LocalizedText("Question", TextMarker.TutorialParticipation);
-		EngineHost.AddPersistentListener(MenuButton(takeTut, "TakeTutButton", TextMarker.YesButton, choice, 0).onClick, intro, "TakeTut");
-		EngineHost.AddPersistentListener(MenuButton(takeTut, "NoTutButton", TextMarker.NoButton, choice, 1).onClick, intro, "NoTut");
+		EngineHost.AddPersistentListener(MainMenuButton(takeTut, "TakeTutButton", TextMarker.YesButton, choice, 0).onClick, intro, "TakeTut");
+		EngineHost.AddPersistentListener(MainMenuButton(takeTut, "NoTutButton", TextMarker.NoButton, choice, 1).onClick, intro, "NoTut");
 		return go;
 	}
 
-	static GameObject StoryImage(GameObject parent, TextMarker line)
+	static GameObject IntroStoryImage(GameObject parent, TextMarker line)
 	{
 		var go = parent.Child("Story" + line, false);
 		go.Add<Image>().sprite = Placeholder.Sprite("Story" + line);

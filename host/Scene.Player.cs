@@ -19,16 +19,16 @@ static partial class HostScenes
 		go.Add<Rigidbody2D>().gravityScale = 0;
 		go.Add<CapsuleCollider2D>();
 		Placeholder.Animator(go, "Player", "IdleFront", "IdleBack", "IdleRight", "WalkFront", "WalkBack", "WalkRight");
-		go.Add<Character>().Set("player", true).Set("facingRight", true);
+		go.Add<Character>().Set("player", true);
 		go.Add<CameraFocus>();
 		// Exactly two children: the teleport-in effect is parented to the player only while it has two.
 		var shadow = go.Child("Shadow", false);
 		var dash = go.Child("DashReference", false);
 		go.Add<Player>()
 			.Set("targetMachine", MachineMarker.Player)
-			.Set("playerUIPrefab", hud == null ? hud = Hud() : hud)
-			.Set("playerTelporterIn", Teleporter("PlayerTeleporterIn"))
-			.Set("playerteleporterOut", Teleporter("PlayerTeleporterOut"))
+			.Set("playerUIPrefab", hudPrefab == null ? hudPrefab = Hud() : hudPrefab)
+			.Set("playerTelporterIn", PlayerTeleporter("PlayerTeleporterIn"))
+			.Set("playerteleporterOut", PlayerTeleporter("PlayerTeleporterOut"))
 			.Set("playerDashReference", dash)
 			.Set("shadow", shadow.transform)
 			.Set("manaRegTime", 0.5f)
@@ -39,10 +39,10 @@ static partial class HostScenes
 			.Set("damageMaterial", new Material { name = "PlayerDamage" });
 		return go;
 	}
-	static PlayerUI hud;
+	static PlayerUI hudPrefab;
 
 	/// <summary>The teleport effect at the player's feet: a blank animation that removes itself.</summary>
-	static GameObject Teleporter(string name)
+	static GameObject PlayerTeleporter(string name)
 	{
 		var go = Build.Prefab(name);
 		Placeholder.Animator(go, name, "Teleport");
@@ -70,7 +70,7 @@ static partial class HostScenes
 		return ui;
 	}
 
-	static RectTransform Bar(GameObject parent, string name, float width, float height)
+	static RectTransform HudBar(GameObject parent, string name, float width, float height)
 	{
 		var rect = parent.Child(name).Add<RectTransform>();
 		rect.sizeDelta = new Vector2(width, height);
@@ -79,9 +79,9 @@ static partial class HostScenes
 
 	/// <summary>Health, mana and arch-spell charge: the bars' full widths are read on Start.</summary>
 	static void HudBars(GameObject root, PlayerUI ui) => ui
-		.Set("hpBar", Bar(root, "HealthBar", 100, 10))
-		.Set("manaBar", Bar(root, "ManaBar", 100, 10))
-		.Set("archSpellCharge", Bar(root, "ArchSpellCharge", 5, 0));
+		.Set("hpBar", HudBar(root, "HealthBar", 100, 10))
+		.Set("manaBar", HudBar(root, "ManaBar", 100, 10))
+		.Set("archSpellCharge", HudBar(root, "ArchSpellCharge", 5, 0));
 
 	static void HudGold(GameObject root, PlayerUI ui)
 	{
@@ -110,13 +110,13 @@ static partial class HostScenes
 			.Set("spellSpawnPoint3", bar.Child("SpellSpawnPoint3"))
 			.Set("spellSpawnPoint4", bar.Child("SpellSpawnPoint4"))
 			.Set("archspellLocation", bar.Child("ArchSpellLocation"))
-			.Set("spellBarItemPrefab", SpellBarItem())
+			.Set("spellBarItemPrefab", HudSpellBarItem())
 			.Set("spellOverlayPrefab", Placeholder.Animator(Build.Prefab("SpellOverlay"), "SpellOverlay", "Cooldown"))
 			.Set("castingIndicatorPrefab", Placeholder.Animator(Build.Prefab("CastingIndicator"), "CastingIndicator", "Channel"));
 	}
 
 	/// <summary>A spell-bar slot: the button, the spell icon, the selection highlight and the element icon.</summary>
-	static SpellBarItem SpellBarItem()
+	static SpellBarItem HudSpellBarItem()
 	{
 		var go = Build.Prefab("SpellBarItem");
 		go.Add<Image>();
@@ -141,11 +141,11 @@ static partial class HostScenes
 	static void HudPotions(GameObject root, PlayerUI ui)
 	{
 		ui.Set("potionSpawn", new List<GameObject> { root.Child("HealthPotionSpawn"), root.Child("ManaPotionSpawn") })
-			.Set("healthPotionUIPrefab", Potion("HealthPotionUI", true))
-			.Set("manaPotionUIPrefab", Potion("ManaPotionUI", false));
+			.Set("healthPotionUIPrefab", HudPotion("HealthPotionUI", true))
+			.Set("manaPotionUIPrefab", HudPotion("ManaPotionUI", false));
 	}
 
-	static PotionUI Potion(string name, bool health)
+	static PotionUI HudPotion(string name, bool health)
 	{
 		var go = Build.Prefab(name);
 		go.Add<Image>().sprite = Placeholder.Sprite(name);
