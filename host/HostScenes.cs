@@ -16,10 +16,15 @@ static partial class HostScenes
 		EngineHost.RegisterScene("MainMenu", MainMenu);
 		EngineHost.RegisterScene("Lobby", Lobby);
 		EngineHost.RegisterScene("TutScene", () => { }); // a placeholder until the tutorial's builder, so TakeTut's transition ends
+		EngineHost.RegisterScene("Loading", Loading);
+		EngineHost.RegisterScene("Arena", Arena);
+		EngineHost.RegisterScene("RewardRoom", RewardRoom);
 	}
 
 	static void MasterScene()
 	{
+		HostAssets.MakeEnemies();
+		HostAssets.Challenges();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
@@ -55,6 +60,7 @@ static partial class HostScenes
 		managers.Add<SpecialFourStackRune>();
 		PlayerMachine();
 		PauseCanvas();
+		HostAssets.EnemyMachines();
 	}
 
 	/// <summary>The pooled text that flies up from a point: damage, heals, pickups.</summary>
@@ -78,6 +84,7 @@ static partial class HostScenes
 			.Set("settingPanel", settingPanel)
 			.Set("settings", settingPanel.Child("Settings"))
 			.Set("controllerPanel", settingPanel.Child("ControllerPanel", false));
+		SettingsPanel(settingPanel.transform, "Settings", "ControllerPanel", root.GetComponent<MasterController>(), "CloseSettings");
 	}
 
 	/// <summary>The first picture: any key or button goes on to the main menu.</summary>

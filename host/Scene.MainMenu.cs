@@ -57,6 +57,7 @@ static partial class HostScenes
 			.Set("rightBumber", root.Child("RightBumper", false))
 			.Set("leftBumber", root.Child("LeftBumper", false))
 			.Set("mainMenuList", buttonList);
+		SettingsPanel(settingsMenu.transform, "SettingsPanel", "ControlsPanel", menu, "Back");
 	}
 
 	/// <summary>A labelled button in a button list, calling its methods in order when clicked.</summary>

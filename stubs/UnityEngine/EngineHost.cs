@@ -17,7 +17,8 @@ namespace UnityEngine
             Input.Reset();
             Application.Reset();
             Screen.Reset();
-            EventSystems.EventSystem.systems.Clear();
+            EventSystems.EventSystem.Reset();
+            hovered = null;
         }
 
         // The builder makes the scene's objects as the scene file would.

@@ -42,7 +42,7 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        internal static readonly List<EventSystem> systems = new List<EventSystem>();
+        static readonly List<EventSystem> systems = new List<EventSystem>();
         public static EventSystem current => systems.Count > 0 ? systems[0] : null;
 
         GameObject selected;
@@ -51,6 +51,7 @@ namespace UnityEngine.EventSystems
 
         void OnEnable() => systems.Add(this);
         void OnDisable() => systems.Remove(this);
+        internal static void Reset() => systems.Clear();
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 
