@@ -35,10 +35,10 @@ public class JotunnSlam : EnemySpecialAttack
             // Integer overload: picks a whole-degree offset from -44 to 43, so the cross is
             // rotated randomly each time.
             float angleOffset = Random.Range(-44, 44);
-            iceShards.CastSpell(user.transform.position, directionVector.Rotate(angleOffset), user, user.transform);
-            iceShards.CastSpell(user.transform.position, directionVector.Rotate(90 + angleOffset), user, user.transform);
-            iceShards.CastSpell(user.transform.position, directionVector.Rotate(180 + angleOffset), user, user.transform);
-            iceShards.CastSpell(user.transform.position, directionVector.Rotate(270 + angleOffset), user, user.transform);
+            iceShards.CastSpell(user.transform.position, user.transform.Pos2D() + directionVector.Rotate(angleOffset), user, user.transform);
+            iceShards.CastSpell(user.transform.position, user.transform.Pos2D() + directionVector.Rotate(90 + angleOffset), user, user.transform);
+            iceShards.CastSpell(user.transform.position, user.transform.Pos2D() + directionVector.Rotate(180 + angleOffset), user, user.transform);
+            iceShards.CastSpell(user.transform.position, user.transform.Pos2D() + directionVector.Rotate(270 + angleOffset), user, user.transform);
             //Set can attack so this does not execute immediately and attack more than once
             user.CanAttack = false;
             if (MasterAudio.IsSoundGroupPlaying("Frost_Giant_SA_1") == false)

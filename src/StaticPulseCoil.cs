@@ -21,10 +21,10 @@ public class StaticPulseCoil : EnemyStates, IAdditiveState<Enemy>
             float randomRotationOfStaticPoints = Random.Range(-44, 44);
             // Four bolts 90° apart, sharing one random offset, so the cross pattern stays intact
             // while its angle changes each pulse.
-            staticSpell.CastSpell(user.transform.position, vector2.Rotate(45.00f + randomRotationOfStaticPoints), user, user.transform);
-            staticSpell.CastSpell(user.transform.position, vector2.Rotate(135.00f + randomRotationOfStaticPoints), user, user.transform);
-            staticSpell.CastSpell(user.transform.position, vector2.Rotate(225.00f + randomRotationOfStaticPoints), user, user.transform);
-            staticSpell.CastSpell(user.transform.position, vector2.Rotate(315.00f + randomRotationOfStaticPoints), user, user.transform);
+            staticSpell.CastSpell(user.transform.position, user.transform.Pos2D() + vector2.Rotate(45.00f + randomRotationOfStaticPoints), user, user.transform);
+            staticSpell.CastSpell(user.transform.position, user.transform.Pos2D() + vector2.Rotate(135.00f + randomRotationOfStaticPoints), user, user.transform);
+            staticSpell.CastSpell(user.transform.position, user.transform.Pos2D() + vector2.Rotate(225.00f + randomRotationOfStaticPoints), user, user.transform);
+            staticSpell.CastSpell(user.transform.position, user.transform.Pos2D() + vector2.Rotate(315.00f + randomRotationOfStaticPoints), user, user.transform);
         }
     }
 
