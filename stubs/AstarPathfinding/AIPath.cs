@@ -1,6 +1,7 @@
 // Stand-in for the A* Pathfinding Project: AIPath, the path-following mover, as this game modified it
 // (the `targets` list and the `OnReachedTarget` event are the game's own additions). No graph is searched:
-// the object goes in a straight line toward the nearest of its targets at `speed` while `canMove`;
+// the object goes in a straight line toward the nearest of its targets at `speed` while `canMove` (moving its
+// Rigidbody2D, if it has one, so frozen axes stay put);
 // `canSearch` off keeps the last chosen destination. Nothing in the game's code gives an enemy its targets,
 // so the game's modified AIPath does: on an object tagged Enemy whose target list is empty, the target is the
 // object tagged Player. Declared in the global namespace, where callers without `using Pathfinding` (Enemy.cs)
@@ -41,6 +42,10 @@ public class AIPath : MonoBehaviour
         }
         reached = false;
         Vector2 next = pos + to * Mathf.Min(1f, speed * Time.deltaTime / dist);
+        // It moves the object's body when it has one, whose frozen axes stay put.
+        var body = GetComponent<Rigidbody2D>();
+        if (body != null && (body.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) next.x = pos.x;
+        if (body != null && (body.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) next.y = pos.y;
         transform.position = new Vector3(next.x, next.y, transform.position.z);
     }
 
