@@ -22,7 +22,6 @@ static partial class HostScenes
 	static void MasterScene()
 	{
 		HostAssets.MakeEnemies();
-		HostAssets.Challenges();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
@@ -58,6 +57,7 @@ static partial class HostScenes
 		managers.Add<SpecialFourStackRune>();
 		PauseCanvas();
 		HostAssets.EnemyMachines();
+		HostAssets.Challenges();
 	}
 
 	/// <summary>The pause menu: MasterController hands itself to GameManager on Awake and hides.</summary>
