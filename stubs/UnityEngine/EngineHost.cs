@@ -17,6 +17,7 @@ namespace UnityEngine
             Input.Reset();
             Application.Reset();
             Screen.Reset();
+            EventSystems.EventSystem.Reset();
         }
 
         // The builder makes the scene's objects as the scene file would.

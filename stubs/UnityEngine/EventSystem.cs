@@ -50,6 +50,7 @@ namespace UnityEngine.EventSystems
         public bool alreadySelecting { get; private set; }
 
         void OnEnable() => systems.Add(this);
+        internal static void Reset() => systems.Clear();
         void OnDisable() => systems.Remove(this);
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
