@@ -300,12 +300,13 @@ public class GameManager : UnitySingleton<GameManager>
 	}
 
 	/// <summary>
-	/// Returns season, spell bar and player progress to a fresh-game state. Each spell and rune
-	/// loses its Unlocked flag before its slot is nulled, otherwise the item would stay flagged
-	/// unlocked with no slot pointing to it.
+	/// Returns every save-tracked asset (level, gold, potions and the rest), then season, spell bar
+	/// and player progress to a fresh-game state. Each spell and rune loses its Unlocked flag before
+	/// its slot is nulled, otherwise the item would stay flagged unlocked with no slot pointing to it.
 	/// </summary>
 	private void ResetInfo()
     {
+		UnitySingleton<SaveManagerMonoBehaviour>.Instance.NewGame();
 		SeasonManager.Instance.ReachInSeason = 1;
 		SeasonManager.Instance.CurrentSeason = Season.Spring;
 		SeasonManager.Instance.LastChosenSeason = Season.Spring;
@@ -588,16 +589,16 @@ public class GameManager : UnitySingleton<GameManager>
 
             if (paused)
             {
-                player.PlayerUI.dashCooldown.gameObject.SetActive(false);
-                player.PlayerUI.SelectedImage.gameObject.SetActive(false);
-                player.PlayerUI.MenuButton.SetActive(false);
+                Player.PlayerUI.dashCooldown.gameObject.SetActive(false);
+                Player.PlayerUI.SelectedImage.gameObject.SetActive(false);
+                Player.PlayerUI.MenuButton.SetActive(false);
                 MasterAudio.PauseBus("SFX");
             }
             else
             {
-                player.PlayerUI.dashCooldown.gameObject.SetActive(true);
-                player.PlayerUI.SelectedImage.gameObject.SetActive(true);
-                player.PlayerUI.MenuButton.SetActive(true);
+                Player.PlayerUI.dashCooldown.gameObject.SetActive(true);
+                Player.PlayerUI.SelectedImage.gameObject.SetActive(true);
+                Player.PlayerUI.MenuButton.SetActive(true);
                 MasterAudio.UnpauseBus("SFX");
 
             }

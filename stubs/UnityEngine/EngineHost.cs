@@ -18,6 +18,7 @@ namespace UnityEngine
             Application.Reset();
             Screen.Reset();
             EventSystems.EventSystem.Reset();
+            hovered = null;
         }
 
         // The builder makes the scene's objects as the scene file would.

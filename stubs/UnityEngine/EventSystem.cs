@@ -50,8 +50,8 @@ namespace UnityEngine.EventSystems
         public bool alreadySelecting { get; private set; }
 
         void OnEnable() => systems.Add(this);
-        internal static void Reset() => systems.Clear();
         void OnDisable() => systems.Remove(this);
+        internal static void Reset() => systems.Clear();
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
 
