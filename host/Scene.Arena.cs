@@ -10,6 +10,7 @@ static partial class HostScenes
 {
 	static void Arena()
 	{
+		Player(new Vector3(0, -9.5f, 0));
 		Build.Root("AstarPath").Add<AstarPath>();
 
 		var interactables = Interactables();

@@ -6,5 +6,6 @@ static partial class HostScenes
 	static void Lobby()
 	{
 		Player(new Vector3(0, -2, 0));
+		LobbyBoard(Interactables());
 	}
 }

@@ -67,6 +67,7 @@ static partial class HostScenes
 		HudPotions(root, ui);
 		HudSpellbook(root, ui);
 		ui.Set("saveIindicator", root.Child("SaveIndicator", false));
+		ui.Set("rewardPanel", RewardPanel(root));
 		return ui;
 	}
 

@@ -9,6 +9,7 @@ static partial class HostScenes
 {
 	static void RewardRoom()
 	{
+		Player(new Vector3(0, -4, 0));
 		var interactables = Interactables();
 		var teleportGuy = TalkingNpc(interactables, "TeleportGuy", new Vector3(-4, 2, 0), TextMarker.TeleportGuyHeader, TextMarker.TeleportGuyRewardRoomDialogue);
 		var board = ChallengeBoard("RewardRoomBoard", teleportGuy.GetComponent<Interactable>());

@@ -39,7 +39,10 @@ public class ArenaTests
 	public void AChallengeFromTheBoardGoesThroughTheArenaToTheRewardRoomAndBackToTheLobby()
 	{
 		var folder = StartTests.NewFolder();
-		var output = IntoTheLobby(folder);
+		var output = new System.IO.StringWriter();
+		HostRunner.Boot(folder, output);
+		Run("wait 3", "press Space", "wait 3", "click NewGameButton", "wait 1", "click Slot0", "click NormalButton", "wait 2");
+		Run(Enumerable.Repeat("press F", 9).Concat(new[] { "click NoTutButton", "wait 6" }).ToArray());
 		TalkToTheGuard();
 		Run("click SummerButton", "wait 0.5"); // a season not reached: nothing
 		Assert.DoesNotContain(Screen(), l => l.Contains("ChallengeButton(Clone)"));
@@ -70,7 +73,8 @@ public class ArenaTests
 		var panel = Screen();
 		Assert.Contains("text PlayerUI(Clone)/RewardUI/RewardPanel/ChallengeName: Challenge - Spring1", panel);
 		Assert.Contains(panel, l => l.StartsWith("text PlayerUI(Clone)/RewardUI/RewardPanel/ExpGained: ") && l.Contains("XP gained"));
-		Assert.Contains("text PlayerUI(Clone)/RewardUI/RewardPanel/SpellName: Spell learned - Magma Shot\\nMagmaShotDesc", panel);
+		var spell = GameManager.Instance.RewardSpell;
+		Assert.Contains("text PlayerUI(Clone)/RewardUI/RewardPanel/SpellName: Spell learned - " + spell.ItemName + "\\n" + spell.Description, panel);
 
 		Run("click CloseButton", "wait 1");
 		Assert.DoesNotContain(Screen(), l => l.Contains("RewardPanel"));
@@ -81,7 +85,9 @@ public class ArenaTests
 
 		HostRunner.Boot(folder, System.IO.TextWriter.Null);
 		Run("wait 1");
-		Assert.Equal(2, SaveManager.Instance._Saves.Single().ReachInSeason);
+		var save = SaveManager.Instance._Saves.Single();
+		Assert.Equal(2, save.ReachInSeason);
+		Assert.Contains(spell.ID, save.UnlockedSpells);
 	}
 
 	[Fact]
