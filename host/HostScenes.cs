@@ -24,7 +24,6 @@ static partial class HostScenes
 	static void MasterScene()
 	{
 		HostAssets.MakeEnemies();
-		HostAssets.Challenges();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
@@ -61,6 +60,7 @@ static partial class HostScenes
 		PlayerMachine();
 		PauseCanvas();
 		HostAssets.EnemyMachines();
+		HostAssets.Challenges();
 	}
 
 	/// <summary>The pooled text that flies up from a point: damage, heals, pickups.</summary>
