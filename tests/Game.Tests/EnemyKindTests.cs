@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The ordinary enemy kinds in the Arena against the player, and a later season's challenge from the board to its reward.</summary>
+public class EnemyKindTests : IDisposable
+{
+	readonly System.IO.TextWriter console = Console.Out;
+	readonly StringWriter log = new StringWriter();
+
+	public EnemyKindTests() => Console.SetOut(log);
+
+	public void Dispose() { Console.SetOut(console); File.WriteAllText("/tmp/kindlog.txt", log.ToString()); }
+
+	static void Run(params string[] commands)
+	{
+		foreach (var command in commands) HostRunner.Execute(command);
+	}
+
+	static string[] Screen() => HostRunner.Screen().Split('\n');
+
+	/// <summary>A save at this season with its challenges up to `reach` open, loaded into the Lobby; the arena guard opens the board.</summary>
+	void ToTheBoard(Season season, int reach)
+	{
+		HostRunner.Boot(StartTests.NewFolder(), log);
+		Run("wait 1");
+		SaveManager.Instance.CreateSave(0, out _);
+		SaveManager.Instance._Saves[0].CurrentSeason = (int)season;
+		SaveManager.Instance._Saves[0].ReachInSeason = reach;
+		SaveManager.Instance.Load(0);
+		GameManager.Instance.LoadGame();
+		Run("wait 6", "hold W", "wait 1.2", "release W", "hold D", "wait 0.6", "release D", "wait 0.5", "press F", "wait 2", "press F", "wait 1");
+	}
+
+	/// <summary>From the pick through Loading (a key once the arrow shows) into the Arena and the announcer's line: the first wave.</summary>
+	static void IntoTheArena() => Run("wait 9", "press Space", "wait 6", "press F", "wait 1", "press F", "wait 1");
+
+	/// <summary>Hits every enemy in the arena until none is left (a hidden Venus takes none until it shows).</summary>
+	static void KillAll()
+	{
+		for (int i = 0; i < 200 && GameManager.Instance.EnemiesInArena.Count > 0; i++)
+		{
+			foreach (var enemy in GameManager.Instance.EnemiesInArena.ToList()) enemy.TakeDamage(10, new[] { SpellElement.Fire });
+			Run("wait 0.25");
+		}
+	}
+
+	public static TheoryData<MachineMarker> Kinds => new()
+	{
+		MachineMarker.EarthGolem, MachineMarker.ArcaneOrb, MachineMarker.BloodSlime, MachineMarker.FireImp, MachineMarker.EarthImp,
+		MachineMarker.Skeleton, MachineMarker.BloodHound, MachineMarker.EarthSlime, MachineMarker.PolarChameleon, MachineMarker.Bluecap,
+		MachineMarker.FlameServant1, MachineMarker.FlameServant2, MachineMarker.FlameServant3, MachineMarker.Surtr, MachineMarker.Gullinbursti,
+		MachineMarker.FafnirianDragon, MachineMarker.CoralTrickster, MachineMarker.YoungHafgufa, MachineMarker.CoilEel, MachineMarker.Medusozoa,
+		MachineMarker.RedMistRaven, MachineMarker.GhoulTree, MachineMarker.WildHunt, MachineMarker.Jotunn, MachineMarker.Catoblepas,
+		MachineMarker.Graven, MachineMarker.Venus,
+	};
+
+	[Theory, MemberData(nameof(Kinds))]
+	public void EachKindInTheArenaGoesAtThePlayerAndDiesToDamage(MachineMarker kind)
+	{
+		ToTheBoard(Season.Spring, 1);
+		GameManager.StaticData.Challenges.Single(c => c.Season == Season.Spring && c.ChallengeId == 1).Waves = new[]
+		{
+			new Wave().Set("spawns", new[] { new WaveSpawn().Set("enemyPrefab", HostAssets.EnemyPrefab(kind)).Set("placementAngle", 90).Set("placementDistance", 30) }),
+		};
+		Run("click SpringButton", "wait 0.5", "click ChallengeButton(Clone)");
+		IntoTheArena();
+		var enemy = GameManager.Instance.EnemiesInArena.Single();
+		Assert.Equal(kind, enemy.TargetMachine);
+		Assert.Contains(Screen(), l => l.StartsWith("object " + enemy.name + " at") && l.EndsWith($"health {enemy.MaxHealth}/{enemy.MaxHealth}"));
+
+		var from = enemy.transform.position;
+		var moved = false;
+		for (int i = 0; i < 40; i++)
+		{
+			Run("wait 0.25");
+			moved |= Vector2.Distance(from, enemy.transform.position) > 1;
+		}
+		Assert.True(moved || GameManager.Player.CurrentHealth < 150, "neither moved nor hurt the player");
+
+		KillAll();
+		Run("wait 2");
+		Assert.False(enemy.gameObject.activeSelf);
+		Assert.True(GameManager.Player.PlayerUI.RewardPanel.activeSelf);
+		var arena = log.ToString();
+		Assert.DoesNotContain("Exception", arena[arena.IndexOf("scene loaded: Arena")..]);
+	}
+}
