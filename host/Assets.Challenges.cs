@@ -77,10 +77,10 @@ static partial class HostAssets
 			Wave(Spawn(MachineMarker.BloodSlime, 60, 50), Spawn(MachineMarker.Skeleton, 120, 50)),
 			Wave(Spawn(MachineMarker.WildHunt, 90, 50)));
 		Challenge("Blood3", Season.Blood, 3, TextMarker.Blood3, TextMarker.ChallengeInfoBlood1, TextMarker.ChallengeInfoBlood1Weakness, 32,
-			Wave(Spawn(MachineMarker.GhoulTree, 90, 50), Spawn(MachineMarker.RedMistRaven, 60, 50), Spawn(MachineMarker.RedMistRaven, 120, 50)));
+			Wave(Spawn(MachineMarker.GhoulTree, 90, 30), Spawn(MachineMarker.RedMistRaven, 60, 50), Spawn(MachineMarker.RedMistRaven, 120, 50)));
 		Challenge("Blood4", Season.Blood, 4, TextMarker.Blood4, TextMarker.ChallengeInfoBlood1, TextMarker.ChallengeInfoBlood1Weakness, 34,
 			Wave(Spawn(MachineMarker.Graven, 60, 50), Spawn(MachineMarker.BloodHound, 120, 50)),
-			Wave(Spawn(MachineMarker.GhoulTree, 90, 50), Spawn(MachineMarker.RedMistRaven, 45, 50), Spawn(MachineMarker.WildHunt, 180, 40)));
+			Wave(Spawn(MachineMarker.GhoulTree, 90, 30), Spawn(MachineMarker.RedMistRaven, 45, 50), Spawn(MachineMarker.WildHunt, 180, 40)));
 	}
 
 	static Challenge Challenge(string name, Season season, int id, TextMarker title, TextMarker info, TextMarker weakness, int levelForXP, params Wave[] waves)

@@ -80,10 +80,10 @@ static partial class HostAssets
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyMoveAttack>());
 
 		// Blood: the ghoul tree, with the ravens that circle it, the wild hunt, which cannot be hit while it moves, and the rest.
-		var tree = Kind(MachineMarker.GhoulTree, "GhoulTree", Info("GhoulTree", SpellElement.Blood, 60, 0, 9, 10, 3).Special(9, 0, 6),
+		var tree = Kind(MachineMarker.GhoulTree, "GhoulTree", Info("GhoulTree", SpellElement.Blood, 60, 0, 12, 10, 3).Special(12, 0, 6),
 			Spawning(0.5f), State<EnemyMovement>(), Casting<EnemyAttackSpellCast>(MachineMarker.GhoulTree, dart),
 			Casting<EnemySpecialAttackSpellCast>(MachineMarker.GhoulTree, Roots()));
-		var raven = Kind(MachineMarker.RedMistRaven, "RedMistRaven", Info("RedMistRaven", SpellElement.Blood, 25, 3, 7, 8, 3),
+		var raven = Kind(MachineMarker.RedMistRaven, "RedMistRaven", Info("RedMistRaven", SpellElement.Blood, 25, 3, 10, 8, 3),
 			Spawning(0.5f), State<RavenMove>().Set("orbitSpeed", 1.5f).Set("orbitDistance", 3f), Casting<EnemyAttackSpellCast>(MachineMarker.RedMistRaven, dart));
 		// It circles a ghoul tree with its pathing off until the tree dies.
 		raven.Prefab.GetComponent<AIPath>().canMove = false;

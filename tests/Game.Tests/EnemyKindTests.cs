@@ -12,7 +12,7 @@ public class EnemyKindTests : IDisposable
 
 	public EnemyKindTests() => Console.SetOut(log);
 
-	public void Dispose() { Console.SetOut(console); File.WriteAllText("/tmp/kindlog.txt", log.ToString()); }
+	public void Dispose() => Console.SetOut(console);
 
 	static void Run(params string[] commands)
 	{
@@ -84,6 +84,43 @@ public class EnemyKindTests : IDisposable
 		Run("wait 2");
 		Assert.False(enemy.gameObject.activeSelf);
 		Assert.True(GameManager.Player.PlayerUI.RewardPanel.activeSelf);
+		var arena = log.ToString();
+		Assert.DoesNotContain("Exception", arena[arena.IndexOf("scene loaded: Arena")..]);
+	}
+
+	[Fact]
+	public void BloodsThirdChallengeRavensCircleTheGhoulTreeThenHuntThePlayerAndTheRewardShows()
+	{
+		ToTheBoard(Season.Blood, 3);
+		Run("click BloodButton", "wait 0.5");
+		Assert.Equal(new[] { "Blood1", "Blood2", "Blood3" }, Screen().Where(l => l.Contains("ChallengeButton(Clone)/Name: ")).Select(l => l[(l.LastIndexOf(' ') + 1)..]));
+		UnityEngine.Object.FindObjectsOfType<ChallengeButton>().Single(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text == "Blood3")
+			.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		IntoTheArena();
+		var tree = GameManager.Instance.EnemiesInArena.Single(e => e.TargetMachine == MachineMarker.GhoulTree);
+		var ravens = GameManager.Instance.EnemiesInArena.Where(e => e.TargetMachine == MachineMarker.RedMistRaven).ToList();
+		Assert.Equal(2, ravens.Count);
+		Assert.Contains(Screen(), l => l.StartsWith("object RedMistRaven(Clone) at") && l.EndsWith("health 25/25"));
+
+		var at = tree.transform.position;
+		for (int i = 0; i < 5; i++)
+		{
+			Run("wait 1");
+			Assert.All(ravens, r => Assert.InRange(Vector2.Distance(r.transform.position, tree.transform.position), 1, 5));
+		}
+		Assert.Equal(at, tree.transform.position);
+		Assert.True(GameManager.Player.CurrentHealth < 150);
+
+		for (int i = 0; i < 40 && tree.CurrentHealth > 0; i++)
+		{
+			tree.TakeDamage(10, new[] { SpellElement.Fire });
+			Run("wait 0.25");
+		}
+		Run("wait 3");
+		Assert.All(ravens, r => Assert.True(Vector2.Distance(r.transform.position, GameManager.Player.transform.position) < 4));
+		KillAll();
+		Run("wait 3");
+		Assert.Contains("text PlayerUI(Clone)/RewardUI/RewardPanel/ChallengeName: Challenge Blood3", Screen());
 		var arena = log.ToString();
 		Assert.DoesNotContain("Exception", arena[arena.IndexOf("scene loaded: Arena")..]);
 	}
