@@ -29,8 +29,9 @@ static partial class HostAssets
 	public static void MakeEnemies()
 	{
 		sharedStates.Clear();
-		// Every controller's states beside its own; the status states that spells lead to join this list, once per boot.
-		commonStates = new List<State> { State<EnemyTargeting>(), State<EnemyDeath>() };
+		// Every controller's states beside its own: targeting, death, a respawn, and the states the arch spells put every
+		// enemy in (the gravity pull, the blood pool); the status states that spells lead to join this list, once per boot.
+		commonStates = new List<State> { State<EnemyTargeting>(), State<EnemyDeath>(), State<EnemyRespawn>(), State<EnemyGravityPull>(), BloodPoolState() };
 		var effect = Build.Prefab("EnemySpawnEffect");
 		Placeholder.Animator(effect, "EnemySpawnEffect", "Spawn");
 		EnemySpawnEffect = effect.Add<EnemySpawnFade>().Set("targetSprite", effect.Add<SpriteRenderer>());

@@ -150,6 +150,21 @@ static partial class HostAssets
 		return kind;
 	}
 
+	/// <summary>The blood pool arch spell's hold on an enemy: its mark on the enemy, and the pools it leaves, which root the enemies that walk in.</summary>
+	static EnemyBloodPool BloodPoolState()
+	{
+		var mark = Build.Prefab("BloodPoolMark");
+		mark.Add<SpriteRenderer>().sprite = Placeholder.Sprite("BloodPoolMark");
+		var pool = Build.Prefab("BloodPoolPuddle");
+		var puddle = pool.Add<SpriteRenderer>();
+		puddle.sprite = Placeholder.Sprite("BloodPoolPuddle");
+		var area = pool.Add<CircleCollider2D>();
+		area.isTrigger = true;
+		area.radius = 1;
+		return State<EnemyBloodPool>().Set("BloodPoolEffectPrefab", mark.Add<ArchSpellEffectDestructer>())
+			.Set("pooltatusEffect", pool.Add<BloodPoolRandomizer>().Set("spriteRenderer", puddle));
+	}
+
 	/// <summary>Points around the arena's middle, kept with the persistent scene's objects.</summary>
 	static List<Transform> ArenaPoints(string name, params Vector2[] at)
 	{
