@@ -23,12 +23,10 @@ public class EnemySpecialAttackSpellCast : EnemySpecialAttack
     /// </summary>
     public override void Enter(Enemy user)
     {
-        // The first cast for an enemy runs the normal special-attack entry and hooks spell cleanup
-        // to its death.
+        // Until the first cast for an enemy, the special runs the normal special-attack entry.
         if (!spellsActive.ContainsKey(user))
         {
             base.Enter(user);
-            EnemyDeath.Instance.AddOnDeathEnter(user, DestroySpecSpell);
 
         }
         else if(user.TargetMachine != MachineMarker.Graven)
@@ -39,8 +37,6 @@ public class EnemySpecialAttackSpellCast : EnemySpecialAttack
 
     private void DestroySpecSpell(Enemy obj)
     {
-        // Throws if the enemy died without a spell cast; the entry is added only when damage first
-        // triggers.
         UnityObjectPool.Despawn(spellsActive[obj]);
         spellsActive.Remove(obj);
     }
@@ -61,6 +57,8 @@ public class EnemySpecialAttackSpellCast : EnemySpecialAttack
                 // Find returns null when no SpellCast matches this machine, and then the call
                 // throws.
                 spellsActive.Add(user, casts.Find(c => c.target == user.TargetMachine).CastSpell(user.transform.position, user.Target, user, user.transform, true));
+                // The first spell is despawned when the enemy dies.
+                EnemyDeath.Instance.AddOnDeathEnter(user, DestroySpecSpell);
             }
             else
             {
