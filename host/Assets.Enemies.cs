@@ -106,7 +106,7 @@ static partial class HostAssets
 			Mark = mark,
 			Controller = So<EnemyController>(name + "Controller").Set("allowedStates", new List<State>(states).Concat(commonStates).ToList()),
 			Prefab = enemy,
-			Info = info.Set("enemyInfoMark", mark),
+			Info = info.Set("enemyInfoMark", mark).Set("enemyName", name),
 		};
 	}
 }

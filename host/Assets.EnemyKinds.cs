@@ -25,78 +25,78 @@ static partial class HostAssets
 		var dart = ProjectileCast("EnemyBloodDart", SpellEnum.BloodDart, 1);
 
 		// Spring: earth.
-		var slime = Kind(MachineMarker.EarthSlime, "ObsidianOoze", Info("ObsidianOoze", SpellElement.Earth, 40, 1.5f, 1.5f, 8, 2).Special(0, 6, 0, false),
+		var slime = Kind(MachineMarker.EarthSlime, "ObsidianOoze", Info(SpellElement.Earth, 40, 1.5f, 1.5f, 8, 2).Special(0, 6, 0, false),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyMoveAttack>(), State<EnemySlimeSpit>(), State<EnemySlimeSpitActivator>());
-		var earthImp = Kind(MachineMarker.EarthImp, "BronzeWingedHermit", Info("BronzeWingedHermit", SpellElement.Earth, 30, 3, 8, 6, 2.5f).Special(0, 6, 0, false),
+		var earthImp = Kind(MachineMarker.EarthImp, "BronzeWingedHermit", Info(SpellElement.Earth, 30, 3, 8, 6, 2.5f).Special(0, 6, 0, false),
 			Spawning(0.5f), State<ImpMove>(), Casting<EnemyAttackSpellCast>(MachineMarker.EarthImp, stones), State<EnemySlimeSpit>(), State<EnemySlimeSpitActivator>());
-		var venus = Kind(MachineMarker.Venus, "Venus", Info("Venus", SpellElement.Earth, 35, 0, 10, 8, 2.5f),
+		var venus = Kind(MachineMarker.Venus, "Venus", Info(SpellElement.Earth, 35, 0, 10, 8, 2.5f),
 			Spawning(0.5f), State<EnemyMovement>(), Casting<EnemyAttackSpellCast>(MachineMarker.Venus, stones));
 
 		// Summer: fire. Surtr summons the first flame servant.
-		var servant1 = Kind(MachineMarker.FlameServant1, "FlameServantL1", Info("FlameServantL1", SpellElement.Fire, 25, 2.5f, 1.5f, 8, 2),
+		var servant1 = Kind(MachineMarker.FlameServant1, "FlameServantL1", Info(SpellElement.Fire, 25, 2.5f, 1.5f, 8, 2),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>());
-		var servant2 = Kind(MachineMarker.FlameServant2, "FlameServantL2", Info("FlameServantL2", SpellElement.Fire, 40, 2, 7, 10, 2.5f).Special(3, 12, 6),
+		var servant2 = Kind(MachineMarker.FlameServant2, "FlameServantL2", Info(SpellElement.Fire, 40, 2, 7, 10, 2.5f).Special(3, 12, 6),
 			Spawning(0.5f), State<EnemyMovement>(), State<FlameServantAttack>().Set("fireball", EnemyShot("ServantFireball")),
 			State<FlameServantSpecial>().Set("fireNova", Cast(MachineMarker.FlameServant2, PulseCast("EnemyFireNova"), 1)));
-		var servant3 = Kind(MachineMarker.FlameServant3, "FlameServantL3", Info("FlameServantL3", SpellElement.Fire, 45, 2, 1.5f, 12, 2.5f),
+		var servant3 = Kind(MachineMarker.FlameServant3, "FlameServantL3", Info(SpellElement.Fire, 45, 2, 1.5f, 12, 2.5f),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyMoveAttack>());
-		var fireImp = Kind(MachineMarker.FireImp, "FireImp", Info("FireImp", SpellElement.Fire, 30, 3, 8, 6, 2.5f),
+		var fireImp = Kind(MachineMarker.FireImp, "FireImp", Info(SpellElement.Fire, 30, 3, 8, 6, 2.5f),
 			Spawning(0.5f), State<ImpMove>(), Casting<EnemyAttackSpellCast>(MachineMarker.FireImp, fireball));
-		var surtr = Kind(MachineMarker.Surtr, "SurtrPyromancer", Info("SurtrPyromancer", SpellElement.Fire, 60, 1.5f, 8, 10, 3).Special(8, 0, 5),
+		var surtr = Kind(MachineMarker.Surtr, "SurtrPyromancer", Info(SpellElement.Fire, 60, 1.5f, 8, 10, 3).Special(8, 0, 5),
 			Spawning(0.5f), State<EnemyMovement>(), Casting<EnemyAttackSpellCast>(MachineMarker.Surtr, fireball), State<SurtrSummonSpecial>());
 		surtr.Prefab.Set("SummoningRing", Fading("SummoningRing")).Set("EnemyToSpawnForSpecial", servant1.Prefab);
-		var boar = Charger(Kind(MachineMarker.Gullinbursti, "GoldenFireBoar", Info("GoldenFireBoar", SpellElement.Fire, 45, 6, 1.5f, 12, 2),
+		var boar = Charger(Kind(MachineMarker.Gullinbursti, "GoldenFireBoar", Info(SpellElement.Fire, 45, 6, 1.5f, 12, 2),
 			Spawning(0.5f), State<EnemyChargeMovement>(), State<EnemyMoveAttack>()));
-		var dragon = Kind(MachineMarker.FafnirianDragon, "FafnirianDragon", Info("FafnirianDragon", SpellElement.Fire, 50, 1.5f, 8, 10, 3),
+		var dragon = Kind(MachineMarker.FafnirianDragon, "FafnirianDragon", Info(SpellElement.Fire, 50, 1.5f, 8, 10, 3),
 			Spawning(0.5f), State<EnemyMovement>(), Casting<EnemyAttackSpellCast>(MachineMarker.FafnirianDragon, fireball));
 
 		// Fall: the sea's creatures and the arcane orb, which dodges the player's shots that enter its zone.
-		var orb = Kind(MachineMarker.ArcaneOrb, "ArcaneOrb", Info("ArcaneOrb", SpellElement.Arcane, 25, 4, 12, 8, 3),
+		var orb = Kind(MachineMarker.ArcaneOrb, "ArcaneOrb", Info(SpellElement.Arcane, 25, 4, 12, 8, 3),
 			Spawning(0.5f), State<EnemyAvoid>().Set("directions", dodgePoints).Set("userLayer", Layers(0)),
 			State<ArcaneOrbAttack>().Set("arcaneOrbProjectilePrefab", EnemyShot("ArcaneOrbShot")));
 		var zone = orb.Prefab.gameObject.Child("DodgeZone").Add<CircleCollider2D>();
 		zone.isTrigger = true;
 		zone.radius = 4;
 		orb.Prefab.DontDestroyChildOnDeath.Add(zone.gameObject);
-		var trickster = Kind(MachineMarker.CoralTrickster, "CoralTrickster", Info("CoralTrickster", SpellElement.Arcane, 35, 2.5f, 1.5f, 8, 2.5f),
+		var trickster = Kind(MachineMarker.CoralTrickster, "CoralTrickster", Info(SpellElement.Arcane, 35, 2.5f, 1.5f, 8, 2.5f),
 			Spawning(0.5f), State<EnemyMovement>(), State<PoisonShroomAttack>().Set("shroom", PoisonCloud()));
-		var hafgufa = Kind(MachineMarker.YoungHafgufa, "YoungHafgufa", Info("YoungHafgufa", SpellElement.Arcane, 40, 1, 0, 8, 3),
+		var hafgufa = Kind(MachineMarker.YoungHafgufa, "YoungHafgufa", Info(SpellElement.Arcane, 40, 1, 0, 8, 3),
 			Spawning(0.5f), State<EnemyCirclePlayer>(), Casting<EnemyAttackSpellCastAdditive>(MachineMarker.YoungHafgufa, PulseCast("HafgufaWhirl"), 3));
-		var eel = Kind(MachineMarker.CoilEel, "CoilEel", Info("CoilEel", SpellElement.Arcane, 40, 2, 6, 8, 3).Special(0, 0, 4, false),
+		var eel = Kind(MachineMarker.CoilEel, "CoilEel", Info(SpellElement.Arcane, 40, 2, 6, 8, 3).Special(0, 0, 4, false),
 			Spawning(0.5f), State<EnemyMovement>(), Casting<EnemyAttackSpellCast>(MachineMarker.CoilEel, spark),
 			State<StaticPulseCoil>().Set("staticSpell", Cast(MachineMarker.CoilEel, spark, 1)));
-		var medusa = Kind(MachineMarker.Medusozoa, "Medusozoa", Info("Medusozoa", SpellElement.Arcane, 35, 2, 0, 8, 3),
+		var medusa = Kind(MachineMarker.Medusozoa, "Medusozoa", Info(SpellElement.Arcane, 35, 2, 0, 8, 3),
 			Spawning(0.5f), State<MeduzaMovement>(), Casting<EnemyAttackSpellCastAdditive>(MachineMarker.Medusozoa, spark, 2));
 
 		// Winter: frost.
-		var giant = Kind(MachineMarker.Jotunn, "FrostGiant", Info("FrostGiant", SpellElement.Frost, 70, 1.5f, 2, 15, 2.5f).Special(3, 14, 6),
+		var giant = Kind(MachineMarker.Jotunn, "FrostGiant", Info(SpellElement.Frost, 70, 1.5f, 2, 15, 2.5f).Special(3, 14, 6),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>(), State<JotunnSlam>().Set("attackDustPrefab", Fading("SlamDust"))
 				.Set("frezzeeffectprefab", Fading("FrozenFeet").gameObject).Set("iceShards", Cast(MachineMarker.Jotunn, shards, 1)));
-		var chameleon = Kind(MachineMarker.PolarChameleon, "PolarChameleon", Info("PolarChameleon", SpellElement.Frost, 35, 3, 1.5f, 10, 2).Special(8, 0, 7),
+		var chameleon = Kind(MachineMarker.PolarChameleon, "PolarChameleon", Info(SpellElement.Frost, 35, 3, 1.5f, 10, 2).Special(8, 0, 7),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>(), State<PolarChameleonSpecial>());
-		var buffalo = Charger(Kind(MachineMarker.Catoblepas, "CrystalCapeBuffalo", Info("CrystalCapeBuffalo", SpellElement.Frost, 50, 5, 1.5f, 12, 2),
+		var buffalo = Charger(Kind(MachineMarker.Catoblepas, "CrystalCapeBuffalo", Info(SpellElement.Frost, 50, 5, 1.5f, 12, 2),
 			Spawning(0.5f), State<EnemyChargeMovement>(), State<EnemyMoveAttack>()));
-		var bluecap = Kind(MachineMarker.Bluecap, "Bluecap", Info("Bluecap", SpellElement.Frost, 35, 2.5f, 1.5f, 9, 2),
+		var bluecap = Kind(MachineMarker.Bluecap, "Bluecap", Info(SpellElement.Frost, 35, 2.5f, 1.5f, 9, 2),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyMoveAttack>());
 
 		// Blood: the ghoul tree, with the ravens that circle it, the wild hunt, which cannot be hit while it moves, and the rest.
-		var tree = Kind(MachineMarker.GhoulTree, "GhoulTree", Info("GhoulTree", SpellElement.Blood, 60, 0, 12, 10, 3).Special(12, 0, 6),
+		var tree = Kind(MachineMarker.GhoulTree, "GhoulTree", Info(SpellElement.Blood, 60, 0, 12, 10, 3).Special(12, 0, 6),
 			Spawning(0.5f), State<EnemyMovement>(), Casting<EnemyAttackSpellCast>(MachineMarker.GhoulTree, dart),
 			Casting<EnemySpecialAttackSpellCast>(MachineMarker.GhoulTree, Roots()));
-		var raven = Kind(MachineMarker.RedMistRaven, "RedMistRaven", Info("RedMistRaven", SpellElement.Blood, 25, 3, 10, 8, 3),
+		var raven = Kind(MachineMarker.RedMistRaven, "RedMistRaven", Info(SpellElement.Blood, 25, 3, 10, 8, 3),
 			Spawning(0.5f), State<RavenMove>().Set("orbitSpeed", 1.5f).Set("orbitDistance", 3f), Casting<EnemyAttackSpellCast>(MachineMarker.RedMistRaven, dart));
 		// It circles a ghoul tree with its pathing off until the tree dies.
 		raven.Prefab.GetComponent<AIPath>().canMove = false;
-		var hunt = Kind(MachineMarker.WildHunt, "WildHunt", Info("WildHunt", SpellElement.Blood, 40, 3, 1.5f, 10, 2).Special(2.5f, 12, 6),
+		var hunt = Kind(MachineMarker.WildHunt, "WildHunt", Info(SpellElement.Blood, 40, 3, 1.5f, 10, 2).Special(2.5f, 12, 6),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>(), State<ArcaneGolemSpecial>().Set("attackDustPrefab", Fading("SlamDust"))
 				.Set("stunEffectPrefab", Fading("StunStars").gameObject).Set("attackCracksPrefab", Fading("GroundCracks").gameObject));
-		var graven = Kind(MachineMarker.Graven, "Graven", Info("Graven", SpellElement.Blood, 50, 2, 1.5f, 12, 2.5f).Special(0, 0, 0, false),
+		var graven = Kind(MachineMarker.Graven, "Graven", Info(SpellElement.Blood, 50, 2, 1.5f, 12, 2.5f).Special(0, 0, 0, false),
 			Spawning(0.5f), State<EnemyMovement>(), State<GravenAttack>(), Casting<EnemySpecialAttackSpellCast>(MachineMarker.Graven, dart));
-		var bloodSlime = Kind(MachineMarker.BloodSlime, "BloodSlime", Info("BloodSlime", SpellElement.Blood, 35, 1.5f, 1.5f, 8, 2).Special(0, 6, 0, false),
+		var bloodSlime = Kind(MachineMarker.BloodSlime, "BloodSlime", Info(SpellElement.Blood, 35, 1.5f, 1.5f, 8, 2).Special(0, 6, 0, false),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>(), State<EnemySlimeSpit>(), State<EnemySlimeSpitActivator>());
-		var hound = Kind(MachineMarker.BloodHound, "BloodHound", Info("BloodHound", SpellElement.Blood, 25, 4, 1.5f, 8, 1.5f),
+		var hound = Kind(MachineMarker.BloodHound, "BloodHound", Info(SpellElement.Blood, 25, 4, 1.5f, 8, 1.5f),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>());
-		var skeleton = Kind(MachineMarker.Skeleton, "Skeleton", Info("Skeleton", SpellElement.Blood, 30, 2, 1.5f, 10, 2),
+		var skeleton = Kind(MachineMarker.Skeleton, "Skeleton", Info(SpellElement.Blood, 30, 2, 1.5f, 10, 2),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>());
 
 		return new[]
@@ -127,8 +127,8 @@ static partial class HostAssets
 		return info;
 	}
 
-	static EnemyInfo Info(string name, SpellElement element, int health, float speed, float range, int damage, float gap) => new EnemyInfo()
-		.Set("enemyName", name).Set("element", element).Set("maxHealth", health).Set("moveSpeed", speed).Set("moveAccel", 30f)
+	static EnemyInfo Info(SpellElement element, int health, float speed, float range, int damage, float gap) => new EnemyInfo()
+		.Set("element", element).Set("maxHealth", health).Set("moveSpeed", speed).Set("moveAccel", 30f)
 		.Set("attackRange", range).Set("attackDamage", damage).Set("timeBetweenAttacks", gap)
 		.Set("attackAnimationTime", 0.6f).Set("attackAnimationDamageDelay", 0.3f).Set("deathAnimationTime", 0.5f);
 
