@@ -77,14 +77,51 @@ static partial class HostScenes
 		var root = Build.Root("PauseCanvas");
 		var canvas = root.Add<Canvas>();
 		var settingPanel = root.Child("SettingPanel", false);
-		root.Add<MasterController>()
-			.Set("playerCanvas", canvas)
+		var controller = root.Add<MasterController>();
+		controller.Set("playerCanvas", canvas)
+			.Set("pauseButtonsScene", PauseButtons(root, controller))
+			.Set("quitPrompPrefab", ArenaQuitPrompt())
 			.Set("bookAnimator", Placeholder.Animator(root.Child("PauseBook"), "PauseBook", "IdleBook"))
 			.Set("panelImage", root.Child("PanelImage").Add<Image>())
 			.Set("settingPanel", settingPanel)
 			.Set("settings", settingPanel.Child("Settings"))
 			.Set("controllerPanel", settingPanel.Child("ControllerPanel", false));
-		SettingsPanel(settingPanel.transform, "Settings", "ControllerPanel", root.GetComponent<MasterController>(), "CloseSettings");
+		SettingsPanel(settingPanel.transform, "Settings", "ControllerPanel", controller, "CloseSettings");
+	}
+
+	/// <summary>The pause menu's buttons, which MasterController hides while the book is open and locks under the quit prompt.</summary>
+	static List<Button> PauseButtons(GameObject root, MasterController controller)
+	{
+		var list = root.Child("PauseButtons");
+		var buttons = new List<Button>();
+		foreach (var (name, mark, click) in new[]
+		{
+			("ContinueButton", TextMarker.SubmenuContinue, "CloseSubMenu"), ("SettingsButton", TextMarker.Settings, "OpenSettings"),
+			("QuitButton", TextMarker.Quit, "Quit"),
+		})
+		{
+			var go = list.Child(name);
+			var button = go.Add<Button>();
+			EngineHost.AddPersistentListener(button.onClick, controller, click);
+			go.LocalizedText("Text", mark);
+			buttons.Add(button);
+		}
+		return buttons;
+	}
+
+	/// <summary>The Arena's question on Quit: the main menu, the Lobby, or back to the pause menu (MasterController wires them).</summary>
+	static ArenaQuitPrompt ArenaQuitPrompt()
+	{
+		var go = Build.Prefab("ArenaQuitPrompt");
+		go.Add<UIAgent>();
+		Button Choice(string name, TextMarker mark)
+		{
+			var button = go.Child(name).Add<Button>();
+			button.gameObject.LocalizedText("Text", mark);
+			return button;
+		}
+		return go.Add<ArenaQuitPrompt>().Set("buttonMenu", Choice("MenuButton", TextMarker.SubmenuReturnToMenu))
+			.Set("buttonLobby", Choice("LobbyButton", TextMarker.SubmenuHallOfPreparation)).Set("buttonClose", Choice("CloseButton", TextMarker.SubmenuClose));
 	}
 
 	/// <summary>The first picture: any key or button goes on to the main menu.</summary>

@@ -12,9 +12,9 @@ public class LobbyTests
 	}
 
 	/// <summary>Slot 0's new save, loaded as the load menu does, and the fall into the Lobby.</summary>
-	static void LoadIntoTheLobby()
+	internal static void LoadIntoTheLobby(System.IO.TextWriter output = null)
 	{
-		HostRunner.Boot(StartTests.NewFolder(), System.IO.TextWriter.Null);
+		HostRunner.Boot(StartTests.NewFolder(), output ?? System.IO.TextWriter.Null);
 		Run("wait 1");
 		SaveManager.Instance.CreateSave(0, out _);
 		SaveManager.Instance.Load(0);

@@ -155,7 +155,7 @@ public class SaveTests
 	/// now: season and time played, every asset's ID, then each asset's save fields after its ID, in the reader's
 	/// order and forms (strings encrypted, the experience a float, [SaveClass] arrays in one buffer).
 	/// </summary>
-	static void WriteOlderSave(string path)
+	internal static void WriteOlderSave(string path)
 	{
 		var reader = UnitySingleton<SaveManagerMonoBehaviour>.Instance;
 		var type = typeof(SaveManagerMonoBehaviour);
