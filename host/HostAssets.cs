@@ -43,7 +43,7 @@ static partial class HostAssets
 	public static List<SavableObject> Savables() => new()
 	{
 		So<PlayerInfo>("PlayerInfo"),
-		So<Functions>("Functions"),
+		Functions(),
 		So<SeasonManager>("SeasonManager"),
 		So<SpellbarManager>("SpellbarManager"),
 		So<TutorialManager>("TutorialManager"),

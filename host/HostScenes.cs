@@ -18,6 +18,9 @@ static partial class HostScenes
 		EngineHost.RegisterScene("Loading", Loading);
 		EngineHost.RegisterScene("Arena", Arena);
 		EngineHost.RegisterScene("RewardRoom", RewardRoom);
+		EngineHost.RegisterScene("Library", Library);
+		EngineHost.RegisterScene("ShopRoom", ShopRoom);
+		EngineHost.RegisterScene("SickFriend", SickFriend);
 	}
 
 	static void MasterScene()

@@ -49,6 +49,13 @@ static partial class HostScenes
 	{
 		var npc = interactables.Child(name);
 		npc.transform.position = at;
+		return Talking(npc, prompt, lines);
+	}
+
+	/// <summary>Makes an object (in a room, or a prefab a room spawns) a talking interactable.</summary>
+	static InteractDialogue Talking(GameObject npc, TextMarker prompt, params TextMarker[] lines)
+	{
+		var name = npc.name;
 		npc.Add<SpriteRenderer>().sprite = Placeholder.Sprite(name);
 		var interactable = npc.Add<Interactable>().Set("collider", npc.Add<BoxCollider2D>());
 		npc.Add<InteractIndicator>().Set("indicatorMark", prompt);
@@ -63,5 +70,27 @@ static partial class HostScenes
 		zone.size = new Vector2(4, 4);
 		influence.Add<InteractCondition>().Set("interactable", interactable);
 		return dialogue;
+	}
+
+	/// <summary>
+	/// An item that F picks up once its one line is read (InteractPickUp on OnDialogueDone); InteractDatabase leaves it out
+	/// once its Functions row says it is taken.
+	/// </summary>
+	static InteractPickUp Pickup(GameObject item, PickUpItem kind, TextMarker prompt, TextMarker line)
+	{
+		Talking(item, prompt, line);
+		item.Add<InteractDatabase>();
+		return item.Add<InteractPickUp>().Set("pickUp", kind);
+	}
+
+	/// <summary>A door: a trigger the player walks into to go to the target scene.</summary>
+	static TriggerChangeScene Door(string name, Vector3 at, string targetScene)
+	{
+		var door = Build.Root(name);
+		door.transform.position = at;
+		var zone = door.Add<BoxCollider2D>();
+		zone.isTrigger = true;
+		zone.size = new Vector2(2, 1);
+		return door.Add<TriggerChangeScene>().Set("targetScene", targetScene);
 	}
 }

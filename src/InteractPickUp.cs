@@ -37,20 +37,20 @@ public class InteractPickUp : MonoBehaviour
         {
             case PickUpItem.HealthPot:
 
-                // Each pickup follows the same order: label, stat change, save, record it in the
-                // scene table, play the sound, then destroy.
+                // Each pickup follows the same order: label, stat change, record it in the scene
+                // table, save, play the sound, then destroy.
                 GameManager.ObjectBuilder.BuildFlyingLabelText(transform.position, LocalizationKit.Instance[TextMarker.HealthPotPickup], PlayerCasting.Instance.PickUp, false);
                 PlayerInfo.Instance.CurrentAmountOfHealthPots++;
 
                 // Steam Stat
                 UnitySingleton<SteamAchievements>.Instance.UpdateStat("HealthPotion", 1);
 
+                // table add pickup
+                Functions.Instance.UpdateItem("tbl" + SceneManager.GetSceneAt(1).name, gameObject.name);
+
                 // Save Pickup
                 RSingletonSO<SaveManager>.Instance.StartSave();
                 UnitySingleton<GameManager>.Instance.ChangingScene = false;
-
-                // table add pickup
-                Functions.Instance.UpdateItem("tbl" + SceneManager.GetSceneAt(1).name, gameObject.name);
 
                 if (!MasterAudio.IsSoundGroupPlaying("Interact_Sound_1"))
                 {
@@ -69,11 +69,11 @@ public class InteractPickUp : MonoBehaviour
 
                 UnitySingleton<SteamAchievements>.Instance.UpdateStat("ManaPotion", 1);
 
-                RSingletonSO<SaveManager>.Instance.StartSave();
-                UnitySingleton<GameManager>.Instance.ChangingScene = false;
-
                 // table add pickup
                 Functions.Instance.UpdateItem("tbl" + SceneManager.GetSceneAt(1).name, gameObject.name);
+
+                RSingletonSO<SaveManager>.Instance.StartSave();
+                UnitySingleton<GameManager>.Instance.ChangingScene = false;
 
                 if (!MasterAudio.IsSoundGroupPlaying("Interact_Sound_1"))
                 {
@@ -90,11 +90,11 @@ public class InteractPickUp : MonoBehaviour
                 // The label shows the boosted amount; with XpBoostMode on, 10 XP shows as 40.
                 GameManager.ObjectBuilder.BuildFlyingLabelText(transform.position, string.Format(LocalizationKit.Instance[TextMarker.ExpTomePickup], (10 * (RSingletonSO<SaveManager>.Instance.ActiveSave.XpBoostMode ? 4 : 1)).ToString()), PlayerCasting.Instance.PickUp, false);
 
-                RSingletonSO<SaveManager>.Instance.StartSave();
-                UnitySingleton<GameManager>.Instance.ChangingScene = false;
-
                 // table add pickup
                 Functions.Instance.UpdateItem("tbl" + SceneManager.GetSceneAt(1).name, gameObject.name);
+
+                RSingletonSO<SaveManager>.Instance.StartSave();
+                UnitySingleton<GameManager>.Instance.ChangingScene = false;
 
                 if (!MasterAudio.IsSoundGroupPlaying("Interact_Sound_1"))
                 {
@@ -110,11 +110,11 @@ public class InteractPickUp : MonoBehaviour
 
                 GameManager.ObjectBuilder.BuildFlyingLabelText(transform.position, string.Format(LocalizationKit.Instance[TextMarker.ExpPickup], (50 * (RSingletonSO<SaveManager>.Instance.ActiveSave.XpBoostMode ? 4 : 1)).ToString()), PlayerCasting.Instance.PickUp, false);
 
-                RSingletonSO<SaveManager>.Instance.StartSave();
-                UnitySingleton<GameManager>.Instance.ChangingScene = false;
-
                 // table add pickup
                 Functions.Instance.UpdateItem("tbl" + SceneManager.GetSceneAt(1).name, gameObject.name);
+
+                RSingletonSO<SaveManager>.Instance.StartSave();
+                UnitySingleton<GameManager>.Instance.ChangingScene = false;
 
                 if (!MasterAudio.IsSoundGroupPlaying("Interact_Sound_1"))
                 {

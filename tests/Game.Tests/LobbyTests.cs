@@ -12,7 +12,7 @@ public class LobbyTests
 	}
 
 	/// <summary>Slot 0's new save, loaded as the load menu does, and the fall into the Lobby.</summary>
-	static void LoadIntoTheLobby()
+	internal static void LoadIntoTheLobby()
 	{
 		HostRunner.Boot(StartTests.NewFolder(), System.IO.TextWriter.Null);
 		Run("wait 1");
