@@ -93,7 +93,7 @@ public static class HostRunner
 		InControl.InControlHost.ClearFrame();
 	}
 
-	/// <summary>Loaded scenes, active UI texts and sliders, and each active object with a renderer or health.</summary>
+	/// <summary>Loaded scenes, active UI texts, the icons of what can be dragged or dropped on, sliders, and each active object with a renderer or health.</summary>
 	public static string Screen()
 	{
 		var sb = new StringBuilder();
@@ -107,6 +107,10 @@ public static class HostRunner
 		foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().OrderBy(t => t.GetInstanceID()))
 			if (!string.IsNullOrEmpty(text.text))
 				sb.Append("text ").Append(HierarchyPath(text.transform)).Append(": ").AppendLine(text.text.Replace("\n", "\\n"));
+		// What can be dragged or dropped on (spells, runes, the bar's slots) shows its icon.
+		foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().OrderBy(i => i.GetInstanceID()))
+			if (image.sprite != null && (image.GetComponent<UnityEngine.EventSystems.IDropHandler>() != null || image.GetComponent<UnityEngine.EventSystems.IBeginDragHandler>() != null))
+				sb.Append("image ").Append(HierarchyPath(image.transform)).Append(": ").AppendLine(image.sprite.name);
 		foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>().OrderBy(s => s.GetInstanceID()))
 			sb.Append("slider ").Append(HierarchyPath(slider.transform)).Append(": ").AppendLine(slider.value.ToString("0.##", Inv));
 		var shown = UnityEngine.Object.FindObjectsOfType<Renderer>().Select(r => r.gameObject)

@@ -21,6 +21,7 @@ static partial class HostScenes
 		EngineHost.RegisterScene("RewardRoom", RewardRoom);
 		EngineHost.RegisterScene("Library", Library);
 		EngineHost.RegisterScene("ShopRoom", ShopRoom);
+		EngineHost.RegisterScene("RuneShop", RuneShop);
 		EngineHost.RegisterScene("SickFriend", SickFriend);
 	}
 
@@ -109,7 +110,19 @@ static partial class HostScenes
 			go.LocalizedText("Text", mark);
 			buttons.Add(button);
 		}
+		buttons.Add(PauseSpellbookButton(list, controller));
 		return buttons;
+	}
+
+	/// <summary>The book picture that opens the spellbook; EnableSpellbook shuts it in the Arena.</summary>
+	static Button PauseSpellbookButton(GameObject list, MasterController controller)
+	{
+		var go = list.Child("SpellbookButton");
+		go.Add<Image>().sprite = Placeholder.Sprite("SpellbookButton");
+		var button = go.Add<Button>();
+		EngineHost.AddPersistentListener(button.onClick, controller, nameof(MasterController.OpenSpellbook));
+		go.Add<EnableSpellbook>();
+		return button;
 	}
 
 	/// <summary>The Arena's question on Quit: the main menu, the Lobby, or back to the pause menu (MasterController wires them).</summary>

@@ -101,7 +101,7 @@ static partial class HostScenes
 	/// <summary>Four spell slots and the arch-spell slot; SetUpSpellbar fills them with clones of the item prefab.</summary>
 	static void HudSpellbar(GameObject root, PlayerUI ui)
 	{
-		var bar = root.Child("Spellbar");
+		var bar = root.Child("UIForeground"); // the name ButtonListHorizontal compares
 		var list = bar.Add<ButtonListHorizontal>().Set("leftStickReading", bar.Add<LeftStickUIMovement>());
 		ui.Set("spellbarGroup", bar.Add<CanvasGroup>())
 			.Set("buttonsForControllerSpellbook", list)
@@ -121,6 +121,7 @@ static partial class HostScenes
 		var go = Build.Prefab("SpellBarItem");
 		go.Add<Image>();
 		var button = go.Add<Button>();
+		EngineHost.AddPersistentListener(button.onClick, go.Add<SpellBarItem>(), nameof(SpellBarItem.SelectSpell));
 		go.Add<AddToButtonContainer>().Set("button", button);
 		var icon = go.Child("SpellIcon").Add<Image>();
 		var fade = go.Add<FadeIn>().Set("targetImage", icon);
@@ -128,7 +129,7 @@ static partial class HostScenes
 		var elementImages = new List<Sprite>();
 		foreach (var element in new[] { "Arcane", "Blood", "Nature", "Earth", "Fire", "Frost", "Light" })
 			elementImages.Add(Placeholder.Sprite("Element" + element));
-		return go.Add<SpellBarItem>()
+		return go.GetComponent<SpellBarItem>()
 			.Set("spellImageRef", icon)
 			.Set("selectedHighlightImage", go.Child("SelectedHighlight").Add<Image>())
 			.Set("elementImage", go.Child("ElementIcon").Add<Image>())
@@ -154,24 +155,25 @@ static partial class HostScenes
 
 	/// <summary>
 	/// The spellbook's controller: it registers with GameManager and hides on Awake; the spell bar's list stops
-	/// navigating while it is hidden.
+	/// navigating while it is hidden. Its two pages and prefabs are built in Scene.Spellbook.cs.
 	/// </summary>
 	static void HudSpellbook(GameObject root, PlayerUI ui)
 	{
 		var go = root.Child("SpellbookController");
-		var runeComps = go.Child("RunesOnSpellGrid");
-		runeComps.Add<GridLayoutGroup>();
-		runeComps.Add<ButtonListHorizontal>().Set("isRunecomps", true).Set("leftStickReading", runeComps.Add<LeftStickUIMovement>());
-		var array = go.Add<Button2DArray>().Set("leftStickReading", go.Add<LeftStickUIMovement>());
-		var book = go.Child("Spellbook", false);
-		var controller = go.Add<SpellbookController>()
-			.Set("spellbook", book)
-			.Set("agent", book.Add<UIAgent>())
-			.Set("runeCompGroup", runeComps.GetComponent<GridLayoutGroup>())
-			.Set("spellsMenu", go.Child("SpellsMenu", false))
-			.Set("runesMenu", go.Child("RunesMenu", false))
-			.Set("spellbarSpellBookUI", root.transform.Find("Spellbar").GetComponent<ButtonListHorizontal>())
-			.Set("ui", ui);
+		var bar = root.transform.Find("UIForeground").GetComponent<ButtonListHorizontal>();
+		var controller = go.Add<SpellbookController>();
+		var agent = go.Add<UIAgent>().Set("destroy", false);
+		EngineHost.AddPersistentListener(agent.OnStopEvent, controller, nameof(SpellbookController.CloseSpellbook));
+		var array = go.Add<Button2DArray>().Set("leftStickReading", go.Add<LeftStickUIMovement>())
+			.Set("spellbarUIRef", bar)
+			.Set("rightBumberUI", go.Child("RightBumper")).Set("leftBumberUI", go.Child("LeftBumper", false));
+		controller.Set("spellbook", go.Child("Spellbook", false)).Set("agent", agent).Set("ui", ui)
+			.Set("runes", new List<Rune>()).Set("spellbarSpellBookUI", bar);
+		SpellbookTabs(go, controller);
+		SpellsPage(go, controller);
+		RunesPage(go, controller, array);
+		var enhance = go.Child("EnhanceDesc", false);
+		controller.Set("EnhanceDesc", enhance.Add<FadeOut>().Set("targetNormalText", enhance.Add<Text>()));
 		ui.Set("Controller", controller).Set("spellbookSpellButtonsController", array);
 	}
 }

@@ -1,8 +1,9 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 [RequireComponent(typeof(Image))]
-public class ArchSpellSlot : SlotForSpell
+public class ArchSpellSlot : SlotForSpell, IDropHandler
 {
     [SerializeField] internal ArchSpellItem spell;
     private Image slotIcon;
@@ -28,6 +29,17 @@ public class ArchSpellSlot : SlotForSpell
         this.controller = controller;
         this.spell = spell;
         slotIcon.sprite = spell.Icon;
+    }
+
+    /// <summary>
+    /// A drop only counts while an arch spell is dragged on the spells menu.
+    /// </summary>
+    public void OnDrop(PointerEventData eventData)
+    {
+        if (controller.SelectedArchSpell != null && controller.DragAndDrop != null && controller.spellsMenu.activeSelf)
+        {
+            ChangeSpellController();
+        }
     }
 
     internal void ChangeSpellController()

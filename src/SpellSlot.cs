@@ -84,8 +84,9 @@ public class SpellSlot : SlotForSpell, IDropHandler
 
     public void ChangeSpellController()
     {
-        // If we are dragging a spell this will be the spell we shall swap with.
-        if (controller.DragAndDrop != null)
+        // If we are dragging a spell this will be the spell we shall swap with. A drag that has ended leaves
+        // DragAndDrop set but no spell selected.
+        if (controller.DragAndDrop != null && controller.CurrentlySelected != null)
         {
             // The spell we are dragging.
             controller.DragAndDrop.ChangeSpell(spell);

@@ -1,6 +1,7 @@
 // Stand-in for the engine (UnityEngine): host-facing pointer input for the UI. The engine's input module would send
 // these events from the mouse; the host names the objects instead. Events go out only while an EventSystem is enabled.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -14,7 +15,7 @@ namespace UnityEngine
         // over the object until it moves onto another. False when there is no such object or no event system.
         public static bool Click(string objectName)
         {
-            var go = GameObject.Find(objectName);
+            var go = Named(objectName);
             var system = EventSystem.current;
             if (go == null || system == null) return false;
             var e = Press(go, system);
@@ -27,7 +28,7 @@ namespace UnityEngine
         // A press on A, a drag of A's drag handler onto B and a release there: begin drag, drag, drop on B, end drag.
         public static bool Drag(string a, string b)
         {
-            GameObject from = GameObject.Find(a), to = GameObject.Find(b);
+            GameObject from = Named(a), to = Named(b);
             var system = EventSystem.current;
             if (from == null || to == null || system == null) return false;
             var e = Press(from, system);
@@ -81,6 +82,15 @@ namespace UnityEngine
         // The same with the constant argument the editor can give a one-parameter method, e.g. SetActive(false).
         public static void AddPersistentListener(UnityEventBase unityEvent, Object target, string methodName, object argument) =>
             unityEvent.m_PersistentCalls.Add(new UnityEventBase.PersistentCall { target = target, methodName = methodName, hasArgument = true, argument = argument });
+
+        // The active object of that name or path; NAME#k is the k-th of several (from 1, in the order they were made),
+        // since clones share their names.
+        static GameObject Named(string name)
+        {
+            int hash = name.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(name[(hash + 1)..], out int k)) return GameObject.Find(name);
+            return k < 1 ? null : GameObject.FindAll(name[..hash]).ElementAtOrDefault(k - 1);
+        }
 
         static PointerEventData Press(GameObject go, EventSystem system)
         {

@@ -97,7 +97,10 @@ namespace UnityEngine
 
         internal static GameObject[] LiveActive() => Engine.objects.Where(g => !g.destroyed && Engine.Live(g) && g.activeInHierarchy).ToArray();
 
-        public static GameObject Find(string name)
+        public static GameObject Find(string name) => FindAll(name).FirstOrDefault();
+
+        // Every active object the name or path matches, in the order they were made.
+        internal static IEnumerable<GameObject> FindAll(string name)
         {
             var parts = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
             bool rooted = name.StartsWith("/");
@@ -106,9 +109,8 @@ namespace UnityEngine
                 var t = g._transform;
                 int i = parts.Length - 1;
                 while (i >= 0 && !ReferenceEquals(t, null) && t.go.name == parts[i]) { t = t._parent; i--; }
-                if (i < 0 && (!rooted || ReferenceEquals(t, null))) return g;
+                if (i < 0 && (!rooted || ReferenceEquals(t, null))) yield return g;
             }
-            return null;
         }
         public static GameObject FindGameObjectWithTag(string tag) => LiveActive().FirstOrDefault(g => g.tag == tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => LiveActive().Where(g => g.tag == tag).ToArray();
