@@ -60,6 +60,7 @@ public static class HostRunner
 			case "hold": EngineHost.SetKey(Key(args[1]), true); break;
 			case "release": EngineHost.SetKey(Key(args[1]), false); break;
 			case "pad": Pad(args[1], args.Length > 2 ? Num(args[2]) : 1f); break;
+			case "wheel": Wheel(Num(args[1])); break;
 			case "mouse": EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(Num(args[1]), Num(args[2]), 0))); break;
 			case "click": if (!EngineHost.Click(Rest(line, 1))) output.WriteLine("click: no active " + Rest(line, 1)); break;
 			case "slide": if (!EngineHost.Slide(args[1], Num(args[2]))) output.WriteLine("slide: no active slider " + args[1]); break;
@@ -90,6 +91,14 @@ public static class HostRunner
 		InControl.InControlHost.SetControl(Control(control), value);
 		EngineHost.Step();
 		InControl.InControlHost.ClearFrame();
+	}
+
+	/// <summary>The mouse wheel turned by delta notches (up is positive) for one frame.</summary>
+	static void Wheel(float delta)
+	{
+		EngineHost.SetMouseScroll(new Vector2(0, delta));
+		EngineHost.Step();
+		EngineHost.SetMouseScroll(Vector2.zero);
 	}
 
 	/// <summary>Loaded scenes, active UI texts and sliders, and each active object with a renderer or health.</summary>

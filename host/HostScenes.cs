@@ -18,6 +18,7 @@ static partial class HostScenes
 		EngineHost.RegisterScene("Loading", Loading);
 		EngineHost.RegisterScene("Arena", Arena);
 		EngineHost.RegisterScene("RewardRoom", RewardRoom);
+		EngineHost.RegisterScene("TutScene", TutScene);
 	}
 
 	static void MasterScene()

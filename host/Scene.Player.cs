@@ -168,10 +168,38 @@ static partial class HostScenes
 			.Set("spellbook", book)
 			.Set("agent", book.Add<UIAgent>())
 			.Set("runeCompGroup", runeComps.GetComponent<GridLayoutGroup>())
-			.Set("spellsMenu", go.Child("SpellsMenu", false))
+			.Set("spellsMenu", go.Child("SpellsMenu"))
 			.Set("runesMenu", go.Child("RunesMenu", false))
 			.Set("spellbarSpellBookUI", root.transform.Find("Spellbar").GetComponent<ButtonListHorizontal>())
 			.Set("ui", ui);
 		ui.Set("Controller", controller).Set("spellbookSpellButtonsController", array);
+		HudSpellbookTabs(go, controller, ui);
+	}
+
+	/// <summary>
+	/// The book's two page tabs (PlayerUI holds them too: the tutorial clicks them) with the sprites they swap, and the
+	/// runes page's rune name and description, which its opening writes.
+	/// </summary>
+	static void HudSpellbookTabs(GameObject go, SpellbookController controller, PlayerUI ui)
+	{
+		Button Tab(string name, TextMarker mark, string click)
+		{
+			var tab = go.Child(name);
+			tab.Add<Image>();
+			var button = tab.Add<Button>();
+			EngineHost.AddPersistentListener(button.onClick, controller, click);
+			tab.LocalizedText("Text", mark);
+			return button;
+		}
+		var spells = Tab("SpellsMenuButton", TextMarker.SpellbookSpellsMenuButton, nameof(SpellbookController.ShowSpellMenu));
+		var runes = Tab("RunesMenuButton", TextMarker.SpellbookRunesMenuButton, nameof(SpellbookController.ShowRunesMenu));
+		var sprites = new List<Sprite>();
+		foreach (var sprite in new[] { "RunesTab", "RunesTabHover", "RunesTabOpen", "SpellsTab", "SpellsTabHover", "SpellsTabOpen" })
+			sprites.Add(Placeholder.Sprite(sprite));
+		var page = controller.Get<GameObject>("runesMenu");
+		controller.Set("spellsMenuButton", spells).Set("runesMenuButton", runes).Set("buttonImages", sprites)
+			.Set("spellsMenuImage", spells.GetComponent<Image>()).Set("runesMenuImage", runes.GetComponent<Image>())
+			.Set("runeName", page.Child("RuneName").Add<Text>()).Set("runeDescription", page.Child("RuneDescription").Add<Text>());
+		ui.Set("SpellButton", spells).Set("RunesButton", runes);
 	}
 }

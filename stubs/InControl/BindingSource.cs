@@ -1,6 +1,6 @@
-// Stand-in for the InControl input library: binding sources, what an action reads its value from. Keys and
-// mouse buttons come from the engine's Input (nothing drives the scroll wheel, so it reads zero); device controls
-// from the action set's device.
+// Stand-in for the InControl input library: binding sources, what an action reads its value from. Keys, mouse
+// buttons and the scroll wheel (one direction each) come from the engine's Input; device controls from the action
+// set's device.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -45,6 +45,8 @@ namespace InControl
             {
                 case Mouse.LeftButton: return Input.GetMouseButton(0) ? 1f : 0f;
                 case Mouse.RightButton: return Input.GetMouseButton(1) ? 1f : 0f;
+                case Mouse.PositiveScrollWheel: return Mathf.Max(0f, Input.mouseScrollDelta.y);
+                case Mouse.NegativeScrollWheel: return Mathf.Max(0f, -Input.mouseScrollDelta.y);
                 default: return 0f;
             }
         }

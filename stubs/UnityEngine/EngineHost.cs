@@ -40,6 +40,7 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down) { if (down) Input.held.Add(key); else Input.held.Remove(key); }
         public static void SetMousePosition(Vector3 screen) => Input.mouse = screen;
+        public static void SetMouseScroll(Vector2 delta) => Input.scroll = delta;
 
         public static bool QuitRequested => Application.quit;
     }

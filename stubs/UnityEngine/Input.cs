@@ -1,5 +1,5 @@
-// Stand-in for the engine (UnityEngine): Input (keyboard and mouse state set by the host; Down/Up only in the
-// frame the state changed) and KeyCode with the engine's names and values.
+// Stand-in for the engine (UnityEngine): Input (keyboard, mouse and scroll wheel state set by the host; Down/Up only
+// in the frame the state changed) and KeyCode with the engine's names and values.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,8 +9,10 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         static HashSet<KeyCode> now = new HashSet<KeyCode>(), prev = new HashSet<KeyCode>();
         internal static Vector3 mouse;
+        internal static Vector2 scroll;
 
         public static Vector3 mousePosition => mouse;
+        public static Vector2 mouseScrollDelta => scroll;
         public static bool GetKey(KeyCode key) => now.Contains(key);
         public static bool GetKeyDown(KeyCode key) => now.Contains(key) && !prev.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
@@ -25,7 +27,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            held.Clear(); now.Clear(); prev.Clear(); mouse = default;
+            held.Clear(); now.Clear(); prev.Clear(); mouse = default; scroll = default;
         }
     }
 
