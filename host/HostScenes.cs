@@ -15,11 +15,10 @@ static partial class HostScenes
 		EngineHost.RegisterScene("IntroImage", IntroImage);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
 		EngineHost.RegisterScene("Lobby", Lobby);
-		EngineHost.RegisterScene("TutScene", () => { }); // a placeholder until the tutorial's builder, so TakeTut's transition ends
+		EngineHost.RegisterScene("TutScene", TutScene);
 		EngineHost.RegisterScene("Loading", Loading);
 		EngineHost.RegisterScene("Arena", Arena);
 		EngineHost.RegisterScene("RewardRoom", RewardRoom);
-		EngineHost.RegisterScene("TutScene", TutScene);
 	}
 
 	static void MasterScene()
@@ -86,6 +85,23 @@ static partial class HostScenes
 			.Set("settings", settingPanel.Child("Settings"))
 			.Set("controllerPanel", settingPanel.Child("ControllerPanel", false));
 		SettingsPanel(settingPanel.transform, "Settings", "ControllerPanel", root.GetComponent<MasterController>(), "CloseSettings");
+		PauseSpellbookAndQuitButtons(root.GetComponent<MasterController>());
+	}
+
+	/// <summary>The pause menu's book picture that opens the spellbook (shut in the Arena), and Quit (to the main menu).</summary>
+	static void PauseSpellbookAndQuitButtons(MasterController menu)
+	{
+		var book = menu.gameObject.Child("SpellbookButton");
+		book.Add<Image>().sprite = Placeholder.Sprite("SpellbookButton");
+		book.Add<EnableSpellbook>();
+		var quit = menu.gameObject.Child("QuitButton");
+		quit.LocalizedText("Text", TextMarker.Quit);
+		foreach (var (go, click) in new[] { (book, nameof(MasterController.OpenSpellbook)), (quit, nameof(MasterController.Quit)) })
+		{
+			var button = go.Add<Button>();
+			EngineHost.AddPersistentListener(button.onClick, menu, click);
+			menu.Get<List<Button>>("pauseButtonsScene").Add(button);
+		}
 	}
 
 	/// <summary>The first picture: any key or button goes on to the main menu.</summary>

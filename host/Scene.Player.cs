@@ -173,14 +173,15 @@ static partial class HostScenes
 			.Set("spellbarSpellBookUI", root.transform.Find("Spellbar").GetComponent<ButtonListHorizontal>())
 			.Set("ui", ui);
 		ui.Set("Controller", controller).Set("spellbookSpellButtonsController", array);
-		HudSpellbookTabs(go, controller, ui);
+		HudSpellbookPages(go, controller, ui);
 	}
 
 	/// <summary>
-	/// The book's two page tabs (PlayerUI holds them too: the tutorial clicks them) with the sprites they swap, and the
-	/// runes page's rune name and description, which its opening writes.
+	/// The book's two page tabs with the sprites they swap, the texts each page writes when it opens, the pad's bumper
+	/// hints that closing it sets, and the spell button prefab whose container the book sets on opening. PlayerUI holds the pause menu's spellbook button and the
+	/// runes tab: the tutorial clicks them.
 	/// </summary>
-	static void HudSpellbookTabs(GameObject go, SpellbookController controller, PlayerUI ui)
+	static void HudSpellbookPages(GameObject go, SpellbookController controller, PlayerUI ui)
 	{
 		Button Tab(string name, TextMarker mark, string click)
 		{
@@ -196,10 +197,16 @@ static partial class HostScenes
 		var sprites = new List<Sprite>();
 		foreach (var sprite in new[] { "RunesTab", "RunesTabHover", "RunesTabOpen", "SpellsTab", "SpellsTabHover", "SpellsTabOpen" })
 			sprites.Add(Placeholder.Sprite(sprite));
-		var page = controller.Get<GameObject>("runesMenu");
+		GameObject spellsPage = controller.Get<GameObject>("spellsMenu"), runesPage = controller.Get<GameObject>("runesMenu");
+		var spellButton = Build.Prefab("SpellButton");
+		spellButton.Add<AddToButtonContainer>();
 		controller.Set("spellsMenuButton", spells).Set("runesMenuButton", runes).Set("buttonImages", sprites)
 			.Set("spellsMenuImage", spells.GetComponent<Image>()).Set("runesMenuImage", runes.GetComponent<Image>())
-			.Set("runeName", page.Child("RuneName").Add<Text>()).Set("runeDescription", page.Child("RuneDescription").Add<Text>());
-		ui.Set("SpellButton", spells).Set("RunesButton", runes);
+			.Set("SpellName", spellsPage.Child("SpellName").Add<Text>()).Set("DescriptionText", spellsPage.Child("DescriptionText").Add<Text>())
+			.Set("runeName", runesPage.Child("RuneName").Add<Text>()).Set("runeDescription", runesPage.Child("RuneDescription").Add<Text>())
+			.Set("spellButtonPrefab", spellButton.Add<SpellBookSpellButton>());
+		go.GetComponent<Button2DArray>().Set("rightBumberUI", go.Child("RightBumper")).Set("leftBumberUI", go.Child("LeftBumper", false));
+		var pause = GameManager.Instance.Get<MasterController>("pauseCanvas");
+		ui.Set("SpellButton", pause.transform.Find("SpellbookButton").GetComponent<Button>()).Set("RunesButton", runes);
 	}
 }

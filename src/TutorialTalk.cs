@@ -149,6 +149,13 @@ public class TutorialTalk: MonoBehaviour
     this.enabled = true;
   }
 
+  void OnDestroy()
+  {
+    // The pause hook set after batch 2 outlives the scene when the game is quit from that pause.
+    if (!Singleton.IsApplicationClosing)
+      GameManager.Instance.OnPauseToggle -= EnableInteractDialogue;
+  }
+
   void OnDisable()
   {
     GameManager.Player.canCast = true;
