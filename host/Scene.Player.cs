@@ -207,6 +207,6 @@ static partial class HostScenes
 			.Set("spellButtonPrefab", spellButton.Add<SpellBookSpellButton>());
 		go.GetComponent<Button2DArray>().Set("rightBumberUI", go.Child("RightBumper")).Set("leftBumberUI", go.Child("LeftBumper", false));
 		var pause = GameManager.Instance.Get<MasterController>("pauseCanvas");
-		ui.Set("SpellButton", pause.transform.Find("SpellbookButton").GetComponent<Button>()).Set("RunesButton", runes);
+		ui.Set("SpellButton", pause.transform.Find("PauseButtons/SpellbookButton").GetComponent<Button>()).Set("RunesButton", runes);
 	}
 }
