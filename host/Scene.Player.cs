@@ -178,8 +178,8 @@ static partial class HostScenes
 
 	/// <summary>
 	/// The book's two page tabs with the sprites they swap, the texts each page writes when it opens, the pad's bumper
-	/// hints that closing it sets, and the spell button prefab whose container the book sets on opening. PlayerUI holds the pause menu's spellbook button and the
-	/// runes tab: the tutorial clicks them.
+	/// hints that closing it sets, and the spell button prefab whose container the book sets on opening. PlayerUI holds
+	/// the pause menu's spellbook button and the runes tab: the tutorial clicks them.
 	/// </summary>
 	static void HudSpellbookPages(GameObject go, SpellbookController controller, PlayerUI ui)
 	{
