@@ -67,4 +67,70 @@ public class NpcTests
 		Assert.Contains(Potions + "2", Screen);
 		Assert.DoesNotContain("object HealthPotion", Screen);
 	}
+
+	[Fact]
+	public void EachSideRoomDoorLeadsInAndBackToJustBelowTheLobbyDoorTakenAndTheWayBackStaysShut()
+	{
+		LobbyTests.LoadIntoTheLobby();
+		Run("hold W", "wait 1", "release W", "hold A", "wait 2.33", "release A", "hold W", "wait 0.5", "release W", "wait 3");
+		Assert.StartsWith("scenes: MasterScene ShopRoom*", Screen);
+		Assert.Equal(new Vector2(0, -4), PlayerAt);
+		Run("hold S", "wait 1", "release S", "wait 5");
+		Assert.StartsWith("scenes: MasterScene Lobby*", Screen);
+		Assert.InRange(PlayerAt.x, -14.5f, -13.5f); // the ShopRoom door spans x -15..-13 and starts at y 5.5
+		Assert.InRange(PlayerAt.y, 4.5f, 4.99f);
+
+		Run("hold S", "wait 0.3", "release S", "hold D", "wait 1.33", "release D", "hold W", "wait 0.6", "release W", "wait 3");
+		Assert.StartsWith("scenes: MasterScene SickFriend*", Screen);
+		Assert.Contains("object SpringStoryObject1(Clone)", Screen);
+		Run("hold S", "wait 1", "release S", "wait 5");
+		Assert.StartsWith("scenes: MasterScene Lobby*", Screen);
+		Assert.InRange(PlayerAt.x, -6.5f, -5.5f);
+		Assert.InRange(PlayerAt.y, 4.5f, 4.99f);
+	}
+
+	[Fact]
+	public void EachFCompletesOrTurnsALineAndTheLastEndsTheDialogueWhoseEventsThenRun()
+	{
+		LobbyTests.LoadIntoTheLobby();
+		Run("hold W", "wait 1", "release W", "hold D", "wait 1.5", "release D", "wait 0.3");
+		Assert.Contains(Prompt + "Elymas", Screen);
+		const string line = "text NpcCanvas(Clone)/DialogueBox/DialogueText: ";
+		Run("press F", "wait 0.3");
+		Assert.Contains(line + "Elymas", Screen);
+		Assert.DoesNotContain(line + "ElymasLobbySentence1", Screen); // still typing
+		Run("press F", "wait 0.3");
+		Assert.Contains(line + "ElymasLobbySentence1\n", Screen);
+		Run("press F", "wait 0.3", "press F", "wait 0.3");
+		Assert.Contains(line + "ElymasLobbySentence2\n", Screen);
+		Run("press F", "wait 0.3", "press F", "wait 0.3");
+		Assert.Contains(line + "ElymasLobbySentence3\n", Screen);
+		var at = PlayerAt;
+		Run("press F", "wait 0.3");
+		Assert.DoesNotContain("DialogueText", Screen);
+
+		// The player walks again, and Elymas walks off and fades; his row keeps him away on later visits.
+		Run("hold A", "wait 0.5", "release A", "wait 3");
+		Assert.True(PlayerAt.x < at.x - 2);
+		Assert.DoesNotContain("object Elymas", Screen);
+		Assert.True(Functions.Instance.HasBeenPickedUp("tblLobby", "Elymas"));
+	}
+
+	[Fact]
+	public void OnlyTheFirstChestOpenedCountsAndBothThenStayOpen()
+	{
+		LobbyTests.LoadIntoTheLobby();
+		Run("hold W", "wait 1", "release W", "hold A", "wait 2.33", "release A", "hold W", "wait 0.5", "release W", "wait 3");
+		Run("hold W", "wait 0.5", "release W", "hold A", "wait 0.35", "release A", "wait 0.3");
+		Assert.Contains(Prompt + "Chest", Screen);
+		var left = Object.FindObjectsOfType<InteractPickUp>().OrderBy(c => c.transform.position.x).First().name;
+		Run("press F", "wait 0.3", "press F", "wait 0.3", "press F", "wait 1.5");
+		var gold = left == "GoodChest(Clone)" ? 200 : 0;
+		Assert.Equal(gold, PlayerInfo.Instance.CurrentGold);
+
+		Run("hold D", "wait 1.1", "release D", "wait 0.3", "press F", "wait 1.5");
+		Assert.DoesNotContain("DialogueText", Screen);
+		Assert.Equal(gold, PlayerInfo.Instance.CurrentGold);
+		Assert.All(Object.FindObjectsOfType<InteractPickUp>(), c => Assert.True(c.GetComponent<Animator>().GetBool("Open")));
+	}
 }
