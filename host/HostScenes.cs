@@ -15,6 +15,7 @@ static partial class HostScenes
 		EngineHost.RegisterScene("IntroImage", IntroImage);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
 		EngineHost.RegisterScene("Lobby", Lobby);
+		EngineHost.RegisterScene("TutScene", () => { }); // a placeholder until the tutorial's builder, so TakeTut's transition ends
 		EngineHost.RegisterScene("Loading", Loading);
 		EngineHost.RegisterScene("Arena", Arena);
 		EngineHost.RegisterScene("RewardRoom", RewardRoom);
@@ -79,14 +80,51 @@ static partial class HostScenes
 		var root = Build.Root("PauseCanvas");
 		var canvas = root.Add<Canvas>();
 		var settingPanel = root.Child("SettingPanel", false);
-		root.Add<MasterController>()
-			.Set("playerCanvas", canvas)
+		var controller = root.Add<MasterController>();
+		controller.Set("playerCanvas", canvas)
+			.Set("pauseButtonsScene", PauseButtons(root, controller))
+			.Set("quitPrompPrefab", ArenaQuitPrompt())
 			.Set("bookAnimator", Placeholder.Animator(root.Child("PauseBook"), "PauseBook", "IdleBook"))
 			.Set("panelImage", root.Child("PanelImage").Add<Image>())
 			.Set("settingPanel", settingPanel)
 			.Set("settings", settingPanel.Child("Settings"))
 			.Set("controllerPanel", settingPanel.Child("ControllerPanel", false));
-		SettingsPanel(settingPanel.transform, "Settings", "ControllerPanel", root.GetComponent<MasterController>(), "CloseSettings");
+		SettingsPanel(settingPanel.transform, "Settings", "ControllerPanel", controller, "CloseSettings");
+	}
+
+	/// <summary>The pause menu's buttons, which MasterController hides while the book is open and locks under the quit prompt.</summary>
+	static List<Button> PauseButtons(GameObject root, MasterController controller)
+	{
+		var list = root.Child("PauseButtons");
+		var buttons = new List<Button>();
+		foreach (var (name, mark, click) in new[]
+		{
+			("ContinueButton", TextMarker.SubmenuContinue, "CloseSubMenu"), ("SettingsButton", TextMarker.Settings, "OpenSettings"),
+			("QuitButton", TextMarker.Quit, "Quit"),
+		})
+		{
+			var go = list.Child(name);
+			var button = go.Add<Button>();
+			EngineHost.AddPersistentListener(button.onClick, controller, click);
+			go.LocalizedText("Text", mark);
+			buttons.Add(button);
+		}
+		return buttons;
+	}
+
+	/// <summary>The Arena's question on Quit: the main menu, the Lobby, or back to the pause menu (MasterController wires them).</summary>
+	static ArenaQuitPrompt ArenaQuitPrompt()
+	{
+		var go = Build.Prefab("ArenaQuitPrompt");
+		go.Add<UIAgent>();
+		Button Choice(string name, TextMarker mark)
+		{
+			var button = go.Child(name).Add<Button>();
+			button.gameObject.LocalizedText("Text", mark);
+			return button;
+		}
+		return go.Add<ArenaQuitPrompt>().Set("buttonMenu", Choice("MenuButton", TextMarker.SubmenuReturnToMenu))
+			.Set("buttonLobby", Choice("LobbyButton", TextMarker.SubmenuHallOfPreparation)).Set("buttonClose", Choice("CloseButton", TextMarker.SubmenuClose));
 	}
 
 	/// <summary>The first picture: any key or button goes on to the main menu.</summary>
@@ -97,55 +135,5 @@ static partial class HostScenes
 		canvas.Child("IntroImage").Add<Image>().sprite = Placeholder.Sprite("IntroImage");
 		canvas.LocalizedText("PressAnyButton", TextMarker.PressAnyButton);
 		Build.Root("AnyKeyNewScene").Add<AnyKeyNewScene>();
-	}
-
-	/// <summary>The menu book: new game, load, settings, quit.</summary>
-	static void MainMenu()
-	{
-		var root = Build.Root("MenuCanvas");
-		root.Add<Canvas>();
-		var menu = root.Add<MenuController>();
-		var book = root.Child("Book");
-		book.Add<SpriteRenderer>().sprite = Placeholder.Sprite("MenuBook");
-		var list = root.Child("MainMenuList");
-		var buttonList = list.Add<ButtonList>().Set("isMainMenu", true).Set("leftStickReading", list.Add<LeftStickUIMovement>());
-		var buttons = new List<Button>();
-		foreach (var (name, mark, click) in new[]
-		{
-			("NewGameButton", TextMarker.NewGame, "NewGame"), ("LoadGameButton", TextMarker.LoadGame, "LoadGame"),
-			("SettingsButton", TextMarker.Settings, "Settings"), ("QuitButton", TextMarker.Quit, "Quit"),
-		})
-		{
-			var go = list.Child(name);
-			var button = go.Add<Button>();
-			EngineHost.AddPersistentListener(button.onClick, menu, click);
-			if (mark == TextMarker.LoadGame) go.Add<LoadGameButton>();
-			go.Add<AddToButtonContainer>().Set("container", buttonList).Set("button", button).Set("priority", buttons.Count);
-			go.LocalizedText("Text", mark);
-			buttons.Add(button);
-		}
-		var decorations = new List<GameObject>();
-		for (int i = 0; i < 6; i++) decorations.Add(root.Child("MenuDecoration" + i, false));
-		var flame = root.Child("BookFlame", false);
-		Placeholder.Animator(flame, "BookFlame", "Flame");
-		decorations.Add(flame);
-		var settingsMenu = root.Child("SettingsMenu", false);
-		menu.Set("menuButtons", buttons)
-			.Set("canvasParent", root.transform)
-			.Set("bookMaterials", new List<Material>())
-			.Set("objectsToHideFromStart", decorations)
-			.Set("bookAnimator", Placeholder.Animator(book, "MenuBook", "IdleBookAnimation"))
-			.Set("introText", root.Child("IntroText", false))
-			.Set("introImage", root.Child("IntroImage", false))
-			.Set("settingsMenu", settingsMenu)
-			.Set("settingsPanel", settingsMenu.Child("SettingsPanel"))
-			.Set("controlsPanel", settingsMenu.Child("ControlsPanel", false))
-			.Set("languageSelect", root.Child("LanguageSelect", false))
-			.Set("loadMenu", root.Child("LoadMenu", false))
-			.Set("buttonsForNewGame", new Button[0])
-			.Set("rightBumber", root.Child("RightBumper", false))
-			.Set("leftBumber", root.Child("LeftBumper", false))
-			.Set("mainMenuList", buttonList);
-		SettingsPanel(settingsMenu.transform, "SettingsPanel", "ControlsPanel", menu, "Back");
 	}
 }
