@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -46,8 +47,8 @@ static partial class HostScenes
 		var spells = Resources.LoadAll<Spell>("Items");
 		var archSpells = Resources.LoadAll<ArchSpellItem>("Items");
 		parthax.gameObject.Add<UnlockLightOrBlood>()
-			.Set("lightTexts", new System.Collections.Generic.List<TextMarker> { TextMarker.LightUnlockDialogue, TextMarker.LightUnlockDialogue2, TextMarker.LightUnlockDialogue3, TextMarker.LightUnlockDialogue4 })
-			.Set("bloodTexts", new System.Collections.Generic.List<TextMarker> { TextMarker.BloodUnlockDialogue, TextMarker.BloodUnlockDialogue2, TextMarker.BloodUnlockDialogue3 })
+			.Set("lightTexts", new List<TextMarker> { TextMarker.LightUnlockDialogue, TextMarker.LightUnlockDialogue2, TextMarker.LightUnlockDialogue3, TextMarker.LightUnlockDialogue4 })
+			.Set("bloodTexts", new List<TextMarker> { TextMarker.BloodUnlockDialogue, TextMarker.BloodUnlockDialogue2, TextMarker.BloodUnlockDialogue3 })
 			.Set("lightSpells", spells.Where(s => s.Element == SpellElement.Light).ToArray())
 			.Set("bloodSpells", spells.Where(s => s.Element == SpellElement.Blood).ToArray())
 			.Set("lightArch", archSpells.FirstOrDefault(a => a.Element == SpellElement.Light))
