@@ -175,5 +175,9 @@ static partial class HostScenes
 		var enhance = go.Child("EnhanceDesc", false);
 		controller.Set("EnhanceDesc", enhance.Add<FadeOut>().Set("targetNormalText", enhance.Add<Text>()));
 		ui.Set("Controller", controller).Set("spellbookSpellButtonsController", array);
+		// The tutorial clicks the pause menu's spellbook button and the runes tab.
+		var pause = GameManager.Instance.Get<MasterController>("pauseCanvas");
+		ui.Set("SpellButton", pause.transform.Find("PauseButtons/SpellbookButton").GetComponent<Button>())
+			.Set("RunesButton", controller.Get<Button>("runesMenuButton"));
 	}
 }
