@@ -8,13 +8,16 @@ using UnityEngine;
 /// </summary>
 static partial class HostAssets
 {
-	static void ShopItems()
+	/// <summary>Registers the items and returns the spells' rows for SpellInfoManager (made with the boot scene, as Fireball's).</summary>
+	static List<ProjectileSpellObjectStats> ShopItems()
 	{
-		shopSpellStats = new();
-		ShopSpell(SpellEnum.IceShards, SpellElement.Frost, TextMarker.IceShardsName, TextMarker.IceShardsDesc);
-		ShopSpell(SpellEnum.StoneBarrage, SpellElement.Earth, TextMarker.StoneBarrageName, TextMarker.StoneBarrageDesc);
-		ShopSpell(SpellEnum.BloodDart, SpellElement.Blood, TextMarker.BloodDartName, TextMarker.BloodDartDesc);
-		ShopSpell(SpellEnum.MagmaShot, SpellElement.Fire, TextMarker.MagmaShotName, TextMarker.MagmaShotDesc);
+		var stats = new List<ProjectileSpellObjectStats>
+		{
+			ShopSpell(SpellEnum.IceShards, SpellElement.Frost, TextMarker.IceShardsName, TextMarker.IceShardsDesc),
+			ShopSpell(SpellEnum.StoneBarrage, SpellElement.Earth, TextMarker.StoneBarrageName, TextMarker.StoneBarrageDesc),
+			ShopSpell(SpellEnum.BloodDart, SpellElement.Blood, TextMarker.BloodDartName, TextMarker.BloodDartDesc),
+			ShopSpell(SpellEnum.MagmaShot, SpellElement.Fire, TextMarker.MagmaShotName, TextMarker.MagmaShotDesc),
+		};
 		ShopRune("Intensify", 25, SpellElement.Fire, SpellType.None, TextMarker.IntensifyName, TextMarker.IntensifyDesc, TextMarker.DebuffRune);
 		ShopRune("Contagious", 40, SpellElement.Fire, SpellType.None, TextMarker.ContagiousName, TextMarker.ContagiousDesc, TextMarker.DebuffRune);
 		ShopRune("Frostbite", 30, SpellElement.Frost, SpellType.None, TextMarker.FrostbiteName, TextMarker.FrostbiteDesc, TextMarker.DebuffRune);
@@ -23,6 +26,7 @@ static partial class HostAssets
 		ShopPotion("ManaPotion", PotType.ManaPotion, TextMarker.ManaPotName, TextMarker.ManaPotDesc);
 		ShopArchSpell("Scorchingtornado", SpellElement.Fire, TextMarker.ScorchingtornadoName, TextMarker.ScorchingtornadoDesc);
 		ShopArchSpell("ForcePull", SpellElement.Arcane, TextMarker.ForcePullName, TextMarker.ForcePullDesc);
+		return stats;
 	}
 
 	static T ShopItem<T>(string name, TextMarker mark, TextMarker description) where T : DescriptionItem
@@ -32,19 +36,16 @@ static partial class HostAssets
 		return item;
 	}
 
-	static void ShopSpell(SpellEnum spell, SpellElement element, TextMarker mark, TextMarker description)
+	static ProjectileSpellObjectStats ShopSpell(SpellEnum spell, SpellElement element, TextMarker mark, TextMarker description)
 	{
 		var indicator = Build.Prefab(spell + "Indicator");
 		indicator.Add<SpriteRenderer>().sprite = Placeholder.Sprite("ProjectileIndicator");
 		ShopItem<Spell>(spell.ToString(), mark, description).Set("type", SpellType.Projectile).Set("element", element).Set("spellTypeCast", SpellCasting.Casting)
 			.Set("spellPrefab", Build.Prefab(spell.ToString()).Add<ProjectileSpellObject>().Set("spell", spell))
 			.Set("CastingIndicator", indicator.Add<PoolableObject>().Set("isIndicatingDirection", true));
-		shopSpellStats.Add(new ProjectileSpellObjectStats().Set("spellName", spell.ToString()).Set("spell", spell).Set("damage", 10f).Set("resourceCost", 10)
-			.Set("elements", new[] { element }).Set("channelingTime", 0.3f).Set("projectileCount", 1));
+		return new ProjectileSpellObjectStats().Set("spellName", spell.ToString()).Set("spell", spell).Set("damage", 10f).Set("resourceCost", 10)
+			.Set("elements", new[] { element }).Set("channelingTime", 0.3f).Set("projectileCount", 1);
 	}
-
-	/// <summary>The spells' rows for SpellInfoManager.</summary>
-	static List<ProjectileSpellObjectStats> shopSpellStats;
 
 	static void ShopRune(string name, int cost, SpellElement element, SpellType type, TextMarker mark, TextMarker description, TextMarker kind) =>
 		ShopItem<Rune>(name, mark, description).Set("costInShop", cost).Set("requiredElement", element).Set("requiredType", type).Set("runeType", kind);

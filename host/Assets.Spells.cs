@@ -5,7 +5,7 @@ static partial class HostAssets
 {
 	/// <summary>Called while the boot scene is built, so the spells' prefabs live with the persistent objects.</summary>
 	public static SpellInfoManager SpellInfo() => So<SpellInfoManager>("SpellInfoManager")
-		.Set("projectileStats", new List<ProjectileSpellObjectStats>(shopSpellStats) { Fireball() })
+		.Set("projectileStats", new List<ProjectileSpellObjectStats>(ShopItems()) { Fireball() })
 		.Set("strikeStats", new List<StrikeSpellObjectStats>())
 		.Set("trapStats", new List<TrapSpellObjectStats>())
 		.Set("followerStats", new List<FollowerSpellObjectStats>())

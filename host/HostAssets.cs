@@ -53,7 +53,7 @@ static partial class HostAssets
 	public static void Register()
 	{
 		EngineHost.RegisterAsset("SaveManager", So<SaveManager>("SaveManager"));
-		ShopItems();
-		EngineHost.RegisterAsset("Items/Runes/Burn", So<Rune>("Burn").Set("id", "689c5890-9afa-4d40-94e9-216b6a005a3c").Set("nameOfItem", TextMarker.BurnName).Set("requiredElement", SpellElement.Fire));
+		EngineHost.RegisterAsset("Items/Runes/Burn", So<Rune>("Burn").Set("id", "689c5890-9afa-4d40-94e9-216b6a005a3c").Set("nameOfItem", TextMarker.BurnName)
+			.Set("descriptionOfItem", TextMarker.BurnDesc).Set("icon", Placeholder.Sprite("BurnIcon")).Set("requiredElement", SpellElement.Fire));
 	}
 }

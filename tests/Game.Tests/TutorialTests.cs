@@ -40,12 +40,12 @@ public class TutorialTests
 
 		// Before the tutor allows it, a click casts nothing: no fireball and no line.
 		var early = output.Split("scenes: ").First(screen => screen.StartsWith("MasterScene TutScene*"));
-		Assert.DoesNotContain("Fireball", early);
+		Assert.DoesNotContain("object Fireball", early); // the spell bar shows its icon
 		Assert.DoesNotContain(Said, early);
 		Assert.Equal(new[] { "Step1", "Step2", "Step2P2", "Step3", "Step3P2", "Step4", "Step3P3", "Step5", "Step5P2", "Step6", "Step6P2", "Step7", "Step7P2" }
 			.Select(s => "NereusTutorial" + s), Lines(output));
-		// The demo opened the book on its runes page; the step before the potion hurt the player by 20.
-		Assert.Contains("text PlayerUI(Clone)/SpellbookController/RunesMenu/RuneName: Select a spell", output);
+		// The demo opened the book on its runes page and chose the bar's first spell; the step before the potion hurt the player by 20.
+		Assert.Contains("image PlayerUI(Clone)/SpellbookController/RunesMenu/RunesOnSpellGrid/RuneSlot(Clone): BurnIcon", output); // its first spell's runes
 		Assert.Contains("object Player at 8.63 -1 health 130", output);
 		Assert.EndsWith("scene loaded: Lobby\n", output);
 		Assert.True(SteamUserStats.GetAchievement("ACH_Familiar", out var unlocked) && unlocked);
