@@ -17,4 +17,14 @@ static class Fields
 		}
 		throw new MissingFieldException(target.GetType().Name, field);
 	}
+
+	public static T Get<T>(this object target, string field)
+	{
+		for (var t = target.GetType(); t != null; t = t.BaseType)
+		{
+			var f = t.GetField(field, Flags);
+			if (f != null) return (T)f.GetValue(target);
+		}
+		throw new MissingFieldException(target.GetType().Name, field);
+	}
 }

@@ -14,6 +14,7 @@ static partial class HostScenes
 		EngineHost.RegisterScene(Boot, MasterScene);
 		EngineHost.RegisterScene("IntroImage", IntroImage);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
+		EngineHost.RegisterScene("StatScreen", StatScreen);
 	}
 
 	static void MasterScene()
@@ -67,6 +68,7 @@ static partial class HostScenes
 			.Set("settingPanel", settingPanel)
 			.Set("settings", settingPanel.Child("Settings"))
 			.Set("controllerPanel", settingPanel.Child("ControllerPanel", false));
+		PauseStatsButton(root.GetComponent<MasterController>());
 	}
 
 	/// <summary>The first picture: any key or button goes on to the main menu.</summary>

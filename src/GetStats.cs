@@ -9,8 +9,6 @@ public class GetStats : MonoBehaviour
 {
     private void OnEnable()
     {
-        // Time.timeScale is a single global value, so disabling always restores 1, whatever it was
-        // before.
         Time.timeScale = 0f;
         PlayerActions.Instance.AddPausedAction(ControlActions.ToggleMenu);
         PlayerActions.Instance.AddPausedAction(ControlActions.Interact);
@@ -20,7 +18,8 @@ public class GetStats : MonoBehaviour
 
     private void OnDisable()
     {
-        Time.timeScale = 1f;
+        // The page may close while the game stays paused; time runs again only once it is resumed.
+        Time.timeScale = GameManager.Instance.Paused ? 0f : 1f;
         PlayerActions.Instance.RemovePausedAction(ControlActions.ToggleMenu);
         PlayerActions.Instance.RemovePausedAction(ControlActions.Interact);
         GameManager.Player.CanDash = true;

@@ -182,45 +182,14 @@ public class MasterController : MonoBehaviour
 
      public void OpenStats()
      {
-          if (panelImage.isActiveAndEnabled)
+          for (int i = 0; i < SceneManager.sceneCount; i++)
           {
-               // Scene index 1 is taken to be the loaded gameplay scene. In the Arena the book is
-               // chained shut and only shakes.
-               if (SceneManager.GetSceneAt(1).name != "Arena")
+               if (SceneManager.GetSceneAt(i).name == "StatScreen")
                {
-                    // The 1.1 s input lock covers the open animation. The spellbook controller
-                    // appears at 0.8 s.
-                    UIManager.Instance.EscapeDelay = 1.1f;
-                    for (int i = 0; i < pauseButtonsScene.Count; i++)
-                    {
-                         pauseButtonsScene[i].gameObject.SetActive(false);
-                    }
-
-                    bookAnimator.SetBool("Open", true);
-
-                    // Moves the book to y = 10 while keeping its x position.
-                    bookAnimator.GetComponent<Transform>().position = new Vector3(bookAnimator.GetComponent<Transform>().position.x, 10);
-                    StartCoroutine(SpellBookWait());
-                    StartCoroutine(DelayedChangedToFlameAndMat(1f));
+                    return;
                }
-               else
-               {
-                    MasterAudio.PlaySound("Chains_Locked_Sound");
-
-                    // The chain sound is cut after 0.5 s so it does not play out in full.
-                    StartCoroutine(StopBookChainShake());
-
-                    bookAnimator.SetTrigger("Shake");
-               }
-
-
           }
-          else
-          {
-               // When the panel image is inactive, the spellbook controller is shown directly and
-               // the animation is skipped.
-               GameManager.Instance.SpellbookController.gameObject.SetActive(true);
-          }
+          SceneManager.LoadScene("StatScreen", LoadSceneMode.Additive);
      }
 
      public void OpenSpellbook()

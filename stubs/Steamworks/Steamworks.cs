@@ -1,4 +1,5 @@
-// Stand-in for Steamworks.NET: the user stats and achievements (kept in memory), the client's UI language,
+// Stand-in for Steamworks.NET: the user stats and achievements (kept in memory, read back by the game's stats
+// page; each achievement prints "achievement: ID" when it is unlocked), the client's UI language,
 // callbacks (nothing posts any here) and call results, which are queued and handed to their handlers by
 // SteamAPI.RunCallbacks (SteamManager runs it every frame).
 using System;
@@ -66,7 +67,11 @@ namespace Steamworks
             return true;
         }
 
-        public static bool SetAchievement(string pchName) => achievements[pchName] = true;
+        public static bool SetAchievement(string pchName)
+        {
+            if (!achievements.TryGetValue(pchName, out var had) || !had) UnityEngine.Debug.Log("achievement: " + pchName);
+            return achievements[pchName] = true;
+        }
 
         public static bool ClearAchievement(string pchName)
         {
