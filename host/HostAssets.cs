@@ -42,7 +42,7 @@ static partial class HostAssets
 	/// <summary>The save-tracked assets that SaveManagerMonoBehaviour sets up on Start.</summary>
 	public static List<SavableObject> Savables() => new()
 	{
-		So<PlayerInfo>("PlayerInfo"),
+		PlayerInfo(),
 		So<Functions>("Functions"),
 		So<SeasonManager>("SeasonManager"),
 		So<SpellbarManager>("SpellbarManager"),

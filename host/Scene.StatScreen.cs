@@ -7,6 +7,9 @@ static partial class HostScenes
 	/// <summary>The stats page, loaded on top of the pause menu: level, the season's title, the stat lines, Close.</summary>
 	static void StatScreen()
 	{
+		// The project runs GetStats before the other scripts: its Escape closes the page alone, its input cooldown
+		// keeping the player's Escape from resuming the game in the same frame.
+		EngineHost.SetExecutionOrder(typeof(GetStats), -100);
 		var root = Build.Root("StatScreenCanvas");
 		root.Add<Canvas>();
 		var stats = root.Add<GetStats>();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -27,11 +28,11 @@ public class GetStats : MonoBehaviour
 
     private void Update()
     {
-        // Reads input even while paused. It closes the whole root object, which then triggers
-        // OnDisable.
+        // Reads input even while paused. It unloads the page's scene, as Close does, which then
+        // triggers OnDisable; the pause menu's Stats loads it again.
         if(PlayerActions.Instance.InputDownIgnorePause(ControlActions.MenuReturn))
         {
-            transform.root.gameObject.SetActive(false);
+            SceneManager.UnloadSceneAsync("StatScreen");
         }
     }
 

@@ -24,6 +24,9 @@ namespace UnityEngine
         // The builder makes the scene's objects as the scene file would.
         public static void RegisterScene(string name, Action builder) => SceneManager.builders[name] = builder;
 
+        // The project's script execution order for a script that has no DefaultExecutionOrder of its own.
+        public static void SetExecutionOrder(Type script, int order) => Engine.orders[script] = order;
+
         public static void RegisterAsset(string path, Object asset) => Resources.registered.Add((path, asset));
 
         public static void SetPersistentDataPath(string path) => Application.SetPersistentDataPath(path);

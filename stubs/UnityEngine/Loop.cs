@@ -72,7 +72,7 @@ namespace UnityEngine
 
         static int Order(MonoBehaviour mb) => orders.TryGetValue(mb.GetType(), out var o) ? o
             : orders[mb.GetType()] = mb.GetType().GetCustomAttribute<DefaultExecutionOrder>(true)?.order ?? 0;
-        static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
+        internal static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
 
         // ---- messages
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;

@@ -1,0 +1,45 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StatScreenTests
+{
+	static readonly StringWriter output = new StringWriter();
+
+	/// <summary>Runs the commands and gives the last screen they print.</summary>
+	static string Screen(params string[] commands)
+	{
+		output.GetStringBuilder().Clear();
+		foreach (var command in commands) HostRunner.Execute(command);
+		var text = output.ToString();
+		return text[text.LastIndexOf("scenes:")..];
+	}
+
+	[Fact]
+	public void PauseStatsShowsTheLevelTheSeasonTitleAndTheKillsAndClosingKeepsTheGamePaused()
+	{
+		HostRunner.Boot(StartTests.NewFolder(), output);
+		HostRunner.Execute("wait 1");
+		SaveManager.Instance.CreateSave(0, out _);
+		SaveManager.Instance.Load(0);
+		GameManager.Instance.LoadGame();
+		HostRunner.Execute("wait 6");
+		SteamAchievements.Instance.UpdateStat("EnemyDefeat", 1); // a kill, counted as EnemyDeath counts it
+
+		var page = Screen("press Escape", "wait 1.5", "click StatsButton", "wait 1", "screen");
+		Assert.StartsWith("scenes: MasterScene Lobby* StatScreen", page);
+		Assert.Contains("text StatScreenCanvas/LevelText: Level: 1", page);
+		Assert.Contains("text StatScreenCanvas/TitleText: Spring", page);
+		Assert.Contains("text StatScreenCanvas/KillsText: Kills 1", page);
+
+		// Close, then Escape on the page opened again: back to the pause menu, still paused.
+		foreach (var close in new[] { "click CloseButton", "press Escape" })
+		{
+			var menu = Screen("click StatsButton", "wait 1", close, "wait 1", "screen");
+			Assert.StartsWith("scenes: MasterScene Lobby*\n", menu.Replace("\r", ""));
+			Assert.Contains("text PauseCanvas/StatsButton/Text: Stats", menu);
+			Assert.True(GameManager.Instance.Paused);
+			Assert.Equal(0f, Time.timeScale);
+		}
+	}
+}
