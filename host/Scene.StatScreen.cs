@@ -38,7 +38,7 @@ static partial class HostScenes
 	/// <summary>The pause canvas's Stats button: it opens the stats page on top of the pause menu.</summary>
 	static void PauseStatsButton(MasterController menu)
 	{
-		var go = menu.gameObject.Child("StatsButton");
+		var go = menu.transform.Find("PauseButtons").gameObject.Child("StatsButton");
 		var button = go.Add<Button>();
 		EngineHost.AddPersistentListener(button.onClick, menu, "OpenStats");
 		go.LocalizedText("Text", TextMarker.Stats);
