@@ -18,12 +18,7 @@ public class StatScreenTests
 	[Fact]
 	public void PauseStatsShowsTheLevelTheSeasonTitleAndTheKillsAndClosingKeepsTheGamePaused()
 	{
-		HostRunner.Boot(StartTests.NewFolder(), output);
-		HostRunner.Execute("wait 1");
-		SaveManager.Instance.CreateSave(0, out _);
-		SaveManager.Instance.Load(0);
-		GameManager.Instance.LoadGame();
-		HostRunner.Execute("wait 6");
+		LobbyTests.LoadIntoTheLobby(output);
 		SteamAchievements.Instance.UpdateStat("EnemyDefeat", 1); // a kill, counted as EnemyDeath counts it
 
 		var page = Screen("press Escape", "wait 1.5", "click StatsButton", "wait 1", "screen");
@@ -37,7 +32,7 @@ public class StatScreenTests
 		{
 			var menu = Screen("click StatsButton", "wait 1", close, "wait 1", "screen");
 			Assert.StartsWith("scenes: MasterScene Lobby*\n", menu.Replace("\r", ""));
-			Assert.Contains("text PauseCanvas/StatsButton/Text: Stats", menu);
+			Assert.Contains("text PauseCanvas/PauseButtons/StatsButton/Text: Stats", menu);
 			Assert.True(GameManager.Instance.Paused);
 			Assert.Equal(0f, Time.timeScale);
 		}
