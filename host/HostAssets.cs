@@ -42,8 +42,8 @@ static partial class HostAssets
 	/// <summary>The save-tracked assets that SaveManagerMonoBehaviour sets up on Start.</summary>
 	public static List<SavableObject> Savables() => new()
 	{
-		PlayerInfo(),
-		So<Functions>("Functions"),
+		So<PlayerInfo>("PlayerInfo").Set("healthPotion", HealthPotion()).Set("healthPotAnimator", HealthPotAnimator()).Set("manaPotion", ManaPotion()),
+		Functions(),
 		So<SeasonManager>("SeasonManager"),
 		So<SpellbarManager>("SpellbarManager"),
 		So<TutorialManager>("TutorialManager"),
