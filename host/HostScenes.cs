@@ -23,6 +23,7 @@ static partial class HostScenes
 		EngineHost.RegisterScene("ShopRoom", ShopRoom);
 		EngineHost.RegisterScene("RuneShop", RuneShop);
 		EngineHost.RegisterScene("SickFriend", SickFriend);
+		EngineHost.RegisterScene("StatScreen", StatScreen);
 	}
 
 	static void MasterScene()
@@ -92,6 +93,7 @@ static partial class HostScenes
 			.Set("controllerPanel", settingPanel.Child("ControllerPanel", false));
 		SettingsPanel(settingPanel.transform, "Settings", "ControllerPanel", controller, "CloseSettings");
 		PauseSpellbookButton(controller);
+		PauseStatsButton(controller);
 	}
 
 	/// <summary>The pause menu's book picture that opens the spellbook (shut in the Arena), second in the buttons' list.</summary>
