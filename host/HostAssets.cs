@@ -42,8 +42,8 @@ static partial class HostAssets
 	/// <summary>The save-tracked assets that SaveManagerMonoBehaviour sets up on Start.</summary>
 	public static List<SavableObject> Savables() => new()
 	{
-		So<PlayerInfo>("PlayerInfo"),
-		So<Functions>("Functions"),
+		So<PlayerInfo>("PlayerInfo").Set("healthPotion", HealthPotion()).Set("healthPotAnimator", HealthPotAnimator()).Set("manaPotion", ManaPotion()),
+		Functions(),
 		So<SeasonManager>("SeasonManager"),
 		So<SpellbarManager>("SpellbarManager"),
 		So<TutorialManager>("TutorialManager"),
@@ -53,6 +53,7 @@ static partial class HostAssets
 	public static void Register()
 	{
 		EngineHost.RegisterAsset("SaveManager", So<SaveManager>("SaveManager"));
-		EngineHost.RegisterAsset("Items/Runes/Burn", So<Rune>("Burn").Set("id", "689c5890-9afa-4d40-94e9-216b6a005a3c").Set("nameOfItem", TextMarker.BurnName).Set("requiredElement", SpellElement.Fire));
+		EngineHost.RegisterAsset("Items/Runes/Burn", So<Rune>("Burn").Set("id", "689c5890-9afa-4d40-94e9-216b6a005a3c").Set("nameOfItem", TextMarker.BurnName)
+			.Set("descriptionOfItem", TextMarker.BurnDesc).Set("icon", Placeholder.Sprite("BurnIcon")).Set("requiredElement", SpellElement.Fire));
 	}
 }

@@ -61,6 +61,7 @@ public static class HostRunner
 			case "hold": EngineHost.SetKey(Key(args[1]), true); break;
 			case "release": EngineHost.SetKey(Key(args[1]), false); break;
 			case "pad": Pad(args[1], args.Length > 2 ? Num(args[2]) : 1f); break;
+			case "wheel": Wheel(Num(args[1])); break;
 			case "mouse": EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(Num(args[1]), Num(args[2]), 0))); break;
 			case "click": if (!EngineHost.Click(Rest(line, 1))) output.WriteLine("click: no active " + Rest(line, 1)); break;
 			case "slide": if (!EngineHost.Slide(args[1], Num(args[2]))) output.WriteLine("slide: no active slider " + args[1]); break;
@@ -93,7 +94,15 @@ public static class HostRunner
 		InControl.InControlHost.ClearFrame();
 	}
 
-	/// <summary>Loaded scenes, active UI texts and sliders, and each active object with a renderer or health.</summary>
+	/// <summary>The mouse wheel turned by delta notches (up is positive) for one frame.</summary>
+	static void Wheel(float delta)
+	{
+		EngineHost.SetMouseScroll(new Vector2(0, delta));
+		EngineHost.Step();
+		EngineHost.SetMouseScroll(Vector2.zero);
+	}
+
+	/// <summary>Loaded scenes, active UI texts, the icons of what can be dragged or dropped on, sliders, and each active object with a renderer or health.</summary>
 	public static string Screen()
 	{
 		var sb = new StringBuilder();
@@ -107,6 +116,10 @@ public static class HostRunner
 		foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().OrderBy(t => t.GetInstanceID()))
 			if (!string.IsNullOrEmpty(text.text))
 				sb.Append("text ").Append(HierarchyPath(text.transform)).Append(": ").AppendLine(text.text.Replace("\n", "\\n"));
+		// What can be dragged or dropped on (spells, runes, the bar's slots) shows its icon.
+		foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().OrderBy(i => i.GetInstanceID()))
+			if (image.sprite != null && (image.GetComponent<UnityEngine.EventSystems.IDropHandler>() != null || image.GetComponent<UnityEngine.EventSystems.IBeginDragHandler>() != null))
+				sb.Append("image ").Append(HierarchyPath(image.transform)).Append(": ").AppendLine(image.sprite.name);
 		foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>().OrderBy(s => s.GetInstanceID()))
 			sb.Append("slider ").Append(HierarchyPath(slider.transform)).Append(": ").AppendLine(slider.value.ToString("0.##", Inv));
 		var shown = UnityEngine.Object.FindObjectsOfType<Renderer>().Select(r => r.gameObject)

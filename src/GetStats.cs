@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -9,8 +10,6 @@ public class GetStats : MonoBehaviour
 {
     private void OnEnable()
     {
-        // Time.timeScale is a single global value, so disabling always restores 1, whatever it was
-        // before.
         Time.timeScale = 0f;
         PlayerActions.Instance.AddPausedAction(ControlActions.ToggleMenu);
         PlayerActions.Instance.AddPausedAction(ControlActions.Interact);
@@ -20,7 +19,8 @@ public class GetStats : MonoBehaviour
 
     private void OnDisable()
     {
-        Time.timeScale = 1f;
+        // The page may close while the game stays paused; time runs again only once it is resumed.
+        Time.timeScale = GameManager.Instance.Paused ? 0f : 1f;
         PlayerActions.Instance.RemovePausedAction(ControlActions.ToggleMenu);
         PlayerActions.Instance.RemovePausedAction(ControlActions.Interact);
         GameManager.Player.CanDash = true;
@@ -28,11 +28,11 @@ public class GetStats : MonoBehaviour
 
     private void Update()
     {
-        // Reads input even while paused. It closes the whole root object, which then triggers
-        // OnDisable.
+        // Reads input even while paused. It unloads the page's scene, as Close does, which then
+        // triggers OnDisable; the pause menu's Stats loads it again.
         if(PlayerActions.Instance.InputDownIgnorePause(ControlActions.MenuReturn))
         {
-            transform.root.gameObject.SetActive(false);
+            SceneManager.UnloadSceneAsync("StatScreen");
         }
     }
 

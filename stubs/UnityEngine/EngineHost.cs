@@ -24,6 +24,9 @@ namespace UnityEngine
         // The builder makes the scene's objects as the scene file would.
         public static void RegisterScene(string name, Action builder) => SceneManager.builders[name] = builder;
 
+        // The project's script execution order for a script that has no DefaultExecutionOrder of its own.
+        public static void SetExecutionOrder(Type script, int order) => Engine.orders[script] = order;
+
         public static void RegisterAsset(string path, Object asset) => Resources.registered.Add((path, asset));
 
         public static void SetPersistentDataPath(string path) => Application.SetPersistentDataPath(path);
@@ -40,6 +43,7 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down) { if (down) Input.held.Add(key); else Input.held.Remove(key); }
         public static void SetMousePosition(Vector3 screen) => Input.mouse = screen;
+        public static void SetMouseScroll(Vector2 delta) => Input.scroll = delta;
 
         public static bool QuitRequested => Application.quit;
     }
