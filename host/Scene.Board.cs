@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 static partial class HostScenes
 {
-	static readonly (string name, TextMarker mark, string click)[] Seasons =
+	static readonly (string name, TextMarker mark, string click)[] BoardSeasons =
 	{
 		("SpringButton", TextMarker.Spring, nameof(ChallengeSelect.SeasonSpring)), ("SummerButton", TextMarker.Summer, nameof(ChallengeSelect.SeasonSummer)),
 		("FallButton", TextMarker.Fall, nameof(ChallengeSelect.SeasonFall)), ("WinterButton", TextMarker.Winter, nameof(ChallengeSelect.SeasonWinter)),
@@ -36,7 +36,7 @@ static partial class HostScenes
 		var slide = panel.Add<UISlide>().Set("offsetWhenOut", new Vector2(0, -1600));
 
 		var seasons = new List<Button>();
-		foreach (var (buttonName, mark, click) in Seasons)
+		foreach (var (buttonName, mark, click) in BoardSeasons)
 		{
 			var go = panel.Child(buttonName);
 			var button = go.Add<Button>();
@@ -77,7 +77,7 @@ static partial class HostScenes
 		var board = ChallengeBoard("ChallengeBoard", guard.GetComponent<Interactable>());
 		EngineHost.AddPersistentListener(guard.Get<UnityEngine.Events.UnityEvent>("OnDialogueDone"), board, nameof(ChallengeSelect.SlideIn));
 
-		var door = Build.Root("ArenaDoor");
+		var door = Build.Root("LobbyArenaDoor");
 		door.tag = "LobbyDoor";
 		door.transform.position = new Vector3(0, 12, 0);
 		Placeholder.Animator(door, "LobbyArenaDoor", "Closed", "Open");
