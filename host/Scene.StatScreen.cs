@@ -30,7 +30,7 @@ static partial class HostScenes
 			root.LocalizedText(name, mark).GetComponent<SetUITextThroughLocalization>().Set("_onStartingTextSet", onSet);
 		}
 		root.LocalizedText("PotionLabel", TextMarker.PotionStrength);
-		var close = root.Child("CloseButton");
+		var close = root.Child("StatsCloseButton");
 		EngineHost.AddPersistentListener(close.Add<Button>().onClick, handler, "CloseStatScreen");
 		close.LocalizedText("Text", TextMarker.SubmenuClose);
 	}

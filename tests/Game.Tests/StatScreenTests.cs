@@ -28,7 +28,7 @@ public class StatScreenTests
 		Assert.Contains("text StatScreenCanvas/KillsText: Kills 1", page);
 
 		// Close, then Escape on the page opened again: back to the pause menu, still paused.
-		foreach (var close in new[] { "click CloseButton", "press Escape" })
+		foreach (var close in new[] { "click StatsCloseButton", "press Escape" })
 		{
 			var menu = Screen("click StatsButton", "wait 1", close, "wait 1", "screen");
 			Assert.StartsWith("scenes: MasterScene Lobby*\n", menu.Replace("\r", ""));
