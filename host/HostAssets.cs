@@ -33,7 +33,7 @@ static partial class HostAssets
 
 	public static List<ScriptableObjectManager> InfoManagers() => new()
 	{
-		So<SpellInfoManager>("SpellInfoManager"),
+		SpellInfo(),
 		So<EnemyInfoManager>("EnemyInfoManager"),
 	};
 
@@ -51,6 +51,5 @@ static partial class HostAssets
 	public static void Register()
 	{
 		EngineHost.RegisterAsset("SaveManager", So<SaveManager>("SaveManager"));
-		EngineHost.RegisterAsset("Items/Runes/Burn", So<Rune>("Burn").Set("id", "689c5890-9afa-4d40-94e9-216b6a005a3c").Set("nameOfItem", TextMarker.BurnName).Set("requiredElement", SpellElement.Fire));
 	}
 }

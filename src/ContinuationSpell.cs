@@ -28,7 +28,7 @@ public class ContinuationSpell : MonoBehaviour
         enemiesInsideRange.Clear();
     }
 
-    void Start()
+    void OnEnable()
     {
         // Fire nova stays where it was spawned, only lowered by half a unit, while other spells
         // are attached to the player.

@@ -33,8 +33,8 @@ public class ContinuationSpellObject : SpellObject
         base.OnSpawned();
         // sInfo is looked up in Awake, so spawning relies on Awake having already run.
         continuationSpellHierarchy.Init(this, sInfo.Spell, sInfo.TickRate, sInfo.ResourceCost);
-        continuationSpellHierarchy.gameObject.SetActive(true);
         continuationSpellHierarchy.transform.localPosition = Vector3.zero;
+        continuationSpellHierarchy.gameObject.SetActive(true);
         // Whether the player may move while the spell is active comes from the spell's stats.
         UnitySingleton<GameManager>.Instance.AllowMovement = sInfo.AllowMovement;
     }
@@ -48,6 +48,7 @@ public class ContinuationSpellObject : SpellObject
         if(UnitySingleton<GameManager>.Instance != null && GameManager.Player != null)
         {
             GameManager.Player.ContinuationSpellActive = false;
+            UnitySingleton<GameManager>.Instance.AllowMovement = true;
         }
     } 
     #endregion

@@ -119,7 +119,7 @@ public class SpellComposition
     {
         // Needs a non-null spell; a cleared composition fails here. The object is kept across
         // scene loads.
-        SpellObject spellObjectToReturn = UnityObjectPool.Spawn(spell.SpellPrefab);
+        SpellObject spellObjectToReturn = UnityObjectPool.Spawn(spell.SpellPrefab, true, true);
         GameObject.DontDestroyOnLoad(spellObjectToReturn.gameObject);
         List<Rune> currentRunes = new List<Rune>();
         // One RuneObject is made per distinct rune, not per slot. Duplicates are reported through
@@ -155,8 +155,8 @@ public class SpellComposition
         GameObject.DontDestroyOnLoad(spellObjectToReturn.gameObject);
         spellObjectToReturn.transform.position = creationParams.Position;
         spellObjectToReturn.Init(creationParams);
-        // Rune objects are attached only when the pool hands back a reused object. A freshly made
-        // spell gets none here.
+        // Rune objects are attached only to a freshly made spell. A reused one (newSpell is the
+        // pool's respawned flag) keeps those it got when it was made or prewarmed.
         if (!newSpell)
         {
             List<Rune> currentRunes = new List<Rune>();

@@ -36,6 +36,10 @@ namespace UnityEngine
             for (int i = 0, n = (int)Math.Round(seconds / dt); i < n && !Application.quit; i++) Step(dt);
         }
 
+        // A particle system's collision module with Send Collision Messages on: its particles reach solid colliders
+        // within `reach` of it and hit them `rate` times a second.
+        public static void SetParticleCollision(ParticleSystem system, float reach, float rate) { system.collisionReach = reach; system.collisionRate = rate; }
+
         public static void SetKey(KeyCode key, bool down) { if (down) Input.held.Add(key); else Input.held.Remove(key); }
         public static void SetMousePosition(Vector3 screen) => Input.mouse = screen;
 

@@ -351,7 +351,7 @@ namespace UnityEngine
             {
                 Time.ft += Time.fixedDeltaTime;
                 Time.inFixed = true;
-                try { PhysicsWorld2D.Step(Time.fixedDeltaTime); }
+                try { PhysicsWorld2D.Step(Time.fixedDeltaTime); ParticleSystem.StepCollisions(Time.fixedDeltaTime); }
                 catch (Exception e) { Debug.LogException(e); }
                 Phase("FixedUpdate");
                 Time.inFixed = false;
