@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// The spells that src/ names (Fireball and the summons are built elsewhere): Spell items in Resources "Items", their
+/// The spells that src/ names (Fireball's item is in Assets.Fireball.cs; the summons are the allies'): Spell items in Resources "Items", their
 /// prefabs (each kind's SpellObject with the children its code reads) and their stats rows for SpellInfoManager.
 /// </summary>
 static partial class HostAssets
@@ -28,6 +28,7 @@ static partial class HostAssets
 		Sprite(areaIndicator.gameObject);
 		areaIndicator.gameObject.Add<Rigidbody2D>().gravityScale = 0;
 
+		spellStats.Add(Fireball());
 		Spell(SpellEnum.MagmaShot, TextMarker.MagmaShotName, SpellElement.Fire, Projectile(SpellEnum.MagmaShot, 1),
 			Row<ProjectileSpellObjectStats>(12, 14, 1.2f, 0.4f).Set("projectileCount", 1).Set("speed", 12f));
 		Spell(SpellEnum.IceShards, TextMarker.IceShardsName, SpellElement.Frost, Projectile(SpellEnum.IceShards, 3),

@@ -14,10 +14,16 @@ static partial class HostScenes
 		EngineHost.RegisterScene(Boot, MasterScene);
 		EngineHost.RegisterScene("IntroImage", IntroImage);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
+		EngineHost.RegisterScene("Lobby", Lobby);
+		EngineHost.RegisterScene("Loading", Loading);
+		EngineHost.RegisterScene("Arena", Arena);
+		EngineHost.RegisterScene("RewardRoom", RewardRoom);
 	}
 
 	static void MasterScene()
 	{
+		HostAssets.MakeEnemies();
+		HostAssets.Challenges();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
@@ -29,7 +35,7 @@ static partial class HostScenes
 				new CursorVariation().Set("targetStyle", CursorStyle.Normal).Set("texture", Placeholder.Texture("CursorNormal")),
 				new CursorVariation().Set("targetStyle", CursorStyle.Interactable).Set("texture", Placeholder.Texture("CursorInteractable")),
 			}))
-			.Set("objectBuilder", new ObjectBuilder())
+			.Set("objectBuilder", new ObjectBuilder().Set("flyingLabelTextPrefab", FlyingLabel()))
 			.Set("transitionPrefab", Build.Prefab("Transition").Add<Transition>().Set("texture", Placeholder.Texture("TransitionBlack")))
 			.Set("_casting", HostAssets.Casting());
 
@@ -51,7 +57,17 @@ static partial class HostScenes
 		managers.Add<SteamAchievements>();
 		managers.Add<Overlay>();
 		managers.Add<SpecialFourStackRune>();
+		PlayerMachine();
 		PauseCanvas();
+		HostAssets.EnemyMachines();
+	}
+
+	/// <summary>The pooled text that flies up from a point: damage, heals, pickups.</summary>
+	static FloatingText FlyingLabel()
+	{
+		var go = Build.Prefab("FlyingLabel");
+		go.Add<Text>();
+		return go.Add<FloatingText>();
 	}
 
 	/// <summary>The pause menu: MasterController hands itself to GameManager on Awake and hides.</summary>
@@ -67,6 +83,7 @@ static partial class HostScenes
 			.Set("settingPanel", settingPanel)
 			.Set("settings", settingPanel.Child("Settings"))
 			.Set("controllerPanel", settingPanel.Child("ControllerPanel", false));
+		SettingsPanel(settingPanel.transform, "Settings", "ControllerPanel", root.GetComponent<MasterController>(), "CloseSettings");
 	}
 
 	/// <summary>The first picture: any key or button goes on to the main menu.</summary>
@@ -126,5 +143,6 @@ static partial class HostScenes
 			.Set("rightBumber", root.Child("RightBumper", false))
 			.Set("leftBumber", root.Child("LeftBumper", false))
 			.Set("mainMenuList", buttonList);
+		SettingsPanel(settingsMenu.transform, "SettingsPanel", "ControlsPanel", menu, "Back");
 	}
 }
