@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -88,7 +89,7 @@ static partial class HostAssets
 		return new EnemyKind
 		{
 			Mark = mark,
-			Controller = So<EnemyController>(name + "Controller").Set("allowedStates", new List<State>(states)),
+			Controller = So<EnemyController>(name + "Controller").Set("allowedStates", new List<State>(states.Concat(StatusStates()))),
 			Prefab = enemy,
 			Info = info.Set("enemyInfoMark", mark),
 		};

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>The player's state controller and its state assets.</summary>
 static partial class HostAssets
 {
-	/// <summary>The PlayerController asset with the seven player states; PlayerDash leaves after-images.</summary>
+	/// <summary>The PlayerController asset with the player states; PlayerDash leaves after-images.</summary>
 	public static PlayerController PlayerController() => So<PlayerController>("PlayerController").Set("allowedStates", new List<State>
 	{
 		So<PlayerDefault>("PlayerDefault"),
@@ -14,6 +14,7 @@ static partial class HostAssets
 		So<PlayerDead>("PlayerDead"),
 		So<PlayerArchCast>("PlayerArchCast"),
 		So<PlayerAuto>("PlayerAuto"),
+		So<PlayerFlameDash>("PlayerFlameDash"),
 	});
 
 	/// <summary>A ghost of the player's sprite that fades and destroys itself.</summary>

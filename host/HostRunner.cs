@@ -92,7 +92,7 @@ public static class HostRunner
 		InControl.InControlHost.ClearFrame();
 	}
 
-	/// <summary>Loaded scenes, active UI texts and sliders, and each active object with a renderer or health.</summary>
+	/// <summary>Loaded scenes, active UI texts, sliders and animated images, and each active object with a renderer or health.</summary>
 	public static string Screen()
 	{
 		var sb = new StringBuilder();
@@ -108,6 +108,9 @@ public static class HostRunner
 				sb.Append("text ").Append(HierarchyPath(text.transform)).Append(": ").AppendLine(text.text.Replace("\n", "\\n"));
 		foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>().OrderBy(s => s.GetInstanceID()))
 			sb.Append("slider ").Append(HierarchyPath(slider.transform)).Append(": ").AppendLine(slider.value.ToString("0.##", Inv));
+		// Animated UI images, such as a spell slot's channelling indicator and cooldown overlay.
+		foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.GetComponent<Animator>()).OrderBy(i => i.GetInstanceID()))
+			sb.Append("image ").AppendLine(HierarchyPath(image.transform));
 		var shown = UnityEngine.Object.FindObjectsOfType<Renderer>().Select(r => r.gameObject)
 			.Concat(UnityEngine.Object.FindObjectsOfType<Health>().Select(h => h.gameObject))
 			.Concat(UnityEngine.Object.FindObjectsOfType<Player>().Select(p => p.gameObject))

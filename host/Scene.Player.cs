@@ -110,9 +110,23 @@ static partial class HostScenes
 			.Set("spellSpawnPoint3", bar.Child("SpellSpawnPoint3"))
 			.Set("spellSpawnPoint4", bar.Child("SpellSpawnPoint4"))
 			.Set("archspellLocation", bar.Child("ArchSpellLocation"))
-			.Set("spellBarItemPrefab", SpellBarItem())
-			.Set("spellOverlayPrefab", Placeholder.Animator(Build.Prefab("SpellOverlay"), "SpellOverlay", "Cooldown"))
-			.Set("castingIndicatorPrefab", Placeholder.Animator(Build.Prefab("CastingIndicator"), "CastingIndicator", "Channel"));
+			.Set("spellBarItemPrefab", SpellBarItem());
+		HudSpellOverlays(ui);
+	}
+
+	/// <summary>
+	/// What a cast shows on its slot: the channelling indicator, then the cooldown overlay (found again by its clone's
+	/// name); animated images whose animation PlayerUI stretches over the time and that it destroys when the time is up.
+	/// </summary>
+	static void HudSpellOverlays(PlayerUI ui)
+	{
+		Animator Overlay(string name, string state)
+		{
+			var go = Build.Prefab(name);
+			go.Add<Image>().sprite = Placeholder.Sprite(name);
+			return Placeholder.Animator(go, name, state);
+		}
+		ui.Set("castingIndicatorPrefab", Overlay("CastingIndicator", "Channel")).Set("spellOverlayPrefab", Overlay("SpellOverlay", "Cooldown"));
 	}
 
 	/// <summary>A spell-bar slot: the button, the spell icon, the selection highlight and the element icon.</summary>

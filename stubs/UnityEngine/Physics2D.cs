@@ -18,7 +18,7 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         static long nextId;
-        internal readonly long id = ++nextId;
+        [NonSerialized] internal readonly long id = ++nextId; // each copy its own: Instantiate keeps it out
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
