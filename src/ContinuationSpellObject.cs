@@ -49,6 +49,7 @@ public class ContinuationSpellObject : SpellObject
         {
             GameManager.Player.ContinuationSpellActive = false;
             UnitySingleton<GameManager>.Instance.AllowMovement = true;
+            GameManager.Player.RBody.constraints = RigidbodyConstraints2D.FreezeRotation;
         }
     } 
     #endregion

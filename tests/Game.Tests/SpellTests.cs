@@ -17,7 +17,8 @@ public class SpellTests
 
 	/// <summary>
 	/// The fixture: a loaded save whose bar holds the spell with these runes, the fall into the Lobby, and a training
-	/// target there: an earth golem of 100 health that stands still, x units right of the player (at 0 -2).
+	/// target there: an earth golem of 100 health that stands still, x units right of the player (at 0 -2). Mana does not
+	/// come back by itself here.
 	/// </summary>
 	static Enemy Room(SpellEnum spell, float x = 4, params string[] runes)
 	{
@@ -32,6 +33,7 @@ public class SpellTests
 		GameManager.Instance.LoadGame();
 		Run("wait 6");
 		HostAssets.Enemies.Single(k => k.Mark == MachineMarker.EarthGolem).Info.Set("moveSpeed", 0f).Set("maxHealth", 100);
+		GameManager.Player.Set("manaRegTick", 0);
 		return Golem(x);
 	}
 
@@ -119,5 +121,120 @@ public class SpellTests
 		Run("wait 3.5");
 		Assert.Equal(71, golem.CurrentHealth); // six ticks of 2
 		Assert.Contains("text FlyingLabel(Clone): - 2", Screen());
+	}
+
+	[Theory]
+	[InlineData(SpellEnum.MagmaShot, "Explosion", 4, 78)]    // the hit explodes for 5 more
+	[InlineData(SpellEnum.MagmaShot, "Volley", 2.5f, 66)]    // a second shot (up to 20 degrees off), paid again
+	[InlineData(SpellEnum.Meteor, "PostImpact", 4, 62)]      // two shots burst out of the strike
+	[InlineData(SpellEnum.Meteor, "DoubleStrike", 4, 44)]    // a second strike, for half the cost
+	[InlineData(SpellEnum.EarthSpikes, "DoubleDown", 4, 60)] // the first tick hits twice
+	public void AnEffectRuneAddsToTheDamageOfItsKindOfSpell(SpellEnum spell, string rune, float x, int health)
+	{
+		var golem = Room(spell, x, rune);
+		Cast(x, -2, 3);
+		Assert.Equal(health, golem.CurrentHealth);
+	}
+
+	[Fact]
+	public void AHomingShotBendsToTheEnemy()
+	{
+		var golem = Room(SpellEnum.MagmaShot, 8, "Homing");
+		Cast(8, -0.7f, 1.5f); // straight on, the shot would pass over it
+		Assert.Equal(83, golem.CurrentHealth);
+	}
+
+	[Fact]
+	public void APiercingShotHitsTheEnemyBehindToo()
+	{
+		var golem = Room(SpellEnum.MagmaShot, 3, "PiercingProjectile");
+		var behind = Golem(6);
+		Cast(3, -2, 1);
+		Assert.Equal(83, golem.CurrentHealth);
+		Assert.Equal(83, behind.CurrentHealth);
+	}
+
+	[Fact]
+	public void AFastTravelShotFliesFasterOnceItsSpellComesBackFromThePool()
+	{
+		Room(SpellEnum.MagmaShot, 20, "FastTravel");
+		float ShotAfterASecond()
+		{
+			Cast(20, -2, 1); // the shot leaves 0.3 s before the end of the channel (0.4 s)
+			return Object.FindObjectsOfType<PlayerProjectile>().Single().transform.position.x;
+		}
+		var first = ShotAfterASecond();
+		Run("wait 4");
+		Assert.Equal(1.5f, ShotAfterASecond() / first, 1);
+	}
+
+	[Fact]
+	public void ASuctionTrapPullsTheEnemyToItsMiddle()
+	{
+		var golem = Room(SpellEnum.EarthSpikes, 5, "Suction");
+		Cast(4, -2, 2);
+		Assert.Equal(4, golem.transform.position.x, 1);
+	}
+
+	[Fact]
+	public void FollowerRunesKeepTheShardsLongerAndLetThemBlockTwiceOnceTheSpellComesBackFromThePool()
+	{
+		Room(SpellEnum.FrostShield, 20, "ShieldDuration", "DoubleShield");
+		Cast(20, -2, 9); // they last 8 s
+		Assert.Empty(Object.FindObjectsOfType<PlayerFollower>());
+		Cast(20, -2, 9);
+		var shards = Object.FindObjectsOfType<PlayerFollower>();
+		Assert.Equal(3, shards.Length);
+		Assert.All(shards, shard => Assert.Equal(1, shard.Get<int>("ExtraHits")));
+		Run("wait 2");
+		Assert.Empty(Object.FindObjectsOfType<PlayerFollower>());
+	}
+
+	[Fact]
+	public void PulseRunesCastItFasterForMoreManaRegainManaOnHitsAndStopShots()
+	{
+		var golem = Room(SpellEnum.Firenova, 2, "SwiftAttack", "IncreasedMindCapacity", "Protector");
+		Run("mouse 2 -2", "press Mouse0", "wait 0.2");
+		Assert.Contains("text FlyingLabel(Clone): - 22", Screen()); // the channel's 0.6 s less 0.15: cast already
+		var shot = new GameObject("EnemyShot") { tag = "EnemyShot" };
+		shot.transform.position = new Vector3(-4, -2, 0);
+		shot.AddComponent<CircleCollider2D>().isTrigger = true;
+		shot.AddComponent<Rigidbody2D>().gravityScale = 0;
+		var projectile = shot.AddComponent<Projectile>();
+		projectile.Damage = 10;
+		projectile.AliveTime = 5;
+		projectile.TargetPos = new Vector3(0, -2, 0);
+		Run("wait 1");
+		Assert.Equal(78, golem.CurrentHealth); // 16 and 2 for each rune
+		Assert.Equal(80, GameManager.Player.CurrentMana); // 100 - 22 + 2
+		Assert.False(shot);
+		Assert.Equal(150, GameManager.Player.CurrentHealth);
+	}
+
+	[Fact]
+	public void LightRunesBlessThePlayerAndSendASpiritOnceTheSpellComesBackFromThePool()
+	{
+		var golem = Room(SpellEnum.MagmaShot, 4, "Blessing", "SpiritualAlly");
+		Cast(4, -2, 1);
+		Assert.True(GameManager.Player.Invincible);
+		Assert.Contains("object BlessingShield(Clone)", Screen());
+		Run("wait 4");
+		Cast(4, -2, 3);
+		Assert.Equal(100 - 19 - 19 - 5, golem.CurrentHealth); // two shots and the spirit's blow
+	}
+
+	[Fact]
+	public void AfterAPulseThePlayerWalksAgainAndAPulseFromThePoolHoldsOtherCastsWhileItLasts()
+	{
+		Room(SpellEnum.Firenova, 20);
+		Cast(20, -2, 3); // the nova lasts 2 s and holds the player still
+		var at = GameManager.Player.transform.position.x;
+		Run("hold D", "wait 0.5", "release D");
+		Assert.InRange(GameManager.Player.transform.position.x - at, 2, 7);
+
+		Cast(20, -2, 1);
+		Assert.True(GameManager.Player.ContinuationSpellActive);
+		Run("wait 2");
+		Assert.False(GameManager.Player.ContinuationSpellActive);
 	}
 }
