@@ -42,8 +42,8 @@ static partial class HostAssets
 	/// <summary>The save-tracked assets that SaveManagerMonoBehaviour sets up on Start.</summary>
 	public static List<SavableObject> Savables() => new()
 	{
-		So<PlayerInfo>("PlayerInfo"),
-		So<Functions>("Functions"),
+		So<PlayerInfo>("PlayerInfo").Set("healthPotion", HealthPotion()).Set("healthPotAnimator", HealthPotAnimator()),
+		Functions(),
 		So<SeasonManager>("SeasonManager"),
 		So<SpellbarManager>("SpellbarManager"),
 		So<TutorialManager>("TutorialManager"),

@@ -60,11 +60,11 @@ public class SpellTests
 		Assert.Contains("image PlayerUI(Clone)/Spellbar/SpellSpawnPoint1/SpellBarItem(Clone)/CastingIndicator(Clone)", Screen());
 		Run("wait 0.4");
 
-		var screen = Screen().Split('\n');
-		Assert.Contains("text FlyingLabel(Clone): - 12", screen); // the cost
-		Assert.Contains("text FlyingLabel(Clone): - 15", screen); // 14 and the player's level
-		Assert.Contains("image PlayerUI(Clone)/Spellbar/SpellSpawnPoint1/SpellBarItem(Clone)/SpellOverlay(Clone)", screen);
-		Assert.Contains("object LandWight(Clone) at 4 -2 health 85/100", screen);
+		var screen = Screen();
+		Assert.Contains("FlyingLabel(Clone): - 12\n", screen); // the cost
+		Assert.Contains("FlyingLabel(Clone): - 15\n", screen); // 14 and the player's level
+		Assert.Contains("image PlayerUI(Clone)/Spellbar/SpellSpawnPoint1/SpellBarItem(Clone)/SpellOverlay(Clone)\n", screen);
+		Assert.Contains("object LandWight(Clone) at 4 -2 health 85/100\n", screen);
 		Assert.Equal(88, GameManager.Player.CurrentMana);
 	}
 
@@ -88,7 +88,7 @@ public class SpellTests
 		var golem = Room(SpellEnum.Meteor);
 		GameManager.Player.CurrentMana = 14; // the cost is 15
 		Cast(4, -2, 1);
-		Assert.DoesNotContain("text FlyingLabel(Clone): - 15", Screen());
+		Assert.DoesNotContain("FlyingLabel(Clone): - 15\n", Screen());
 		Run("wait 1");
 		Assert.Equal(100, golem.CurrentHealth);
 
@@ -120,7 +120,7 @@ public class SpellTests
 		Assert.Equal(83, golem.CurrentHealth);
 		Run("wait 3.5");
 		Assert.Equal(71, golem.CurrentHealth); // six ticks of 2
-		Assert.Contains("text FlyingLabel(Clone): - 2", Screen());
+		Assert.Contains("FlyingLabel(Clone): - 2\n", Screen());
 	}
 
 	[Theory]
@@ -195,7 +195,7 @@ public class SpellTests
 	{
 		var golem = Room(SpellEnum.Firenova, 2, "SwiftAttack", "IncreasedMindCapacity", "Protector");
 		Run("mouse 2 -2", "press Mouse0", "wait 0.2");
-		Assert.Contains("text FlyingLabel(Clone): - 22", Screen()); // the channel's 0.6 s less 0.15: cast already
+		Assert.Contains("FlyingLabel(Clone): - 22\n", Screen()); // the channel's 0.6 s less 0.15: cast already
 		var shot = new GameObject("EnemyShot") { tag = "EnemyShot" };
 		shot.transform.position = new Vector3(-4, -2, 0);
 		shot.AddComponent<CircleCollider2D>().isTrigger = true;
