@@ -113,6 +113,21 @@ public class SpellTests
 	}
 
 	[Fact]
+	public void FourOfOneRuneSetOffItsSpecial()
+	{
+		var console = System.Console.Out;
+		var log = new StringWriter();
+		System.Console.SetOut(log);
+		try
+		{
+			Room(SpellEnum.MagmaShot, 4, "Burn", "Burn", "Burn", "Burn");
+			Cast(4, -2, 0.5f);
+		}
+		finally { System.Console.SetOut(console); }
+		Assert.Contains("Burn 4", log.ToString());
+	}
+
+	[Fact]
 	public void ABurnRuneSetsTheEnemyBurning()
 	{
 		var golem = Room(SpellEnum.MagmaShot, 4, "Burn");
