@@ -168,8 +168,8 @@ static partial class HostAssets
 		=> Rune(rune.ToString(), name, element == SpellElement.None ? TextMarker.ModifyingRune : TextMarker.BuffRune, element, type,
 			Build.Prefab(rune + "Rune").Add<SpellEffectRune>().Set("rune", rune).Set("spellEffectRune", effect));
 
-	/// <summary>A rune item; Burn keeps the id that a new save lists (SavedData).</summary>
+	/// <summary>A rune item (its description's marker follows its name's); Burn keeps the id that a new save lists (SavedData).</summary>
 	static void Rune(string name, TextMarker mark, TextMarker kind, SpellElement element, SpellType type, RuneObject prefab)
-		=> EngineHost.RegisterAsset("Items/Runes/" + name, So<Rune>(name).Set("id", name == "Burn" ? "689c5890-9afa-4d40-94e9-216b6a005a3c" : Id(name)).Set("nameOfItem", mark)
-			.Set("runeType", kind).Set("requiredElement", element).Set("requiredType", type).Set("runePrefab", prefab));
+		=> EngineHost.RegisterAsset("Items/Runes/" + name, So<Rune>(name).Set("id", name == "Burn" ? "689c5890-9afa-4d40-94e9-216b6a005a3c" : Id(name))
+			.Set("nameOfItem", mark).Set("descriptionOfItem", mark + 1).Set("icon", Placeholder.Sprite(name + "Icon")).Set("runeType", kind).Set("requiredElement", element).Set("requiredType", type).Set("runePrefab", prefab));
 }

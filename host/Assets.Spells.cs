@@ -68,13 +68,14 @@ static partial class HostAssets
 	}
 
 	/// <summary>
-	/// Registers the spell and rune items and returns SpellInfoManager with the spells' stats rows, by kind. Called while
+	/// Registers the spell, rune and shop items and returns SpellInfoManager with the spells' stats rows, by kind. Called while
 	/// the boot scene is built: a prefab made before any scene would open a scene of its own, unloaded with a message.
 	/// </summary>
 	public static SpellInfoManager SpellInfo()
 	{
 		RegisterSpells();
 		RegisterRunes();
+		ShopItems();
 		return So<SpellInfoManager>("SpellInfoManager")
 			.Set("projectileStats", spellStats.OfType<ProjectileSpellObjectStats>().ToList())
 			.Set("strikeStats", spellStats.OfType<StrikeSpellObjectStats>().ToList())
@@ -84,7 +85,7 @@ static partial class HostAssets
 			.Set("spawnStats", spellStats.OfType<SpawnSpellObjectStats>().ToList());
 	}
 
-	/// <summary>The Spell item: its kind from its stats; projectiles are cast on the move, the others channelled; the
+	/// <summary>The Spell item (its description's marker follows its name's): its kind from its stats; projectiles are cast on the move, the others channelled; the
 	/// gamepad shows a direction for projectiles and an area for strikes and traps.</summary>
 	static void Spell(SpellEnum spell, TextMarker name, SpellElement element, SpellObject prefab, SpellObjectStats stats)
 	{
@@ -97,7 +98,7 @@ static partial class HostAssets
 		var indicator = type == SpellType.Projectile ? directionIndicator
 			: type == SpellType.Strike || type == SpellType.Trap && spell != SpellEnum.FlameDash ? areaIndicator : null;
 		EngineHost.RegisterAsset("Items/Spells/" + spell, So<Spell>(spell.ToString()).Set("id", Id(spell.ToString()))
-			.Set("nameOfItem", name).Set("icon", Placeholder.Sprite(spell + "Icon"))
+			.Set("nameOfItem", name).Set("descriptionOfItem", name + 1).Set("icon", Placeholder.Sprite(spell + "Icon"))
 			.Set("type", type).Set("element", element).Set("spellPrefab", prefab).Set("CastingIndicator", indicator)
 			.Set("spellTypeCast", type == SpellType.Projectile ? SpellCasting.Casting : SpellCasting.Channeling));
 	}

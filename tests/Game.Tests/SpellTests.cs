@@ -57,13 +57,13 @@ public class SpellTests
 		var golem = Room(SpellEnum.MagmaShot);
 
 		Run("mouse 4 -2", "press Mouse0", "wait 0.1");
-		Assert.Contains("image PlayerUI(Clone)/Spellbar/SpellSpawnPoint1/SpellBarItem(Clone)/CastingIndicator(Clone)", Screen());
+		Assert.Contains("SpellSpawnPoint1/SpellBarItem(Clone)/CastingIndicator(Clone)\n", Screen());
 		Run("wait 0.4");
 
 		var screen = Screen();
 		Assert.Contains("FlyingLabel(Clone): - 12\n", screen); // the cost
 		Assert.Contains("FlyingLabel(Clone): - 15\n", screen); // 14 and the player's level
-		Assert.Contains("image PlayerUI(Clone)/Spellbar/SpellSpawnPoint1/SpellBarItem(Clone)/SpellOverlay(Clone)\n", screen);
+		Assert.Contains("SpellSpawnPoint1/SpellBarItem(Clone)/SpellOverlay(Clone)\n", screen);
 		Assert.Contains("object LandWight(Clone) at 4 -2 health 85/100\n", screen);
 		Assert.Equal(88, GameManager.Player.CurrentMana);
 	}
