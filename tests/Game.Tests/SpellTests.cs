@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>Casting the spells of each kind at an enemy, with the runes that change them and the status effects they give.</summary>
 public class SpellTests
 {
-	static StringWriter output;
-
 	static void Run(params string[] commands)
 	{
 		foreach (var command in commands) HostRunner.Execute(command);
@@ -22,7 +20,7 @@ public class SpellTests
 	/// </summary>
 	static Enemy Room(SpellEnum spell, float x = 4, params string[] runes)
 	{
-		HostRunner.Boot(StartTests.NewFolder(), output = new StringWriter());
+		HostRunner.Boot(StartTests.NewFolder(), System.IO.TextWriter.Null);
 		Run("wait 1");
 		SaveManager.Instance.CreateSave(0, out _);
 		SaveManager.Instance.Load(0);
