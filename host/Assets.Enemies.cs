@@ -25,13 +25,14 @@ static partial class HostAssets
 
 	public static Enemy EnemyPrefab(MachineMarker mark) => Enemies.Find(k => k.Mark == mark).Prefab;
 
-	/// <summary>Builds every kind; called once per boot by the MasterScene builder, before the managers that read them.</summary>
-	public static void MakeEnemies()
+	/// <summary>Builds every kind; called once per boot by EnemyInfos, after the spells' prefabs that the status states spawn.</summary>
+	static void MakeEnemies()
 	{
 		sharedStates.Clear();
-		// Every controller's states beside its own: targeting, death, a respawn, and the states the arch spells put every
-		// enemy in (the gravity pull, the blood pool); the status states that spells lead to join this list, once per boot.
+		// Every controller's states beside its own: targeting, death, a respawn, the states the arch spells put every enemy in
+		// (the gravity pull, the blood pool) and the status states that spells lead to, one asset of each for all kinds.
 		commonStates = new List<State> { State<EnemyTargeting>(), State<EnemyDeath>(), State<EnemyRespawn>(), State<EnemyGravityPull>(), BloodPoolState() };
+		commonStates.AddRange(StatusStates());
 		var effect = Build.Prefab("EnemySpawnEffect");
 		Placeholder.Animator(effect, "EnemySpawnEffect", "Spawn");
 		EnemySpawnEffect = effect.Add<EnemySpawnFade>().Set("targetSprite", effect.Add<SpriteRenderer>());
@@ -54,9 +55,10 @@ static partial class HostAssets
 			root.Child(kind.Mark.ToString()).Add<EnemyMachine>().Set("controller", kind.Controller).Set("myMark", kind.Mark);
 	}
 
-	/// <summary>EnemyInfoManager: the enemies' health-bar canvas, their health-bar prefab and the kinds' rows.</summary>
+	/// <summary>EnemyInfoManager: the enemies' health-bar canvas, their health-bar prefab and the kinds' rows (the kinds are made first).</summary>
 	public static EnemyInfoManager EnemyInfos()
 	{
+		MakeEnemies();
 		var canvas = Build.Prefab("EnemyUICanvas").Add<Canvas>();
 		var bar = Build.Prefab("EnemyHealthBar");
 		var fill = bar.Child("HealthBar");

@@ -6,7 +6,7 @@ using UnityEngine;
 /// The ordinary enemy kinds after the earth golem, season by season as the challenges use them. A kind's controller holds
 /// the shared state assets its code moves through; its prefab holds what those states read (the charge trails, the dodge
 /// zone, the summoned servant); the states hold what they spawn (shots, the spit, the poison cloud, slam dust) and the
-/// shared cast states one SpellCast per kind that casts, whose enemy spells take their stats from SpellInfoManager's rows.
+/// shared cast states one SpellCast per kind that casts, whose enemy spells take their stats from the spells' rows.
 /// </summary>
 static partial class HostAssets
 {
@@ -106,24 +106,11 @@ static partial class HostAssets
 		};
 	}
 
-	/// <summary>
-	/// Adds the stats rows of the spells that enemies cast to the spells' table where it lacks them (StaticCharge only
-	/// enemies cast); a row counts as many shots as the enemy spell's prefab holds.
-	/// </summary>
+	/// <summary>Adds the stats row of StaticCharge, the spell only enemies cast (the coil eel's and the medusozoa's), to the spells' table.</summary>
 	public static SpellInfoManager EnemySpellRows(SpellInfoManager info)
 	{
-		void Row<T>(string list, SpellEnum spell, float damage, T row) where T : SpellObjectStats
-		{
-			var rows = info.Get<List<T>>(list);
-			if (!rows.Exists(r => r.Spell == spell))
-				rows.Add(row.Set("spellName", spell.ToString()).Set("spell", spell).Set("damage", damage).Set("cooldown", 2f));
-		}
-		Row("projectileStats", SpellEnum.StoneBarrage, 5, new ProjectileSpellObjectStats().Set("projectileCount", 4).Set("delayedTimer", 0.15f).Set("speed", 10f));
-		Row("projectileStats", SpellEnum.IceShards, 6, new ProjectileSpellObjectStats().Set("projectileCount", 3).Set("speed", 10f));
-		Row("projectileStats", SpellEnum.StaticCharge, 10, new ProjectileSpellObjectStats().Set("projectileCount", 1).Set("speed", 9f));
-		Row("projectileStats", SpellEnum.BloodDart, 12, new ProjectileSpellObjectStats().Set("projectileCount", 1).Set("speed", 14f));
-		Row("continuationStats", SpellEnum.Firenova, 15, new ContinuationSpellObjectStats().Set("tickRate", 0.5f));
-		Row("trapStats", SpellEnum.EarthSpikes, 8, new TrapSpellObjectStats().Set("damageTicks", 3).Set("tickRate", 0.5f));
+		info.Get<List<ProjectileSpellObjectStats>>("projectileStats").Add(new ProjectileSpellObjectStats().Set("spellName", "StaticCharge")
+			.Set("spell", SpellEnum.StaticCharge).Set("damage", 10f).Set("cooldown", 2f).Set("projectileCount", 1).Set("speed", 9f));
 		return info;
 	}
 

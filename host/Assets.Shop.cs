@@ -1,32 +1,21 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The items the spellbook and the rune shop show, under Resources "Items/Shop": four more projectile spells, the runes
-/// the shop sells with their costs, the two potions (named as ShopButton compares them) and two arch spells. Their ids
-/// are their own: the full sets of spells, runes and potions (other topics) replace these when they land.
+/// The items the spellbook and the rune shop show, under Resources "Items/Shop": the prices of the runes the shop sells,
+/// the two potions (named as ShopButton compares them) and two arch spells. Their ids are their own: the full sets of
+/// potions and arch spells (other topics) replace these when they land.
 /// </summary>
 static partial class HostAssets
 {
-	/// <summary>Registers the items and returns the spells' rows for SpellInfoManager (made with the boot scene, as Fireball's).</summary>
-	static List<ProjectileSpellObjectStats> ShopItems()
+	/// <summary>Registers the items and sets the prices of the runes the shop sells (made with the boot scene, as the spells).</summary>
+	static void ShopItems()
 	{
-		var stats = new List<ProjectileSpellObjectStats>
-		{
-			ShopSpell(SpellEnum.IceShards, SpellElement.Frost, TextMarker.IceShardsName, TextMarker.IceShardsDesc),
-			ShopSpell(SpellEnum.StoneBarrage, SpellElement.Earth, TextMarker.StoneBarrageName, TextMarker.StoneBarrageDesc),
-			ShopSpell(SpellEnum.BloodDart, SpellElement.Blood, TextMarker.BloodDartName, TextMarker.BloodDartDesc),
-			ShopSpell(SpellEnum.MagmaShot, SpellElement.Fire, TextMarker.MagmaShotName, TextMarker.MagmaShotDesc),
-		};
-		ShopRune("Intensify", 25, SpellElement.Fire, SpellType.None, TextMarker.IntensifyName, TextMarker.IntensifyDesc, TextMarker.DebuffRune);
-		ShopRune("Contagious", 40, SpellElement.Fire, SpellType.None, TextMarker.ContagiousName, TextMarker.ContagiousDesc, TextMarker.DebuffRune);
-		ShopRune("Frostbite", 30, SpellElement.Frost, SpellType.None, TextMarker.FrostbiteName, TextMarker.FrostbiteDesc, TextMarker.DebuffRune);
-		ShopRune("Homing", 35, SpellElement.None, SpellType.Projectile, TextMarker.HomingRuneName, TextMarker.HomingRuneDesc, TextMarker.ModifyingRune);
+		foreach (var (rune, cost) in new[] { ("Intensify", 25), ("Contagious", 40), ("Frostbite", 30), ("Homing", 35) })
+			Resources.Load<Rune>("Items/Runes/" + rune).Set("costInShop", cost);
 		ShopPotion("HealthPotion", PotType.HealthPotion, TextMarker.HealthPotName, TextMarker.HealthPotDesc);
 		ShopPotion("ManaPotion", PotType.ManaPotion, TextMarker.ManaPotName, TextMarker.ManaPotDesc);
 		ShopArchSpell("Scorchingtornado", SpellElement.Fire, TextMarker.ScorchingtornadoName, TextMarker.ScorchingtornadoDesc);
 		ShopArchSpell("ForcePull", SpellElement.Arcane, TextMarker.ForcePullName, TextMarker.ForcePullDesc);
-		return stats;
 	}
 
 	static T ShopItem<T>(string name, TextMarker mark, TextMarker description) where T : DescriptionItem
@@ -35,20 +24,6 @@ static partial class HostAssets
 		EngineHost.RegisterAsset("Items/Shop/" + name, item);
 		return item;
 	}
-
-	static ProjectileSpellObjectStats ShopSpell(SpellEnum spell, SpellElement element, TextMarker mark, TextMarker description)
-	{
-		var indicator = Build.Prefab(spell + "Indicator");
-		indicator.Add<SpriteRenderer>().sprite = Placeholder.Sprite("ProjectileIndicator");
-		ShopItem<Spell>(spell.ToString(), mark, description).Set("type", SpellType.Projectile).Set("element", element).Set("spellTypeCast", SpellCasting.Casting)
-			.Set("spellPrefab", Build.Prefab(spell.ToString()).Add<ProjectileSpellObject>().Set("spell", spell))
-			.Set("CastingIndicator", indicator.Add<PoolableObject>().Set("isIndicatingDirection", true));
-		return new ProjectileSpellObjectStats().Set("spellName", spell.ToString()).Set("spell", spell).Set("damage", 10f).Set("resourceCost", 10)
-			.Set("elements", new[] { element }).Set("channelingTime", 0.3f).Set("projectileCount", 1);
-	}
-
-	static void ShopRune(string name, int cost, SpellElement element, SpellType type, TextMarker mark, TextMarker description, TextMarker kind) =>
-		ShopItem<Rune>(name, mark, description).Set("costInShop", cost).Set("requiredElement", element).Set("requiredType", type).Set("runeType", kind);
 
 	static void ShopPotion(string name, PotType type, TextMarker mark, TextMarker description) =>
 		ShopItem<Potion>(name, mark, description).Set("costInShop", 10).Set("type", type);

@@ -102,7 +102,7 @@ public static class HostRunner
 		EngineHost.SetMouseScroll(Vector2.zero);
 	}
 
-	/// <summary>Loaded scenes, active UI texts, the icons of what can be dragged or dropped on, sliders, and each active object with a renderer or health.</summary>
+	/// <summary>Loaded scenes, active UI texts, the icons of what can be dragged or dropped on, sliders, animated images and each active object with a renderer or health.</summary>
 	public static string Screen()
 	{
 		var sb = new StringBuilder();
@@ -122,6 +122,9 @@ public static class HostRunner
 				sb.Append("image ").Append(HierarchyPath(image.transform)).Append(": ").AppendLine(image.sprite.name);
 		foreach (var slider in UnityEngine.Object.FindObjectsOfType<Slider>().OrderBy(s => s.GetInstanceID()))
 			sb.Append("slider ").Append(HierarchyPath(slider.transform)).Append(": ").AppendLine(slider.value.ToString("0.##", Inv));
+		// Animated UI images, such as a spell slot's channelling indicator and cooldown overlay.
+		foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.GetComponent<Animator>()).OrderBy(i => i.GetInstanceID()))
+			sb.Append("image ").AppendLine(HierarchyPath(image.transform));
 		var shown = UnityEngine.Object.FindObjectsOfType<Renderer>().Select(r => r.gameObject)
 			.Concat(UnityEngine.Object.FindObjectsOfType<Health>().Select(h => h.gameObject))
 			.Concat(UnityEngine.Object.FindObjectsOfType<Player>().Select(p => p.gameObject))

@@ -28,7 +28,6 @@ static partial class HostScenes
 
 	static void MasterScene()
 	{
-		HostAssets.MakeEnemies();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
