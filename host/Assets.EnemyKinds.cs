@@ -80,10 +80,10 @@ static partial class HostAssets
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyMoveAttack>());
 
 		// Blood: the ghoul tree, with the ravens that circle it, the wild hunt, which cannot be hit while it moves, and the rest.
-		var tree = Kind(MachineMarker.GhoulTree, "GhoulTree", Info(SpellElement.Blood, 60, 0, 12, 10, 3).Special(12, 0, 6),
+		var tree = Kind(MachineMarker.GhoulTree, "GhoulTree", Info(SpellElement.Blood, 60, 0, 12, 10, 5).Special(12, 0, 6),
 			Spawning(0.5f), State<EnemyMovement>(), Casting<EnemyAttackSpellCast>(MachineMarker.GhoulTree, dart),
 			Casting<EnemySpecialAttackSpellCast>(MachineMarker.GhoulTree, Roots()));
-		var raven = Kind(MachineMarker.RedMistRaven, "RedMistRaven", Info(SpellElement.Blood, 25, 3, 10, 8, 3),
+		var raven = Kind(MachineMarker.RedMistRaven, "RedMistRaven", Info(SpellElement.Blood, 25, 3, 10, 8, 5),
 			Spawning(0.5f), State<RavenMove>().Set("orbitSpeed", 1.5f).Set("orbitDistance", 3f), Casting<EnemyAttackSpellCast>(MachineMarker.RedMistRaven, dart));
 		// It circles a ghoul tree with its pathing off until the tree dies.
 		raven.Prefab.GetComponent<AIPath>().canMove = false;
@@ -98,6 +98,11 @@ static partial class HostAssets
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>());
 		var skeleton = Kind(MachineMarker.Skeleton, "Skeleton", Info(SpellElement.Blood, 30, 2, 1.5f, 10, 2),
 			Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>());
+
+		// The winged, the floating and the ravens pass over traps and flames on the ground; the ghoul tree is rooted: nothing
+		// that runs into it moves it.
+		foreach (var flier in new[] { earthImp, fireImp, orb, medusa, raven }) flier.Prefab.Set("IsFlying", true);
+		tree.Prefab.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
 
 		return new[]
 		{

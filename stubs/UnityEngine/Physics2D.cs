@@ -7,10 +7,14 @@ namespace UnityEngine
 {
     [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
 
+    public enum RigidbodyType2D { Dynamic, Kinematic }
+
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1f;
+        // A kinematic body moves by its velocity only: contacts do not push it.
+        public RigidbodyType2D bodyType { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
     }
@@ -199,9 +203,10 @@ namespace UnityEngine
                     if (!trigger && sep < 0)
                     {
                         // Push the dynamic bodies apart so solids do not stay inside each other.
-                        float share = da && db ? 0.5f : 1f;
-                        if (da) Push(ba, normal * (sep * share));
-                        if (db) Push(bb, -normal * (sep * share));
+                        bool pa = da && ba.bodyType == RigidbodyType2D.Dynamic, pb = db && bb.bodyType == RigidbodyType2D.Dynamic;
+                        float share = pa && pb ? 0.5f : 1f;
+                        if (pa) Push(ba, normal * (sep * share));
+                        if (pb) Push(bb, -normal * (sep * share));
                     }
                     now[a.id < b.id ? (a.id, b.id) : (b.id, a.id)] = new Contact { a = a, b = b, trigger = trigger };
                 }
