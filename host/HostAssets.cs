@@ -42,7 +42,7 @@ static partial class HostAssets
 	/// <summary>The save-tracked assets that SaveManagerMonoBehaviour sets up on Start.</summary>
 	public static List<SavableObject> Savables() => new()
 	{
-		So<PlayerInfo>("PlayerInfo"),
+		PlayerInfo(),
 		So<Functions>("Functions"),
 		So<SeasonManager>("SeasonManager"),
 		So<SpellbarManager>("SpellbarManager"),
@@ -53,6 +53,7 @@ static partial class HostAssets
 	public static void Register()
 	{
 		EngineHost.RegisterAsset("SaveManager", So<SaveManager>("SaveManager"));
+		Potions();
 		EngineHost.RegisterAsset("Items/Runes/Burn", So<Rune>("Burn").Set("id", "689c5890-9afa-4d40-94e9-216b6a005a3c").Set("nameOfItem", TextMarker.BurnName).Set("requiredElement", SpellElement.Fire));
 	}
 }

@@ -18,6 +18,7 @@ static partial class HostScenes
 		EngineHost.RegisterScene("Loading", Loading);
 		EngineHost.RegisterScene("Arena", Arena);
 		EngineHost.RegisterScene("RewardRoom", RewardRoom);
+		EngineHost.RegisterScene("DeathScene", DeathScene);
 	}
 
 	static void MasterScene()
@@ -35,7 +36,7 @@ static partial class HostScenes
 				new CursorVariation().Set("targetStyle", CursorStyle.Normal).Set("texture", Placeholder.Texture("CursorNormal")),
 				new CursorVariation().Set("targetStyle", CursorStyle.Interactable).Set("texture", Placeholder.Texture("CursorInteractable")),
 			}))
-			.Set("objectBuilder", new ObjectBuilder().Set("flyingLabelTextPrefab", FlyingLabel()))
+			.Set("objectBuilder", HostAssets.Coins(new ObjectBuilder().Set("flyingLabelTextPrefab", FlyingLabel())))
 			.Set("transitionPrefab", Build.Prefab("Transition").Add<Transition>().Set("texture", Placeholder.Texture("TransitionBlack")))
 			.Set("_casting", HostAssets.Casting());
 

@@ -23,6 +23,7 @@ static partial class HostScenes
 		go.Add<CameraFocus>();
 		// Exactly two children: the teleport-in effect is parented to the player only while it has two.
 		var shadow = go.Child("Shadow", false);
+		CoinPickup(shadow);
 		var dash = go.Child("DashReference", false);
 		go.Add<Player>()
 			.Set("targetMachine", MachineMarker.Player)
@@ -40,6 +41,16 @@ static partial class HostScenes
 		return go;
 	}
 	static PlayerUI hud;
+
+	/// <summary>The ring at the player's feet that pulls coins in and picks them up (Coin looks for its tag).</summary>
+	static void CoinPickup(GameObject shadow)
+	{
+		var go = shadow.Child("CoinPickup");
+		go.tag = "CoinPickup";
+		var zone = go.Add<CircleCollider2D>();
+		zone.isTrigger = true;
+		zone.radius = 4;
+	}
 
 	/// <summary>The teleport effect at the player's feet: a blank animation that removes itself.</summary>
 	static GameObject Teleporter(string name)
