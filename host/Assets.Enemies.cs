@@ -35,7 +35,7 @@ static partial class HostAssets
 			// The earth golem (the Land Wight): walks up to its target and slams it.
 			Kind(MachineMarker.EarthGolem, "LandWight", new EnemyInfo().Set("maxHealth", 30).Set("enemyName", "LandWight").Set("element", SpellElement.Earth)
 					.Set("moveSpeed", 2f).Set("attackRange", 1.5f).Set("attackDamage", 10).Set("timeBetweenAttacks", 2f)
-					.Set("attackAnimationTime", 0.6f).Set("attackAnimationDamageDelay", 0.3f).Set("deathAnimationTime", 0.5f),
+					.Set("attackAnimationTime", 0.6f).Set("attackAnimationDamageDelay", 0.3f).Set("deathAnimationTime", 0.5f).Set("coinsToSpawn", 3),
 				Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>()),
 		};
 	}
