@@ -15,10 +15,13 @@ static partial class HostScenes
 		EngineHost.RegisterScene("IntroImage", IntroImage);
 		EngineHost.RegisterScene("MainMenu", MainMenu);
 		EngineHost.RegisterScene("Lobby", Lobby);
-		EngineHost.RegisterScene("TutScene", () => { }); // a placeholder until the tutorial's builder, so TakeTut's transition ends
+		EngineHost.RegisterScene("TutScene", TutScene);
 		EngineHost.RegisterScene("Loading", Loading);
 		EngineHost.RegisterScene("Arena", Arena);
 		EngineHost.RegisterScene("RewardRoom", RewardRoom);
+		EngineHost.RegisterScene("Library", Library);
+		EngineHost.RegisterScene("ShopRoom", ShopRoom);
+		EngineHost.RegisterScene("SickFriend", SickFriend);
 		EngineHost.RegisterScene("DeathScene", DeathScene);
 	}
 
@@ -88,6 +91,18 @@ static partial class HostScenes
 			.Set("settings", settingPanel.Child("Settings"))
 			.Set("controllerPanel", settingPanel.Child("ControllerPanel", false));
 		SettingsPanel(settingPanel.transform, "Settings", "ControllerPanel", controller, "CloseSettings");
+		PauseSpellbookButton(controller);
+	}
+
+	/// <summary>The pause menu's book picture that opens the spellbook (shut in the Arena), second in the buttons' list.</summary>
+	static void PauseSpellbookButton(MasterController controller)
+	{
+		var go = controller.transform.Find("PauseButtons").gameObject.Child("SpellbookButton");
+		go.Add<Image>().sprite = Placeholder.Sprite("SpellbookButton");
+		go.Add<EnableSpellbook>();
+		var button = go.Add<Button>();
+		EngineHost.AddPersistentListener(button.onClick, controller, nameof(MasterController.OpenSpellbook));
+		controller.Get<List<Button>>("pauseButtonsScene").Insert(1, button);
 	}
 
 	/// <summary>The pause menu's buttons, which MasterController hides while the book is open and locks under the quit prompt.</summary>

@@ -180,10 +180,45 @@ static partial class HostScenes
 			.Set("spellbook", book)
 			.Set("agent", book.Add<UIAgent>())
 			.Set("runeCompGroup", runeComps.GetComponent<GridLayoutGroup>())
-			.Set("spellsMenu", go.Child("SpellsMenu", false))
+			.Set("spellsMenu", go.Child("SpellsMenu"))
 			.Set("runesMenu", go.Child("RunesMenu", false))
 			.Set("spellbarSpellBookUI", root.transform.Find("Spellbar").GetComponent<ButtonListHorizontal>())
 			.Set("ui", ui);
 		ui.Set("Controller", controller).Set("spellbookSpellButtonsController", array);
+		HudSpellbookPages(go, controller, ui);
+	}
+
+	/// <summary>
+	/// The book's two page tabs with the sprites they swap, the texts each page writes when it opens, the pad's bumper
+	/// hints that closing it sets, and the spell button prefab whose container the book sets on opening. PlayerUI holds
+	/// the pause menu's spellbook button and the runes tab: the tutorial clicks them.
+	/// </summary>
+	static void HudSpellbookPages(GameObject go, SpellbookController controller, PlayerUI ui)
+	{
+		Button Tab(string name, TextMarker mark, string click)
+		{
+			var tab = go.Child(name);
+			tab.Add<Image>();
+			var button = tab.Add<Button>();
+			EngineHost.AddPersistentListener(button.onClick, controller, click);
+			tab.LocalizedText("Text", mark);
+			return button;
+		}
+		var spells = Tab("SpellsMenuButton", TextMarker.SpellbookSpellsMenuButton, nameof(SpellbookController.ShowSpellMenu));
+		var runes = Tab("RunesMenuButton", TextMarker.SpellbookRunesMenuButton, nameof(SpellbookController.ShowRunesMenu));
+		var sprites = new List<Sprite>();
+		foreach (var sprite in new[] { "RunesTab", "RunesTabHover", "RunesTabOpen", "SpellsTab", "SpellsTabHover", "SpellsTabOpen" })
+			sprites.Add(Placeholder.Sprite(sprite));
+		GameObject spellsPage = controller.Get<GameObject>("spellsMenu"), runesPage = controller.Get<GameObject>("runesMenu");
+		var spellButton = Build.Prefab("SpellButton");
+		spellButton.Add<AddToButtonContainer>();
+		controller.Set("spellsMenuButton", spells).Set("runesMenuButton", runes).Set("buttonImages", sprites)
+			.Set("spellsMenuImage", spells.GetComponent<Image>()).Set("runesMenuImage", runes.GetComponent<Image>())
+			.Set("SpellName", spellsPage.Child("SpellName").Add<Text>()).Set("DescriptionText", spellsPage.Child("DescriptionText").Add<Text>())
+			.Set("runeName", runesPage.Child("RuneName").Add<Text>()).Set("runeDescription", runesPage.Child("RuneDescription").Add<Text>())
+			.Set("spellButtonPrefab", spellButton.Add<SpellBookSpellButton>());
+		go.GetComponent<Button2DArray>().Set("rightBumberUI", go.Child("RightBumper")).Set("leftBumberUI", go.Child("LeftBumper", false));
+		var pause = GameManager.Instance.Get<MasterController>("pauseCanvas");
+		ui.Set("SpellButton", pause.transform.Find("PauseButtons/SpellbookButton").GetComponent<Button>()).Set("RunesButton", runes);
 	}
 }
