@@ -35,21 +35,26 @@ public class HealthTests
 
 	static int Health => GameManager.Player.CurrentHealth;
 
+	static string PlayerLine(string screen) => screen.Split('\n').Single(l => l.StartsWith("object Player at "));
+
 	[Fact]
-	public void APotionHealsAfterAHitCoinsAddGoldAndDeathWakesInTheLobbyWithHalfTheGold()
+	public void APickedUpPotionHealsAfterAHitCoinsAddGoldAndDeathWakesInTheLobbyWithHalfTheGold()
 	{
 		LoadIntoTheLobby(StartTests.NewFolder(), 100);
-		PlayerInfo.Instance.CurrentAmountOfHealthPots++; // a pickup, as InteractableObject.PickUpHealthPotion counts it
-		Assert.Contains("HealthPotionUI(Clone)/Amount: 2", Screen);
+		Run("hold D", "wait 0.8", "release D", "wait 0.3", "press F", "wait 0.5", "press F", "wait 0.3", "press F", "wait 0.3"); // the Lobby's potion
+		var full = Run("press Q", "wait 0.5", "screen");
+		Assert.Contains("HealthPotionUI(Clone)/Amount: 2", full);
+		Assert.EndsWith("health 150", PlayerLine(full));
 
 		GameManager.Player.TakeDamage(100); // an enemy's hit
-		Assert.Contains("object Player at 0 -2 health 50", Screen);
+		Assert.EndsWith("health 50", PlayerLine(Screen));
 		var drunk = Run("press Q", "screen");
 		Assert.Contains("HealthPotionUI(Clone)/Amount: 1", drunk);
-		Assert.Contains("object Player at 0 -2 health 79", drunk); // 30 x Spring - 1 at once
+		Assert.EndsWith("health 79", PlayerLine(drunk)); // 30 x Spring - 1 at once
 		Assert.Contains("object HealthPotAnimator(Clone)", drunk);
-		Assert.Contains("object Player at 0 -2 health 109", Run("wait 4", "screen")); // then 20% of 150 over its ticks
-		Assert.DoesNotContain("HealthPotAnimator", Screen);
+		var healed = Run("wait 4", "screen");
+		Assert.EndsWith("health 109", PlayerLine(healed)); // then 20% of 150 over its ticks
+		Assert.DoesNotContain("HealthPotAnimator", healed);
 
 		// Coins dropped as a dying enemy drops them roll into the pickup ring and add their worth.
 		for (int i = 0; i < 4; i++) GameManager.ObjectBuilder.BuildCoin(GameManager.Player.transform.position + Vector3.right * 3);
@@ -60,7 +65,7 @@ public class HealthTests
 
 		GameManager.Player.TakeDamage(500);
 		var died = Run("wait 2", "screen", "wait 4", "screen");
-		Assert.Contains("object Player at 0 -2 health 0", died);
+		Assert.Contains("health 0\n", died);
 		Assert.Contains("scene loaded: Lobby", died);
 		Assert.Contains("CoinText: " + gold / 2, died);
 		Assert.Contains("object Player at 0 -2 health 150", died);
