@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The items the spellbook and the rune shop show, under Resources "Items/Shop": the prices of the runes the shop sells,
-/// the two potions (named as ShopButton compares them) and two arch spells. Their ids are their own: the full sets of
-/// potions and arch spells (other topics) replace these when they land.
+/// The items the spellbook and the rune shop show, under Resources "Items/Shop": the prices of the runes the shop sells
+/// and two arch spells. Their ids are their own: the full set of
+/// arch spells (another topic) replaces these when it lands.
 /// </summary>
 static partial class HostAssets
 {
@@ -12,8 +12,6 @@ static partial class HostAssets
 	{
 		foreach (var (rune, cost) in new[] { ("Intensify", 25), ("Contagious", 40), ("Frostbite", 30), ("Homing", 35) })
 			Resources.Load<Rune>("Items/Runes/" + rune).Set("costInShop", cost);
-		ShopPotion("HealthPotion", PotType.HealthPotion, TextMarker.HealthPotName, TextMarker.HealthPotDesc);
-		ShopPotion("ManaPotion", PotType.ManaPotion, TextMarker.ManaPotName, TextMarker.ManaPotDesc);
 		ShopArchSpell("Scorchingtornado", SpellElement.Fire, TextMarker.ScorchingtornadoName, TextMarker.ScorchingtornadoDesc);
 		ShopArchSpell("ForcePull", SpellElement.Arcane, TextMarker.ForcePullName, TextMarker.ForcePullDesc);
 	}
@@ -24,9 +22,6 @@ static partial class HostAssets
 		EngineHost.RegisterAsset("Items/Shop/" + name, item);
 		return item;
 	}
-
-	static void ShopPotion(string name, PotType type, TextMarker mark, TextMarker description) =>
-		ShopItem<Potion>(name, mark, description).Set("costInShop", 10).Set("type", type);
 
 	static void ShopArchSpell(string name, SpellElement element, TextMarker mark, TextMarker description) =>
 		ShopItem<ArchSpellItem>(name, mark, description).Set("element", element);

@@ -42,7 +42,7 @@ static partial class HostAssets
 	/// <summary>The save-tracked assets that SaveManagerMonoBehaviour sets up on Start.</summary>
 	public static List<SavableObject> Savables() => new()
 	{
-		So<PlayerInfo>("PlayerInfo").Set("healthPotion", HealthPotion()).Set("healthPotAnimator", HealthPotAnimator()).Set("manaPotion", ManaPotion()),
+		PlayerInfo(),
 		Functions(),
 		So<SeasonManager>("SeasonManager"),
 		So<SpellbarManager>("SpellbarManager"),
@@ -53,5 +53,6 @@ static partial class HostAssets
 	public static void Register()
 	{
 		EngineHost.RegisterAsset("SaveManager", So<SaveManager>("SaveManager"));
+		Potions();
 	}
 }
