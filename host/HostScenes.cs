@@ -27,7 +27,6 @@ static partial class HostScenes
 	static void MasterScene()
 	{
 		HostAssets.MakeEnemies();
-		HostAssets.Challenges();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
@@ -64,6 +63,7 @@ static partial class HostScenes
 		PlayerMachine();
 		PauseCanvas();
 		HostAssets.EnemyMachines();
+		HostAssets.Challenges();
 	}
 
 	/// <summary>The pooled text that flies up from a point: damage, heals, pickups.</summary>
