@@ -11,7 +11,7 @@ static partial class HostAssets
 		EngineHost.RegisterAsset("Items/Spells/Fireball", So<Spell>("Fireball").Set("id", "87de13ae-3d62-4afc-833a-754c4971c5bc")
 			.Set("nameOfItem", TextMarker.FireballName).Set("descriptionOfItem", TextMarker.FireballDesc).Set("icon", Placeholder.Sprite("FireballIcon"))
 			.Set("type", SpellType.Projectile).Set("element", SpellElement.Fire).Set("spellTypeCast", SpellCasting.Casting)
-			.Set("spellPrefab", Build.Prefab("Fireball").Add<ProjectileSpellObject>().Set("spell", SpellEnum.Fireball))
+			.Set("spellPrefab", Projectile(SpellEnum.Fireball, 1))
 			.Set("CastingIndicator", indicator.Add<PoolableObject>().Set("isIndicatingDirection", true)));
 		return new ProjectileSpellObjectStats().Set("spellName", "Fireball").Set("spell", SpellEnum.Fireball).Set("damage", 10f).Set("resourceCost", 10)
 			.Set("elements", new[] { SpellElement.Fire }).Set("channelingTime", 0.3f).Set("projectileCount", 1);
