@@ -89,7 +89,7 @@ static partial class HostAssets
 		return new EnemyKind
 		{
 			Mark = mark,
-			Controller = So<EnemyController>(name + "Controller").Set("allowedStates", new List<State>(states.Concat(StatusStates()))),
+			Controller = So<EnemyController>(name + "Controller").Set("allowedStates", new List<State>(states.Concat(StatusStates()).Concat(ArchSpellStates()))),
 			Prefab = enemy,
 			Info = info.Set("enemyInfoMark", mark),
 		};

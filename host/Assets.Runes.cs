@@ -8,12 +8,10 @@ using UnityEngine;
 /// </summary>
 static partial class HostAssets
 {
-	static ArchSpellEffectDestructer frozenEffect;
-
 	/// <summary>The status states that status effects move an enemy into, for each enemy controller's states.</summary>
 	public static List<State> StatusStates() => new()
 	{
-		StatusState<EnemyFrozen>(1).Set("absoluteZeroEffectPrefab", frozenEffect),
+		StatusState<EnemyFrozen>(1).Set("absoluteZeroEffectPrefab", ArchMark("AbsoluteZeroEffect")),
 		StatusState<EnemyStunned>(2),
 		StatusState<EnemyChicken>(3).Set("rotationDegreesMin", -15f).Set("rotationDegreesMax", 15f),
 		StatusState<EnemyRooted>(4),
@@ -26,9 +24,6 @@ static partial class HostAssets
 
 	static void RegisterRunes()
 	{
-		frozenEffect = Build.Prefab("AbsoluteZeroEffect").Add<ArchSpellEffectDestructer>();
-		Sprite(frozenEffect.gameObject);
-
 		var burn = OverHead(Status<BurnStatusEffect>(0.5f, 6).Set("damagePerTick", 2f));
 		StatusRune(SatusEffectRunesEnum.Burn, TextMarker.BurnName, SpellElement.Fire, burn);
 		var intensify = OverHead(Status<IntensifyStatusEffect>(1, 5));

@@ -75,6 +75,8 @@ static partial class HostAssets
 	{
 		RegisterSpells();
 		RegisterRunes();
+		RegisterAllies();
+		RegisterArchSpells();
 		return So<SpellInfoManager>("SpellInfoManager")
 			.Set("projectileStats", spellStats.OfType<ProjectileSpellObjectStats>().ToList())
 			.Set("strikeStats", spellStats.OfType<StrikeSpellObjectStats>().ToList())
@@ -92,7 +94,7 @@ static partial class HostAssets
 		var type = stats switch
 		{
 			ProjectileSpellObjectStats => SpellType.Projectile, StrikeSpellObjectStats => SpellType.Strike, TrapSpellObjectStats => SpellType.Trap,
-			FollowerSpellObjectStats => SpellType.Follower, _ => SpellType.Pulse,
+			FollowerSpellObjectStats => SpellType.Follower, SpawnSpellObjectStats => SpellType.Spawning, _ => SpellType.Pulse,
 		};
 		var indicator = type == SpellType.Projectile ? directionIndicator
 			: type == SpellType.Strike || type == SpellType.Trap && spell != SpellEnum.FlameDash ? areaIndicator : null;

@@ -63,6 +63,7 @@ static partial class HostScenes
 		PlayerMachine();
 		PauseCanvas();
 		HostAssets.EnemyMachines();
+		HostAssets.AllyMachines();
 		HostAssets.Challenges();
 	}
 
