@@ -91,6 +91,8 @@ static partial class HostAssets
 		go.Add<Ally>().Set("targetMachine", mark).Set("spell", spell).Set("healthbarPrefab", healthBar).Set("spriteRenderer", sprite).Set("FadeOut", fade)
 			.Set("NormalMaterial", new Material { name = "AllyNormal" }).Set("DamageMaterial", new Material { name = "AllyDamage" });
 		Spell(spell, name, element, spawn, stats);
+		// A spell's description marker follows its name's (a challenge may reward any locked spell: the panel shows it).
+		Resources.Load<Spell>("Items/Spells/" + spell).Set("descriptionOfItem", (TextMarker)((int)name + 1));
 		var states = new List<State>
 		{
 			State<AlllySpawn>().Set("enemySpawnPrefab", EnemySpawnEffect).Set("immobalizedTime", 1f), State<AllyMove>(), State<AllyTargeting>(), State<AllyDeath>(),

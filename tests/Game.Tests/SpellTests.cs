@@ -59,8 +59,8 @@ public class SpellTests
 		Run("wait 0.4");
 
 		var screen = Screen().Split('\n');
-		Assert.Contains("text FlyingLabel(Clone): - 12", screen); // the cost
-		Assert.Contains("text FlyingLabel(Clone): - 15", screen); // 14 and the player's level
+		Assert.Contains("text NpcCanvas(Clone)/FlyingLabels/FlyingLabel(Clone): - 12", screen); // the cost
+		Assert.Contains("text NpcCanvas(Clone)/FlyingLabels/FlyingLabel(Clone): - 15", screen); // 14 and the player's level
 		Assert.Contains("image PlayerUI(Clone)/Spellbar/SpellSpawnPoint1/SpellBarItem(Clone)/SpellOverlay(Clone)", screen);
 		Assert.Contains("object LandWight(Clone) at 4 -2 health 85/100", screen);
 		Assert.Equal(88, GameManager.Player.CurrentMana);
@@ -86,7 +86,7 @@ public class SpellTests
 		var golem = Room(SpellEnum.Meteor);
 		GameManager.Player.CurrentMana = 14; // the cost is 15
 		Cast(4, -2, 1);
-		Assert.DoesNotContain("text FlyingLabel(Clone): - 15", Screen());
+		Assert.DoesNotContain("text NpcCanvas(Clone)/FlyingLabels/FlyingLabel(Clone): - 15", Screen());
 		Run("wait 1");
 		Assert.Equal(100, golem.CurrentHealth);
 
@@ -118,6 +118,6 @@ public class SpellTests
 		Assert.Equal(83, golem.CurrentHealth);
 		Run("wait 3.5");
 		Assert.Equal(71, golem.CurrentHealth); // six ticks of 2
-		Assert.Contains("text FlyingLabel(Clone): - 2", Screen());
+		Assert.Contains("text NpcCanvas(Clone)/FlyingLabels/FlyingLabel(Clone): - 2", Screen());
 	}
 }
