@@ -81,6 +81,7 @@ static partial class HostAssets
 		Challenge("Blood4", Season.Blood, 4, TextMarker.Blood4, TextMarker.ChallengeInfoBlood1, TextMarker.ChallengeInfoBlood1Weakness, 34,
 			Wave(Spawn(MachineMarker.Graven, 60, 50), Spawn(MachineMarker.BloodHound, 120, 50)),
 			Wave(Spawn(MachineMarker.GhoulTree, 90, 50), Spawn(MachineMarker.RedMistRaven, 45, 50), Spawn(MachineMarker.WildHunt, 180, 40)));
+		BossChallenges();
 	}
 
 	static Challenge Challenge(string name, Season season, int id, TextMarker title, TextMarker info, TextMarker weakness, int levelForXP, params Wave[] waves)

@@ -43,6 +43,7 @@ static partial class HostAssets
 				Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>()),
 		};
 		Enemies.AddRange(SeasonKinds());
+		Enemies.AddRange(Bosses());
 	}
 
 	/// <summary>The MasterScene's EnemyMachines root: one machine per kind, so enemies made from the Loading scene on find theirs.</summary>

@@ -43,7 +43,7 @@ static partial class HostAssets
 	public static List<SavableObject> Savables() => new()
 	{
 		So<PlayerInfo>("PlayerInfo").Set("healthPotion", HealthPotion()).Set("healthPotAnimator", HealthPotAnimator()),
-		So<Functions>("Functions"),
+		So<Functions>("Functions").Set("checkOnBosses", BossEntries()),
 		So<SeasonManager>("SeasonManager"),
 		So<SpellbarManager>("SpellbarManager"),
 		So<TutorialManager>("TutorialManager"),

@@ -63,7 +63,7 @@ public static class HostRunner
 			case "pad": Pad(args[1], args.Length > 2 ? Num(args[2]) : 1f); break;
 			case "wheel": Wheel(Num(args[1])); break;
 			case "mouse": EngineHost.SetMousePosition(Camera.main.WorldToScreenPoint(new Vector3(Num(args[1]), Num(args[2]), 0))); break;
-			case "click": if (!EngineHost.Click(Rest(line, 1))) output.WriteLine("click: no active " + Rest(line, 1)); break;
+			case "click": if (!Click(Rest(line, 1))) output.WriteLine("click: no active " + Rest(line, 1)); break;
 			case "slide": if (!EngineHost.Slide(args[1], Num(args[2]))) output.WriteLine("slide: no active slider " + args[1]); break;
 			case "pick": if (!EngineHost.Pick(args[1], Rest(line, 2))) output.WriteLine("pick: no " + Rest(line, 2) + " in " + args[1]); break;
 			case "drag": if (!EngineHost.Drag(args[1], args[2])) output.WriteLine("drag: no active " + args[1] + " or " + args[2]); break;
@@ -75,6 +75,20 @@ public static class HostRunner
 	}
 
 	static float Num(string s) => float.Parse(s, Inv);
+
+	/// <summary>A click on the named object; NAME#N: on the N-th active object of that name in the order they were made (a list's entries).</summary>
+	static bool Click(string name)
+	{
+		var hash = name.LastIndexOf('#');
+		if (hash < 0 || !int.TryParse(name[(hash + 1)..], out var n)) return EngineHost.Click(name);
+		var entry = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.gameObject.activeInHierarchy && t.name == name[..hash]).ElementAtOrDefault(n - 1);
+		if (entry == null) return false;
+		var bare = entry.name;
+		entry.name = name;
+		var clicked = EngineHost.Click(name);
+		entry.name = bare;
+		return clicked;
+	}
 
 	/// <summary>The line after its first n words: a name or a choice that holds spaces.</summary>
 	static string Rest(string line, int n)

@@ -19,6 +19,8 @@ static partial class HostScenes
 		EngineHost.RegisterScene("Loading", Loading);
 		EngineHost.RegisterScene("Arena", Arena);
 		EngineHost.RegisterScene("RewardRoom", RewardRoom);
+		EngineHost.RegisterScene("EndingScene", EndingScene);
+		EngineHost.RegisterScene("CreditScene", CreditScene);
 	}
 
 	static void MasterScene()

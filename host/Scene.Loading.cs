@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,10 +16,10 @@ static partial class HostScenes
 			.Set("hintText", canvas.Child("Hint").Add<Text>())
 			.Set("moveOnArrow", arrow)
 			.Set("enemySpawnPrefab", HostAssets.EnemySpawnEffect)
-			.Set("prewarmedEnemiesForSpringBoss", new List<Enemy>())
-			.Set("prewarmedEnemiesForSummerBoss", new List<Enemy>())
-			.Set("prewarmedEnemiesForFallBoss", new List<Enemy>())
-			.Set("prewarmedEnemiesForWinterBoss", new List<Enemy>())
-			.Set("prewarmedEnemiesForBloodBoss", new List<Enemy>());
+			.Set("prewarmedEnemiesForSpringBoss", HostAssets.BossMinions[Season.Spring].Concat(HostAssets.BossMinions[Season.Spring]).ToList())
+			.Set("prewarmedEnemiesForSummerBoss", HostAssets.BossMinions[Season.Summer].Concat(HostAssets.BossMinions[Season.Summer]).ToList())
+			.Set("prewarmedEnemiesForFallBoss", HostAssets.BossMinions[Season.Fall].Concat(HostAssets.BossMinions[Season.Fall]).ToList())
+			.Set("prewarmedEnemiesForWinterBoss", HostAssets.BossMinions[Season.Winter].Concat(HostAssets.BossMinions[Season.Winter]).ToList())
+			.Set("prewarmedEnemiesForBloodBoss", HostAssets.BossMinions[Season.Blood].Concat(HostAssets.BossMinions[Season.Blood]).ToList());
 	}
 }

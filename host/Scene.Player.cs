@@ -68,7 +68,23 @@ static partial class HostScenes
 		HudSpellbook(root, ui);
 		ui.Set("saveIindicator", root.Child("SaveIndicator", false));
 		ui.Set("rewardPanel", RewardPanel(root));
+		HudMoraleScale(root, ui);
 		return ui;
+	}
+
+	/// <summary>The light-or-blood scale a defeated boss shows until the choice: it fades in, and out with the choice's animation.</summary>
+	static void HudMoraleScale(GameObject root, PlayerUI ui)
+	{
+		var scale = root.Child("MoraleScale");
+		var image = scale.Add<Image>();
+		image.sprite = Placeholder.Sprite("MoraleScale");
+		Placeholder.Animator(scale, "MoraleScale", "Idle", "Light", "Blood");
+		var fadeIn = scale.Add<FadeIn>().Set("targetImage", image);
+		fadeIn.enabled = false;
+		var fadeOut = scale.Add<FadeOut>().Set("targetImage", image);
+		fadeOut.enabled = false;
+		ui.MoraleScale = fadeIn;
+		ui.MoraleScaleOut = fadeOut;
 	}
 
 	static RectTransform HudBar(GameObject parent, string name, float width, float height)
