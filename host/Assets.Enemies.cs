@@ -31,6 +31,7 @@ static partial class HostAssets
 		sharedStates.Clear();
 		// Every controller's states beside its own; the status states that spells lead to join this list, once per boot.
 		commonStates = new List<State> { State<EnemyTargeting>(), State<EnemyDeath>() };
+		commonStates.AddRange(StatusStates());
 		var effect = Build.Prefab("EnemySpawnEffect");
 		Placeholder.Animator(effect, "EnemySpawnEffect", "Spawn");
 		EnemySpawnEffect = effect.Add<EnemySpawnFade>().Set("targetSprite", effect.Add<SpriteRenderer>());
