@@ -47,8 +47,8 @@ static partial class HostAssets
 			Talk<TerrarianTalk>("Terrarian", (TextMarker.TerrarianDialogueChannel, nameof(TerrarianTalk.TerrarianGoToBalcony)),
 				(TextMarker.TerrarianTrapCast, nameof(TerrarianTalk.TerrarianTrapCast)), (TextMarker.TerrarianFormShift, nameof(TerrarianTalk.TerrarianTransformed)),
 				(TextMarker.TerrarianDialogueDefeat, nameof(BossTalk.Defeat))),
-			Casts<TerrarianCast>(MachineMarker.Terrarian, stones), State<TerrarianEvalutator>(),
-			Scripted<TerrarianScriptedCast>(Season.Spring, circle, new[] { Cast(MachineMarker.Terrarian, stones, 1), Cast(MachineMarker.Terrarian, TrapSpell("BossEarthSpikes"), 1) },
+			Casts<TerrarianCast>(MachineMarker.Terrarian, spark), State<TerrarianEvalutator>(),
+			Scripted<TerrarianScriptedCast>(Season.Spring, circle, new[] { Cast(MachineMarker.Terrarian, TrapSpell("BossEarthSpikes"), 1), Cast(MachineMarker.Terrarian, TrapSpell("BossEarthSpikes"), 1) },
 				new[] { Vector2.zero, new Vector2(-6, 0), new Vector2(6, 0) }, new[] { Vector2.zero, new Vector2(0, 6), new Vector2(0, -6), new Vector2(6, 6) }),
 			State<TerrarianJump>().Set("jumpPositions", new[] { new Vector2(-8, 4), new Vector2(8, 4), new Vector2(0, -6) }).Set("stoneBarrage", Cast(MachineMarker.Terrarian, stones, 1)),
 			State<TerrarianHulk>().Set("chargeTime", 4f), State<TerrarianHulkCharge>().Set("meteorStrike", Cast(MachineMarker.Terrarian, TrapSpell("BossMeteor"), 1)),
@@ -63,7 +63,7 @@ static partial class HostAssets
 				(TextMarker.AshbelArchCast, nameof(AshbelTalk.GoToScriptedCast)), (TextMarker.AshbelDialogueDefeat, nameof(BossTalk.Defeat))),
 			Casts<AshbelCast>(MachineMarker.Ashbel, fireball).Set("magmaShots", new List<SpellCast> { Cast(MachineMarker.Ashbel, fireball, 0.5f), Cast(MachineMarker.Ashbel, fireball, 0.5f) }),
 			State<AshbelEvaluator>(),
-			Scripted<AshbelScriptedCast>(Season.Summer, circle, new[] { Cast(MachineMarker.Ashbel, fireball, 1), Cast(MachineMarker.Ashbel, fireball, 1) },
+			Scripted<AshbelScriptedCast>(Season.Summer, circle, new[] { Cast(MachineMarker.Ashbel, TrapSpell("AshbelMagma"), 1), Cast(MachineMarker.Ashbel, TrapSpell("AshbelMagma"), 1) },
 				new[] { Vector2.zero, new Vector2(-6, 0), new Vector2(6, 0) }, new[] { Vector2.zero, new Vector2(0, 6), new Vector2(0, -6) })
 				.Set("cast", new List<SpellCast> { Cast(MachineMarker.Ashbel, fireball, 0.5f), Cast(MachineMarker.Ashbel, fireball, 0.5f), Cast(MachineMarker.Ashbel, Tornado(), 1) }),
 			State<AshbelFireFlurry>().Set("fireBallFlurry", Cast(MachineMarker.Ashbel, fireball, 0.5f)).Set("fireNovaProtector", Cast(MachineMarker.Ashbel, PulseCast("AshbelFireNova"), 1)),
@@ -75,7 +75,7 @@ static partial class HostAssets
 			Talk<ElymasTalk>("Elymas", (TextMarker.ElymasDialogueChannel, nameof(ElymasTalk.GoToScriptedCast)), (TextMarker.ElymasHailstormThree, nameof(ElymasTalk.GoToScriptedCast)),
 				(TextMarker.ElymasArchCast, nameof(ElymasTalk.GoToScriptedCast)), (TextMarker.ElymasDialogueDefeat, nameof(BossTalk.Defeat))),
 			Casts<ElymasCast>(MachineMarker.Elymas, spark), State<ElymasCastEvaluator>(), State<ElymasElectricity>(),
-			Scripted<ElymasScriptedCast>(Season.Fall, circle, new[] { Cast(MachineMarker.Elymas, spark, 1), Cast(MachineMarker.Elymas, spark, 1) },
+			Scripted<ElymasScriptedCast>(Season.Fall, circle, new[] { Cast(MachineMarker.Elymas, TrapSpell("ElymasLightning"), 1), Cast(MachineMarker.Elymas, TrapSpell("ElymasLightning"), 1) },
 				new[] { Vector2.zero, new Vector2(-6, 0), new Vector2(6, 0) }, new[] { Vector2.zero, new Vector2(0, 6) })
 				.Set("hailStorm", Cast(MachineMarker.Elymas, TrapSpell("BossHailStorm"), 1)).Set("hailStormPositions", new[] { Vector2.zero, new Vector2(5, 5), new Vector2(-5, -5) })
 				.Set("archSpell", Cast(MachineMarker.Elymas, Pull(), 1)).Set("followingHailStorm", Cast(MachineMarker.Elymas, TrapSpell("BossHailStorm"), 1)),
@@ -89,7 +89,7 @@ static partial class HostAssets
 				(TextMarker.NeveDialogueDefeat, nameof(BossTalk.Defeat))),
 			Casts<NeveCast>(MachineMarker.Neve, shards), State<NeveEvaluator>(), State<CastIceFog>().Set("iceFog", Cast(MachineMarker.Neve, Fog(), 1)),
 			Scripted<NeveScriptedCast>(Season.Winter, circle, new[] { Cast(MachineMarker.Neve, Fog(), 1) }, new[] { Vector2.zero, new Vector2(8, 0) }),
-			State<NeveIceShardHell>().Set("castTime", 0.5f).Set("iceShards", Cast(MachineMarker.Neve, shards, 1)),
+			State<NeveIceShardHell>().Set("castTime", 1f).Set("iceShards", Cast(MachineMarker.Neve, ProjectileCast("NeveIceShard", SpellEnum.StaticCharge, 1), 1)),
 		}).ToArray());
 
 		// Parthax: blood darts and orbs it pays for with its own blood, its drain, the orbs as its shield, the blood pool with its minions.
@@ -138,7 +138,7 @@ static partial class HostAssets
 			.Set("markers", entries.Select(e => e.line).ToList()).Set("dialogueListening", events);
 	}
 
-	static T Casts<T>(MachineMarker boss, EnemySpell spell) where T : BossCast => State<T>().Set("casts", new List<SpellCast> { Cast(boss, spell, 1.5f) });
+	static T Casts<T>(MachineMarker boss, EnemySpell spell) where T : BossCast => State<T>().Set("casts", new List<SpellCast> { Cast(boss, spell, 2.5f) });
 
 	/// <summary>A scripted cast: the circle under the boss, its season's minions and where they come, a cast and its targets per entry.</summary>
 	static T Scripted<T>(Season season, FadeOut circle, SpellCast[] casts, params Vector2[][] targets) where T : ScriptedBossCast => State<T>()

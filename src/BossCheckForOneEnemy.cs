@@ -70,7 +70,7 @@ public class BossCheckForOneEnemy : EnemyStates, IAdditiveState<Enemy>
                         }
                     }
                     user.MachineInstance.ActivateAdditiveState(user, NeveEvaluator.Instance);
-                    user.MachineInstance.ChangeState(EnemyMovement.Instance, user);
+                    user.MachineInstance.ChangeState(BossWalkToMiddle.Instance, user);
                     user.MachineInstance.ActivateAdditiveState(user, BossTrackPlayer.Instance);
 
                     for (int i = 0; i < user.DontDestroyChildOnDeath.Count; i++)
