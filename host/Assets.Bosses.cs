@@ -119,7 +119,7 @@ static partial class HostAssets
 		return kind;
 	}
 
-	static EnemyInfo Boss(string name, SpellElement element) => Info(name, element, 150, 3, 2, 15, 2).Special(0, 20, 0, false);
+	static EnemyInfo Boss(string name, SpellElement element) => Info(name, element, 150, 3, 2, 4, 2).Special(0, 20, 0, false);
 
 	static DamageReaction Reaction(MachineMarker boss, params int[] thresholds) => new DamageReaction().Set("BossMark", boss)
 		.Set("minDamageCount", 3).Set("maxDamageCount", 6).Set("percentageReactions", thresholds.ToList());

@@ -175,6 +175,17 @@ public class TriggerChangeScene : MonoBehaviour
                             GameManager.Instance.OldPlayerTransform = GameManager.Player.transform.position;
                         }
 
+                        // A boss's light choice is recorded here too, as on enter, when the player
+                        // already stands in the door as it opens.
+                        if (((this.targetScene == "RewardRoom" && GameManager.Instance.RewardPanelClosed && GameManager.Instance.ActiveChallenge.IsBossChallenge) || this.targetScene == "EndingScene")
+                            && !Functions.Instance.CheckIfGoodOrEvilChoice(BossDeath.Instance.User.ToString()))
+                        {
+                            GameManager.Player.PlayerUI.MoraleScale.GetComponent<Animator>().SetTrigger("Light");
+                            GameManager.Player.PlayerUI.MoraleScale.enabled = false;
+                            GameManager.Player.PlayerUI.MoraleScaleOut.enabled = true;
+                            Functions.Instance.GoodOrEvilChoice(false, BossDeath.Instance.User.ToString());
+                        }
+
                         // The reward room is only entered after its panel has been closed. Until
                         // then, the player can stand in the door without anything happening.
                         if (this.targetScene == "RewardRoom" && GameManager.Instance.RewardPanelClosed)

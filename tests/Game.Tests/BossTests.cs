@@ -11,7 +11,7 @@ public class BossTests
 	}
 
 	/// <summary>A save at this season's fifth challenge, loaded into the Lobby, then the board's fifth entry into the Arena.</summary>
-	static System.IO.StringWriter IntoTheBossFight(string folder, Season season)
+	internal static System.IO.StringWriter IntoTheBossFight(string folder, Season season)
 	{
 		var output = new System.IO.StringWriter();
 		HostRunner.Boot(folder, output);
@@ -29,7 +29,7 @@ public class BossTests
 	static string Dialogue() => HostRunner.Screen().Split('\n').FirstOrDefault(l => l.Contains("DialogueBox/DialogueText: "));
 
 	/// <summary>Hits the boss and kills its minions, and goes through each line it says, until it kneels; the lines said.</summary>
-	static List<string> FightToTheKneel(Enemy boss)
+	internal static List<string> FightToTheKneel(Enemy boss)
 	{
 		var lines = new List<string>();
 		// The player is kept from harm (the game's cheat): the fight's length is not the player's to survive here.
@@ -79,5 +79,66 @@ public class BossTests
 		{
 			"ScorchingTornado" => "ScorchingtornadoDesc", "AbsoluteZero" => "AbsolutZeroDesc", "BloodPool" => "BloodpoolDesc", var name => name + "Desc",
 		}));
+	}
+}
+
+public class EndingTests
+{
+	static void Run(params string[] commands)
+	{
+		foreach (var command in commands) HostRunner.Execute(command);
+	}
+
+	[Theory]
+	[InlineData(true, false, 0, "EndingLightParthaxLives1", "EndingLightParthaxLives")]
+	[InlineData(true, true, 1, "EndingLightParthaxDies1", "EndingLightParthaxDies")]
+	[InlineData(false, false, 2, "EndingBloodParthaxLives1", "EndingBloodParthaxLives")]
+	[InlineData(false, true, 3, "EndingBloodParthaxDies1", "EndingBloodParthaxDies")]
+	public void TheEndingFollowsSpiritSignalAndWhetherParthaxDied(bool spiritSignal, bool parthaxDead, int ending, string line, string picture)
+	{
+		HostRunner.Boot(StartTests.NewFolder(), System.IO.TextWriter.Null);
+		Run("wait 1");
+		SaveManager.Instance.CreateSave(0, out _);
+		SaveManager.Instance.Load(0);
+		GameManager.StaticData.ArchSpells.Single(a => a.NameOfItem == TextMarker.SpiritSignalName).Unlocked = spiritSignal;
+		Functions.Instance.GoodOrEvilChoice(parthaxDead, "Parthax");
+		GameManager.Instance.SceneTransition("EndingScene");
+		Run("wait 3");
+		Assert.Equal(ending, PlayerInfo.Instance.Get<int>("Ending"));
+		Assert.Contains("text EndingCanvas/TextBox/Text: " + line, HostRunner.Screen().Split('\n'));
+		Assert.Single(Object.FindObjectsOfType<UnityEngine.UI.Image>(), i => i.name.StartsWith("Ending") && i.gameObject.activeInHierarchy);
+		Assert.NotNull(GameObject.Find("EndingCanvas/Book/" + picture));
+	}
+
+	/// <summary>After Parthax: a hit on him kneeling (blood) or the door (light) is saved; the door leads through the ending and the credits to the main menu.</summary>
+	[Theory]
+	[InlineData(true, 3, "EndingBloodParthaxDies")]
+	[InlineData(false, 2, "EndingBloodParthaxLives")]
+	public void TheChoiceAfterParthaxIsSavedAndTheDoorLeadsThroughTheEndingToTheCredits(bool hit, int ending, string lines)
+	{
+		var folder = StartTests.NewFolder();
+		var output = BossTests.IntoTheBossFight(folder, Season.Blood);
+		var parthax = Object.FindObjectsOfType<Enemy>().Single(e => e.TargetMachine == MachineMarker.Parthax && e.gameObject.activeInHierarchy);
+		BossTests.FightToTheKneel(parthax);
+		Run("wait 7");
+		if (hit) parthax.TakeDamage(10, new[] { SpellElement.Fire });
+		Run("wait 1", "click CloseButton", "wait 1", "hold S", "wait 3", "release S", "wait 3");
+		Assert.Contains("scene loaded: EndingScene", output.ToString());
+		Assert.Contains("text EndingCanvas/TextBox/Text: " + lines + "1", HostRunner.Screen().Split('\n'));
+		Run("press F", "wait 2");
+		Assert.Contains("text EndingCanvas/TextBox/Text: " + lines + "2", HostRunner.Screen().Split('\n'));
+		Run("press F", "wait 4");
+		Assert.EndsWith("scene loaded: CreditScene", output.ToString().TrimEnd());
+		Run("wait 1", "press Space", "wait 3");
+		Assert.EndsWith("scene loaded: MainMenu", output.ToString().TrimEnd().Replace("\r", "").Split('\n').Where(l => l.StartsWith("scene loaded")).Last());
+
+		HostRunner.Boot(folder, System.IO.TextWriter.Null);
+		Run("wait 1");
+		var save = SaveManager.Instance._Saves.Single();
+		var choice = save.CheckOnBosses.Single(b => b.Get<string>("BossName") == "Parthax");
+		Assert.True(choice.Get<bool>("Set"));
+		Assert.Equal(hit, choice.Get<bool>("Dead"));
+		Assert.Equal(ending, save.Ending);
+		Assert.True(save.CreditSeen);
 	}
 }
