@@ -157,6 +157,7 @@ static partial class HostAssets
 	static EnemyTrapSpell TrapSpell(string name)
 	{
 		var trap = Spell<EnemyTrapSpell>(name);
+		trap.Set("spriteRend", trap.GetComponent<SpriteRenderer>()).Set("childAnimator", Placeholder.Animator(trap.gameObject.Child(name + "Effect"), name, "Spawn"));
 		var area = trap.gameObject.Add<CircleCollider2D>();
 		area.isTrigger = true;
 		area.radius = 1;
