@@ -25,6 +25,8 @@ static partial class HostScenes
 		EngineHost.RegisterScene("SickFriend", SickFriend);
 		EngineHost.RegisterScene("StatScreen", StatScreen);
 		EngineHost.RegisterScene("DeathScene", DeathScene);
+		EngineHost.RegisterScene("EndingScene", EndingScene);
+		EngineHost.RegisterScene("CreditScene", CreditScene);
 	}
 
 	static void MasterScene()
