@@ -25,14 +25,15 @@ static partial class HostAssets
 
 	public static Enemy EnemyPrefab(MachineMarker mark) => Enemies.Find(k => k.Mark == mark).Prefab;
 
-	/// <summary>Builds every kind; called once per boot by EnemyInfos, after the spells' prefabs that the status states spawn.</summary>
-	static void MakeEnemies()
+	/// <summary>Builds every kind; called once per boot by the MasterScene builder, before the managers that read them.</summary>
+	public static void MakeEnemies()
 	{
 		sharedStates.Clear();
-		// Every controller's states beside its own: targeting, death, a respawn, the states the arch spells put every enemy in
-		// (the gravity pull, the blood pool) and the status states that spells lead to, one asset of each for all kinds.
-		commonStates = new List<State> { State<EnemyTargeting>(), State<EnemyDeath>(), State<EnemyRespawn>(), State<EnemyGravityPull>(), BloodPoolState() };
+		// Every controller's states beside its own: targeting, death and a respawn, then the status states that spells lead
+		// to and the states the arch spells put enemies in, one asset of each for all kinds.
+		commonStates = new List<State> { State<EnemyTargeting>(), State<EnemyDeath>(), State<EnemyRespawn>() };
 		commonStates.AddRange(StatusStates());
+		commonStates.AddRange(ArchSpellStates());
 		var effect = Build.Prefab("EnemySpawnEffect");
 		Placeholder.Animator(effect, "EnemySpawnEffect", "Spawn");
 		EnemySpawnEffect = effect.Add<EnemySpawnFade>().Set("targetSprite", effect.Add<SpriteRenderer>());
@@ -41,10 +42,11 @@ static partial class HostAssets
 			// The earth golem (the Land Wight): walks up to its target and slams it.
 			Kind(MachineMarker.EarthGolem, "LandWight", new EnemyInfo().Set("maxHealth", 30).Set("enemyName", "LandWight").Set("element", SpellElement.Earth)
 					.Set("moveSpeed", 2f).Set("attackRange", 1.5f).Set("attackDamage", 10).Set("timeBetweenAttacks", 2f)
-					.Set("attackAnimationTime", 0.6f).Set("attackAnimationDamageDelay", 0.3f).Set("deathAnimationTime", 0.5f),
+					.Set("attackAnimationTime", 0.6f).Set("attackAnimationDamageDelay", 0.3f).Set("deathAnimationTime", 0.5f).Set("coinsToSpawn", 3),
 				Spawning(0.5f), State<EnemyMovement>(), State<EnemyAttack>()),
 		};
 		Enemies.AddRange(SeasonKinds());
+		Enemies.AddRange(Bosses());
 	}
 
 	/// <summary>The MasterScene's EnemyMachines root: one machine per kind, so enemies made from the Loading scene on find theirs.</summary>
@@ -55,10 +57,9 @@ static partial class HostAssets
 			root.Child(kind.Mark.ToString()).Add<EnemyMachine>().Set("controller", kind.Controller).Set("myMark", kind.Mark);
 	}
 
-	/// <summary>EnemyInfoManager: the enemies' health-bar canvas, their health-bar prefab and the kinds' rows (the kinds are made first).</summary>
+	/// <summary>EnemyInfoManager: the enemies' health-bar canvas, their health-bar prefab and the kinds' rows.</summary>
 	public static EnemyInfoManager EnemyInfos()
 	{
-		MakeEnemies();
 		var canvas = Build.Prefab("EnemyUICanvas").Add<Canvas>();
 		var bar = Build.Prefab("EnemyHealthBar");
 		var fill = bar.Child("HealthBar");

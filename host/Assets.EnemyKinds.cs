@@ -104,11 +104,13 @@ static partial class HostAssets
 		foreach (var flier in new[] { earthImp, fireImp, orb, medusa, raven }) flier.Prefab.Set("IsFlying", true);
 		tree.Prefab.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
 
-		return new[]
+		var kinds = new[]
 		{
 			slime, earthImp, venus, servant1, servant2, servant3, fireImp, surtr, boar, dragon, orb, trickster, hafgufa, eel, medusa,
 			giant, chameleon, buffalo, bluecap, tree, raven, hunt, graven, bloodSlime, hound, skeleton,
 		};
+		foreach (var kind in kinds) kind.Info.Set("coinsToSpawn", 2);
+		return kinds;
 	}
 
 	/// <summary>Adds the stats row of StaticCharge, the spell only enemies cast (the coil eel's and the medusozoa's), to the spells' table.</summary>
@@ -140,21 +142,6 @@ static partial class HostAssets
 		}
 		kind.Prefab.Set("chargeStunnedEffect", Fading("ChargeStunned"));
 		return kind;
-	}
-
-	/// <summary>The blood pool arch spell's hold on an enemy: its mark on the enemy, and the pools it leaves, which root the enemies that walk in.</summary>
-	static EnemyBloodPool BloodPoolState()
-	{
-		var mark = Build.Prefab("BloodPoolMark");
-		mark.Add<SpriteRenderer>().sprite = Placeholder.Sprite("BloodPoolMark");
-		var pool = Build.Prefab("BloodPoolPuddle");
-		var puddle = pool.Add<SpriteRenderer>();
-		puddle.sprite = Placeholder.Sprite("BloodPoolPuddle");
-		var area = pool.Add<CircleCollider2D>();
-		area.isTrigger = true;
-		area.radius = 1;
-		return State<EnemyBloodPool>().Set("BloodPoolEffectPrefab", mark.Add<ArchSpellEffectDestructer>())
-			.Set("pooltatusEffect", pool.Add<BloodPoolRandomizer>().Set("spriteRenderer", puddle));
 	}
 
 	/// <summary>Points around the arena's middle, kept with the persistent scene's objects.</summary>

@@ -24,10 +24,14 @@ static partial class HostScenes
 		EngineHost.RegisterScene("RuneShop", RuneShop);
 		EngineHost.RegisterScene("SickFriend", SickFriend);
 		EngineHost.RegisterScene("StatScreen", StatScreen);
+		EngineHost.RegisterScene("DeathScene", DeathScene);
+		EngineHost.RegisterScene("EndingScene", EndingScene);
+		EngineHost.RegisterScene("CreditScene", CreditScene);
 	}
 
 	static void MasterScene()
 	{
+		HostAssets.MakeEnemies();
 		Build.Root("GameManager").Add<GameManager>()
 			.Set("inDevelopment", false)
 			.Set("mainMixer", Placeholder.Mixer("MainMixer"))
@@ -39,7 +43,7 @@ static partial class HostScenes
 				new CursorVariation().Set("targetStyle", CursorStyle.Normal).Set("texture", Placeholder.Texture("CursorNormal")),
 				new CursorVariation().Set("targetStyle", CursorStyle.Interactable).Set("texture", Placeholder.Texture("CursorInteractable")),
 			}))
-			.Set("objectBuilder", new ObjectBuilder().Set("flyingLabelTextPrefab", FlyingLabel()))
+			.Set("objectBuilder", HostAssets.Coins(new ObjectBuilder().Set("flyingLabelTextPrefab", FlyingLabel())))
 			.Set("transitionPrefab", Build.Prefab("Transition").Add<Transition>().Set("texture", Placeholder.Texture("TransitionBlack")))
 			.Set("_casting", HostAssets.Casting());
 
@@ -64,6 +68,7 @@ static partial class HostScenes
 		PlayerMachine();
 		PauseCanvas();
 		HostAssets.EnemyMachines();
+		HostAssets.AllyMachines();
 		HostAssets.Challenges();
 	}
 

@@ -23,6 +23,7 @@ static partial class HostScenes
 		go.Add<CameraFocus>();
 		// Exactly two children: the teleport-in effect is parented to the player only while it has two.
 		var shadow = go.Child("Shadow", false);
+		CoinPickup(shadow);
 		var dash = go.Child("DashReference", false);
 		go.Add<Player>()
 			.Set("targetMachine", MachineMarker.Player)
@@ -40,6 +41,16 @@ static partial class HostScenes
 		return go;
 	}
 	static PlayerUI hudPrefab;
+
+	/// <summary>The ring at the player's feet that pulls coins in and picks them up (Coin looks for its tag).</summary>
+	static void CoinPickup(GameObject shadow)
+	{
+		var go = shadow.Child("CoinPickup");
+		go.tag = "CoinPickup";
+		var zone = go.Add<CircleCollider2D>();
+		zone.isTrigger = true;
+		zone.radius = 4;
+	}
 
 	/// <summary>The teleport effect at the player's feet: a blank animation that removes itself.</summary>
 	static GameObject PlayerTeleporter(string name)
@@ -68,7 +79,23 @@ static partial class HostScenes
 		HudSpellbook(root, ui);
 		ui.Set("saveIindicator", root.Child("SaveIndicator", false));
 		ui.Set("rewardPanel", RewardPanel(root));
+		HudMoraleScale(root, ui);
 		return ui;
+	}
+
+	/// <summary>The light-or-blood scale a defeated boss shows until the choice: it fades in, and out with the choice's animation.</summary>
+	static void HudMoraleScale(GameObject root, PlayerUI ui)
+	{
+		var scale = root.Child("MoraleScale");
+		var image = scale.Add<Image>();
+		image.sprite = Placeholder.Sprite("MoraleScale");
+		Placeholder.Animator(scale, "MoraleScale", "Idle", "Light", "Blood");
+		var fadeIn = scale.Add<FadeIn>().Set("targetImage", image);
+		fadeIn.enabled = false;
+		var fadeOut = scale.Add<FadeOut>().Set("targetImage", image);
+		fadeOut.enabled = false;
+		ui.MoraleScale = fadeIn;
+		ui.MoraleScaleOut = fadeOut;
 	}
 
 	static RectTransform HudBar(GameObject parent, string name, float width, float height)
