@@ -28,10 +28,10 @@ public class ArenaTests
 	}
 
 	/// <summary>Up to the arena guard and through its line: the challenge board slides in.</summary>
-	static void TalkToTheGuard() => Run("hold W", "wait 1.2", "release W", "hold D", "wait 0.6", "release D", "wait 0.5", "press F", "wait 2", "press F", "wait 1");
+	internal static void TalkToTheGuard() => Run("hold W", "wait 1.2", "release W", "hold D", "wait 0.6", "release D", "wait 0.5", "press F", "wait 2", "press F", "wait 1");
 
 	/// <summary>From the board's pick through Loading (a key when the arrow shows) into the Arena and the announcer's line.</summary>
-	static void PickTheSpringChallenge() => Run("click SpringButton", "wait 0.5", "click ChallengeButton(Clone)", "wait 9", "press Space", "wait 6", "press F", "wait 1", "press F", "wait 1");
+	internal static void PickTheSpringChallenge() => Run("click SpringButton", "wait 0.5", "click ChallengeButton(Clone)", "wait 9", "press Space", "wait 6", "press F", "wait 1", "press F", "wait 1");
 
 	static void Kill(Enemy enemy) => enemy.TakeDamage(1000, new[] { SpellElement.Fire });
 
