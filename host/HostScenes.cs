@@ -25,6 +25,8 @@ static partial class HostScenes
 		EngineHost.RegisterScene("SickFriend", SickFriend);
 		EngineHost.RegisterScene("StatScreen", StatScreen);
 		EngineHost.RegisterScene("DeathScene", DeathScene);
+		EngineHost.RegisterScene("EndingScene", EndingScene);
+		EngineHost.RegisterScene("CreditScene", CreditScene);
 	}
 
 	static void MasterScene()
@@ -66,6 +68,7 @@ static partial class HostScenes
 		PlayerMachine();
 		PauseCanvas();
 		HostAssets.EnemyMachines();
+		HostAssets.AllyMachines();
 		HostAssets.Challenges();
 	}
 

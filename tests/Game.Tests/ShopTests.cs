@@ -48,7 +48,7 @@ public class ShopTests
 		var screen = Screen;
 		Assert.Contains(Bar + "SpellSpawnPoint1/SpellBarItem(Clone)/SpellIcon: IceShardsIcon", screen);
 		Assert.Contains(Bar + "SpellSpawnPoint2/SpellBarItem(Clone)/SpellIcon: StoneBarrageIcon", screen);
-		Assert.Contains(Bar + "ArchSpellLocation/SpellBarItem(Clone)/SpellIcon: ForcePullIcon", screen);
+		Assert.Contains(Bar + "ArchSpellLocation/SpellBarItem(Clone)/SpellIcon: GravityPullIcon", screen);
 		Assert.Contains("image " + Book + "SpellsMenu/SpellGrid/SpellButton(Clone): FireballIcon", screen);
 
 		// The runes page offers the runes that fit Ice Shards (frost, projectile), not Burn (fire).
@@ -64,7 +64,7 @@ public class ShopTests
 		var bar = SpellbarManager.Instance.SpellBar;
 		Assert.Equal(new[] { "IceShards", "StoneBarrage", "BloodDart", "MagmaShot" }, bar.ActiveSpells.Select(s => s.Spell.name));
 		Assert.Equal(new[] { null, null, "Homing", null }, bar.ActiveSpells[0].Runes.Select(r => r?.name));
-		Assert.Equal("ForcePull", bar.ActiveArchSpell.name);
+		Assert.Equal("GravityPull", bar.ActiveArchSpell.name);
 	}
 
 	[Fact]
