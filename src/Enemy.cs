@@ -607,13 +607,9 @@ public class Enemy : MachineOperator<Enemy>, IPoolableUnityObject
         // The pool will "start" activly as the first object it is despawned, so despawn manually.
         if (targetMachine != MachineMarker.Dummy)
         {
-            // A prewarmed enemy returns to the pool straight after setup. The pool spawns it again
-            // later, and OnSpawned then does the real activation. One spawned for real before its
-            // Start (not prewarmed) gets that activation now instead.
-            if (justSpawned)
-                OnSpawned();
-            else
-                UnityObjectPool.Despawn(this, true);
+            // Non-dummy enemies return to the pool straight after setup. The pool spawns them
+            // again later, and OnSpawned then does the real activation.
+            UnityObjectPool.Despawn(this, true);
         }
     }
 
