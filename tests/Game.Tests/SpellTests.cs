@@ -250,4 +250,32 @@ public class SpellTests
 		Run("wait 2");
 		Assert.False(GameManager.Player.ContinuationSpellActive);
 	}
+
+	[Fact]
+	public void SpellsWarmedUpOnTheLoadingScreenWaitInThePoolAndTheArenasFirstCastTakesOneWithItsRune()
+	{
+		var console = System.Console.Out;
+		var log = new StringWriter();
+		System.Console.SetOut(log);
+		try
+		{
+			HostRunner.Boot(StartTests.NewFolder(), System.IO.TextWriter.Null);
+			Run("wait 1");
+			SaveManager.Instance.CreateSave(0, out _);
+			SaveManager.Instance.Load(0);
+			var bar = SpellbarManager.Instance.SpellBar;
+			bar.ClearAll();
+			foreach (var spell in new[] { SpellEnum.MagmaShot, SpellEnum.FrostShield, SpellEnum.FlameDash })
+				bar.AddActiveSpell(new SpellComposition(GameManager.StaticData.Spells.Single(s => s.SpellPrefab.Spell == spell),
+					spell == SpellEnum.MagmaShot ? new[] { GameManager.StaticData.Runes.Single(r => r.name == "Stun") } : new Rune[0]));
+			GameManager.Instance.LoadGame();
+			Run("wait 6", "hold W", "wait 1.2", "release W", "hold D", "wait 0.6", "release D", "wait 0.5", "press F", "wait 2", "press F", "wait 1"); // to the arena guard
+			Run("click SpringButton", "wait 0.5", "click ChallengeButton(Clone)", "wait 9", "press Space", "wait 6", "press F", "wait 1", "press F", "wait 1");
+			var golem = Object.FindObjectOfType<Enemy>();
+			Cast(0, 8, 1); // it comes down from above
+			Assert.Equal("EnemyStunned", golem.ActiveState.StateName);
+		}
+		finally { System.Console.SetOut(console); }
+		Assert.DoesNotContain("Exception", log.ToString());
+	}
 }
