@@ -35,7 +35,7 @@ static partial class HostAssets
 
 	public static List<ScriptableObjectManager> InfoManagers() => new()
 	{
-		SpellInfo(),
+		EnemySpellRows(SpellInfo()),
 		EnemyInfos(),
 	};
 
@@ -43,7 +43,7 @@ static partial class HostAssets
 	public static List<SavableObject> Savables() => new()
 	{
 		PlayerInfo(),
-		Functions(),
+		Functions().Set("checkOnBosses", BossEntries()),
 		So<SeasonManager>("SeasonManager"),
 		So<SpellbarManager>("SpellbarManager"),
 		So<TutorialManager>("TutorialManager"),
