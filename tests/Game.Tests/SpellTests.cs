@@ -236,6 +236,28 @@ public class SpellTests
 		Assert.Equal(100 - 19 - 19 - 5, golem.CurrentHealth); // two shots and the spirit's blow
 	}
 
+	[Theory]
+	[InlineData("Longelivity", 20)] // 15 s and 5 more
+	[InlineData("Rage", 9)]         // 6 s less, hitting harder
+	public void SummonRunesChangeHowLongTheAllyStays(string rune, float seconds)
+	{
+		Room(SpellEnum.grootslang, 20, rune);
+		Cast(2, -2, seconds); // it comes 0.7 s after the click
+		Assert.Single(GameManager.Instance.AlliesInArena);
+		Run("wait 2");
+		Assert.Empty(GameManager.Instance.AlliesInArena);
+	}
+
+	[Fact]
+	public void AVivusRuneShieldsThePlayerFromTheNextBlow()
+	{
+		Room(SpellEnum.grootslang, 20, "Vivus");
+		Cast(2, -2, 1.5f);
+		Assert.Contains("object VivusShield(Clone) at 0 -2", Screen());
+		GameManager.Player.TakeDamage(10, GameManager.Instance.EnemiesInArena.Single());
+		Assert.Equal(150, GameManager.Player.CurrentHealth);
+	}
+
 	[Fact]
 	public void AfterAPulseThePlayerWalksAgainAndAPulseFromThePoolHoldsOtherCastsWhileItLasts()
 	{
