@@ -29,8 +29,9 @@ static partial class HostAssets
 	public static void MakeEnemies()
 	{
 		sharedStates.Clear();
-		// Every controller's states beside its own; the status states that spells lead to join this list, once per boot.
-		commonStates = new List<State> { State<EnemyTargeting>(), State<EnemyDeath>() };
+		// Every controller's states beside its own: targeting, death and a respawn, then the status states that spells lead
+		// to and the states the arch spells put enemies in, one asset of each for all kinds.
+		commonStates = new List<State> { State<EnemyTargeting>(), State<EnemyDeath>(), State<EnemyRespawn>() };
 		commonStates.AddRange(StatusStates());
 		commonStates.AddRange(ArchSpellStates());
 		var effect = Build.Prefab("EnemySpawnEffect");
@@ -108,7 +109,7 @@ static partial class HostAssets
 			Mark = mark,
 			Controller = So<EnemyController>(name + "Controller").Set("allowedStates", new List<State>(states).Concat(commonStates).ToList()),
 			Prefab = enemy,
-			Info = info.Set("enemyInfoMark", mark),
+			Info = info.Set("enemyInfoMark", mark).Set("enemyName", name),
 		};
 	}
 }
