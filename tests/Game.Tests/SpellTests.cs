@@ -236,6 +236,28 @@ public class SpellTests
 		Assert.Equal(100 - 19 - 19 - 5, golem.CurrentHealth); // two shots and the spirit's blow
 	}
 
+	[Theory]
+	[InlineData("Longelivity", 20)] // 15 s and 5 more
+	[InlineData("Rage", 9)]         // 6 s less, hitting harder
+	public void SummonRunesChangeHowLongTheAllyStays(string rune, float seconds)
+	{
+		Room(SpellEnum.grootslang, 20, rune);
+		Cast(2, -2, seconds); // it comes 0.7 s after the click
+		Assert.Single(GameManager.Instance.AlliesInArena);
+		Run("wait 2");
+		Assert.Empty(GameManager.Instance.AlliesInArena);
+	}
+
+	[Fact]
+	public void AVivusRuneShieldsThePlayerFromTheNextBlow()
+	{
+		Room(SpellEnum.grootslang, 20, "Vivus");
+		Cast(2, -2, 1.5f);
+		Assert.Contains("object VivusShield(Clone) at 0 -2", Screen());
+		GameManager.Player.TakeDamage(10, GameManager.Instance.EnemiesInArena.Single());
+		Assert.Equal(150, GameManager.Player.CurrentHealth);
+	}
+
 	[Fact]
 	public void AfterAPulseThePlayerWalksAgainAndAPulseFromThePoolHoldsOtherCastsWhileItLasts()
 	{
@@ -249,5 +271,33 @@ public class SpellTests
 		Assert.True(GameManager.Player.ContinuationSpellActive);
 		Run("wait 2");
 		Assert.False(GameManager.Player.ContinuationSpellActive);
+	}
+
+	[Fact]
+	public void SpellsWarmedUpOnTheLoadingScreenWaitInThePoolAndTheArenasFirstCastTakesOneWithItsRune()
+	{
+		var console = System.Console.Out;
+		var log = new StringWriter();
+		System.Console.SetOut(log);
+		try
+		{
+			HostRunner.Boot(StartTests.NewFolder(), System.IO.TextWriter.Null);
+			Run("wait 1");
+			SaveManager.Instance.CreateSave(0, out _);
+			SaveManager.Instance.Load(0);
+			var bar = SpellbarManager.Instance.SpellBar;
+			bar.ClearAll();
+			foreach (var spell in new[] { SpellEnum.MagmaShot, SpellEnum.FrostShield, SpellEnum.FlameDash })
+				bar.AddActiveSpell(new SpellComposition(GameManager.StaticData.Spells.Single(s => s.SpellPrefab.Spell == spell),
+					spell == SpellEnum.MagmaShot ? new[] { GameManager.StaticData.Runes.Single(r => r.name == "Stun") } : new Rune[0]));
+			GameManager.Instance.LoadGame();
+			Run("wait 6", "hold W", "wait 1.2", "release W", "hold D", "wait 0.6", "release D", "wait 0.5", "press F", "wait 2", "press F", "wait 1"); // to the arena guard
+			Run("click SpringButton", "wait 0.5", "click ChallengeButton(Clone)", "wait 9", "press Space", "wait 6", "press F", "wait 1", "press F", "wait 1");
+			var golem = Object.FindObjectOfType<Enemy>();
+			Cast(0, 8, 1); // it comes down from above
+			Assert.Equal("EnemyStunned", golem.ActiveState.StateName);
+		}
+		finally { System.Console.SetOut(console); }
+		Assert.DoesNotContain("Exception", log.ToString());
 	}
 }
