@@ -109,7 +109,7 @@ public class EnemyKindTests : IDisposable
 			Assert.All(ravens, r => Assert.InRange(Vector2.Distance(r.transform.position, tree.transform.position), 1, 5));
 		}
 		Assert.Equal(at, tree.transform.position);
-		for (int i = 0; i < 10 && GameManager.Player.CurrentHealth >= 150; i++) Run("wait 1"); // their shots aim with a random spread
+		for (int i = 0; i < 10 && GameManager.Player.CurrentHealth >= 150; i++) Run("wait 1"); // when the first hit lands varies from run to run (Random)
 		Assert.True(GameManager.Player.CurrentHealth < 150);
 
 		for (int i = 0; i < 40 && tree.CurrentHealth > 0; i++)
