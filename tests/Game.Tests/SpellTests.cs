@@ -113,16 +113,12 @@ public class SpellTests
 	[Fact]
 	public void FourOfOneRuneSetOffItsSpecial()
 	{
-		var console = System.Console.Out;
-		var log = new StringWriter();
-		System.Console.SetOut(log);
-		try
+		var log = Logged(() =>
 		{
 			Room(SpellEnum.MagmaShot, 4, "Burn", "Burn", "Burn", "Burn");
 			Cast(4, -2, 0.5f);
-		}
-		finally { System.Console.SetOut(console); }
-		Assert.Contains("Burn 4", log.ToString());
+		});
+		Assert.Contains("Burn 4", log);
 	}
 
 	[Fact]
@@ -276,10 +272,7 @@ public class SpellTests
 	[Fact]
 	public void SpellsWarmedUpOnTheLoadingScreenWaitInThePoolAndTheArenasFirstCastTakesOneWithItsRune()
 	{
-		var console = System.Console.Out;
-		var log = new StringWriter();
-		System.Console.SetOut(log);
-		try
+		var log = Logged(() =>
 		{
 			HostRunner.Boot(StartTests.NewFolder(), System.IO.TextWriter.Null);
 			Run("wait 1");
@@ -296,8 +289,18 @@ public class SpellTests
 			var golem = Object.FindObjectOfType<Enemy>();
 			Cast(0, 8, 1); // it comes down from above
 			Assert.Equal("EnemyStunned", golem.ActiveState.StateName);
-		}
+		});
+		Assert.DoesNotContain("Exception", log);
+	}
+
+	/// <summary>What the game prints (Debug.Log goes to the console) while run runs.</summary>
+	static string Logged(System.Action run)
+	{
+		var console = System.Console.Out;
+		var log = new StringWriter();
+		System.Console.SetOut(log);
+		try { run(); }
 		finally { System.Console.SetOut(console); }
-		Assert.DoesNotContain("Exception", log.ToString());
+		return log.ToString();
 	}
 }
