@@ -296,6 +296,7 @@ public class GameManager : UnitySingleton<GameManager>
 	{
 		NewGamePressed = true;
 		ResetInfo();
+		RSingletonSO<SaveManager>.Instance.StartSave();
 		SceneTransition("Intro", true, 2f);
 	}
 

@@ -336,13 +336,14 @@ public class SaveManagerMonoBehaviour : UnitySingleton<SaveManagerMonoBehaviour>
                 }
             }
             File.Delete(saveGamePath);
-            bool success;
-            SaveManager.Instance.CreateSave(index, out success);
-            SaveManager.Instance.StartSave();
             if(onLoadGameDone != null)
             {
                 onLoadGameDone();
             }
+            bool success;
+            SaveManager.Instance.CreateSave(index, out success);
+            SaveManager.Instance.ActiveSave.TimePlayed = timePlayed;
+            SaveManager.Instance.StartSave();
         }
     }
 

@@ -17,8 +17,8 @@ public class HealthTests
 
 	static string Screen => Run("screen");
 
-	/// <summary>Slot 0 saved with this many gold (hardcore when asked), loaded as the load menu does, and the fall into the Lobby.</summary>
-	static string LoadIntoTheLobby(string folder, int gold, bool hardcore = false)
+	/// <summary>Slot 0 saved with this many gold, loaded as the load menu does, and the fall into the Lobby.</summary>
+	static string LoadIntoTheLobby(string folder, int gold)
 	{
 		output = new StringWriter();
 		HostRunner.Boot(folder, output);
@@ -26,7 +26,6 @@ public class HealthTests
 		SaveManager.Instance.CreateSave(0, out _);
 		SaveManager.Instance.Load(0);
 		PlayerInfo.Instance.CurrentGold = gold;
-		PlayerInfo.Instance.Set("PermaDeath", hardcore); // as the Hardcore game mode button sets it
 		SaveManager.Instance.StartSave();
 		GameManager.Instance.LoadGame();
 		Run("wait 6");
@@ -99,7 +98,13 @@ public class HealthTests
 	[Fact]
 	public void DyingOnAHardcoreSaveDeletesItAndShowsTheDeathSceneUntilAKeyLeadsToTheMainMenu()
 	{
-		var folder = LoadIntoTheLobby(StartTests.NewFolder(), 100, hardcore: true);
+		// a Hardcore new game quit from the pause menu at once, then, after a restart, loaded from the load menu
+		var folder = StartTests.NewFolder();
+		StartTests.Play(folder, new[] { "wait 3", "press Space", "wait 3", "click NewGameButton", "wait 1", "click Slot0", "click HardcoreButton", "wait 2" }
+			.Concat(Enumerable.Repeat("press F", 9)).Concat(new[] { "click NoTutButton", "wait 6", "press Escape", "wait 1", "click QuitButton", "wait 4" }).ToArray());
+		output = new StringWriter();
+		HostRunner.Boot(folder, output);
+		Assert.Contains("scene loaded: Lobby", Run("wait 3", "press Space", "wait 3", "click LoadGameButton", "wait 1", "click Slot0", "wait 6"));
 		GameManager.Player.TakeDamage(500);
 		var dead = Run("wait 10", "screen");
 		Assert.Contains("scene loaded: DeathScene", dead);

@@ -194,9 +194,11 @@ public class SaveTests
 		SeasonManager.Instance.CurrentSeason = Season.Summer;
 		Functions.Instance.Set("checkOnBosses", new[] { new BossEntry().Set("BossName", "Parthax").Set("Set", true) });
 		Functions.Instance.Set("itemEntries", new[] { Entry("Lobby", "Chest", ItemBehaviour.PickUp).Set("Value", true) });
-		SpellbarManager.Instance.Set("spellBarIDS", new SpellComp[0]);
+		var magmaShot = GameManager.StaticData.Spells.Single(s => s.SpellPrefab?.Spell == SpellEnum.MagmaShot);
+		SpellbarManager.Instance.Set("spellBarIDS", new[] { new SpellComp(Fireball.ID, new[] { Frost.ID, null, null, null }), new SpellComp(magmaShot.ID, new string[4]) });
 		var oldSave = Path.Combine(folder, "StreamingAssets", "SaveSlot2.txt");
 		WriteOlderSave(oldSave);
+		if (System.Environment.GetEnvironmentVariable("OLD_SAVE_OUT") is string copy) File.Copy(oldSave, copy, true);
 
 		Assert.Contains("LoadGameButton/Text: Load Game", StartTests.Play(folder, "wait 3", "press Space", "wait 3", "screen"));
 		Boot(folder);
@@ -213,5 +215,9 @@ public class SaveTests
 		Assert.Equal(Season.Summer, SeasonManager.Instance.CurrentSeason);
 		Assert.True(Functions.Instance.HasBeenPickedUp("Lobby", "Chest"));
 		Assert.True(Functions.Instance.CheckIfGoodOrEvilChoice("Parthax"));
+		// the bar is rebuilt from the old file before the slot is written, and the old file's time played carries over
+		Assert.Equal(new[] { Fireball.ID, magmaShot.ID }, SpellbarManager.Instance.SpellBar.ActiveSpells.Select(c => c.Spell.ID));
+		Assert.Equal(Frost, SpellbarManager.Instance.SpellBar.ActiveSpells[0].Runes[0]);
+		Assert.InRange(SaveManager.Instance.ActiveSave.TimePlayed, 3725, 3800);
 	}
 }
