@@ -183,16 +183,18 @@ static partial class HostAssets
 		return go.Add<FadeOut>().Set("targetSprite", sprite).Set("time", 0.5f).Set("destroy", true);
 	}
 
-	/// <summary>The cloud a coral trickster leaves: the player who walks in is stunned and poisoned.</summary>
+	/// <summary>The cloud a coral trickster leaves: the player who walks in is stunned and poisoned; the poison's marker stays on the player until the cloud removes it.</summary>
 	static PoisonPlayer PoisonCloud()
 	{
+		var poisoned = Build.Prefab("PlayerPoisoned");
+		Sprite(poisoned);
 		var go = Build.Prefab("PoisonCloud");
 		go.Add<SpriteRenderer>().sprite = Placeholder.Sprite("PoisonCloud");
 		Placeholder.Animator(go, "PoisonCloud", "Idle", "CoralTrickserExplosion");
 		var area = go.Add<CircleCollider2D>();
 		area.isTrigger = true;
 		area.radius = 1.5f;
-		return go.Add<PoisonPlayer>().Set("playerPoisonedPrefab", Fading("PlayerPoisoned").gameObject).Set("doStun", true)
+		return go.Add<PoisonPlayer>().Set("playerPoisonedPrefab", poisoned).Set("doStun", true)
 			.Set("stunAnimationPrefab", Fading("StunStars").gameObject);
 	}
 

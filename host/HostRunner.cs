@@ -92,6 +92,7 @@ public static class HostRunner
 		InControl.InControlHost.SetControl(Control(control), value);
 		EngineHost.Step();
 		InControl.InControlHost.ClearFrame();
+		EngineHost.Step();
 	}
 
 	/// <summary>The mouse wheel turned by delta notches (up is positive) for one frame.</summary>

@@ -164,7 +164,7 @@ static partial class HostScenes
 		go.Add<Image>();
 		var button = go.Add<Button>();
 		EngineHost.AddPersistentListener(button.onClick, go.Add<SpellBarItem>(), nameof(SpellBarItem.SelectSpell));
-		go.Add<AddToButtonContainer>().Set("button", button);
+		go.Add<AddToButtonContainer>().Set("button", button).Set("YIndicator", go.Child("YIndicator", false).Add<Image>().gameObject);
 		var icon = go.Child("SpellIcon").Add<Image>();
 		var fade = go.Add<FadeIn>().Set("targetImage", icon);
 		fade.enabled = false;

@@ -56,8 +56,9 @@ public class BossCheckForOneEnemy : EnemyStates, IAdditiveState<Enemy>
                     break;
                 case MachineMarker.Neve:
                     user.DisableAllAdditiveStates();
-                    // The first ChangeState call runs before the children are hidden; the same
-                    // state is entered again below once the evaluator is active.
+                    // The first ChangeState call runs before the children are hidden. In a boss's
+                    // machine the EnemyMovement type is BossWalkToMiddle, which is entered again
+                    // below once the evaluator is active; its next update ends the immunity.
                     user.MachineInstance.ChangeState<EnemyMovement>(user);
 
                     // Hides every child except those listed in DontDestroyChildOnDeath, which are

@@ -79,6 +79,7 @@ public class EnemyKindTests : IDisposable
 			moved |= Vector2.Distance(from, enemy.transform.position) > 1;
 		}
 		Assert.True(moved || GameManager.Player.CurrentHealth < 150, "neither moved nor hurt the player");
+		if (kind == MachineMarker.CoralTrickster) Assert.True(GameManager.Player.CurrentHealth < 150, "its cloud's poison did not hurt"); // it only poisons
 
 		KillAll();
 		Run("wait 2");
@@ -94,8 +95,7 @@ public class EnemyKindTests : IDisposable
 		ToTheBoard(Season.Blood, 3);
 		Run("click BloodButton", "wait 0.5");
 		Assert.Equal(new[] { "Blood1", "Blood2", "Blood3" }, Screen().Where(l => l.Contains("ChallengeButton(Clone)/Name: ")).Select(l => l[(l.LastIndexOf(' ') + 1)..]));
-		UnityEngine.Object.FindObjectsOfType<ChallengeButton>().Single(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text == "Blood3")
-			.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+		Run("pad DPadDown", "pad DPadDown", "pad DPadDown", "pad Action1"); // as README's example picks it
 		IntoTheArena();
 		var tree = GameManager.Instance.EnemiesInArena.Single(e => e.TargetMachine == MachineMarker.GhoulTree);
 		var ravens = GameManager.Instance.EnemiesInArena.Where(e => e.TargetMachine == MachineMarker.RedMistRaven).ToList();

@@ -294,7 +294,7 @@ public class SpellTests
 	}
 
 	/// <summary>What the game prints (Debug.Log goes to the console) while run runs.</summary>
-	static string Logged(System.Action run)
+	internal static string Logged(System.Action run)
 	{
 		var console = System.Console.Out;
 		var log = new StringWriter();

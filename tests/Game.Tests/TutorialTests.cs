@@ -33,10 +33,11 @@ public class TutorialTests
 	[Fact]
 	public void EachStepsActionBringsTheTutorsNextLinesAndTheLastOnesLeadToTheLobbyWithTheAchievement()
 	{
-		var output = Play(StartTests.NewFolder(), ToTheTutor(), new[] { "mouse 5 -1", "press Mouse0", "wait 1", "screen" }, ToTheSpellbook,
-			new[] { "press Escape", "wait 0.5", "press Escape", "wait 1.5", "press Escape", "wait 1.5", "screen" }, Next,
+		var output = "";
+		var printed = SpellTests.Logged(() => output = Play(StartTests.NewFolder(), ToTheTutor(), new[] { "mouse 5 -1", "press Mouse0", "wait 1", "screen" }, ToTheSpellbook,
+			new[] { "press F", "wait 0.5", "press Escape", "wait 0.5", "press Escape", "wait 1.5", "press Escape", "wait 1.5", "screen" }, Next,
 			new[] { "press F", "wait 1", "hold D", "press LeftShift", "wait 0.3", "release D", "wait 1.5", "screen" }, Next,
-			new[] { "press F", "wait 1.5", "screen", "press Q", "wait 1.5", "screen" }, Next, new[] { "press F", "wait 4" });
+			new[] { "press F", "wait 1.5", "screen", "press Q", "wait 1.5", "screen" }, Next, new[] { "press F", "wait 4" }));
 
 		// Before the tutor allows it, a click casts nothing: no fireball and no line.
 		var early = output.Split("scenes: ").First(screen => screen.StartsWith("MasterScene TutScene*"));
@@ -49,6 +50,7 @@ public class TutorialTests
 		Assert.Contains("object Player at 8.63 -1 health 130", output);
 		Assert.EndsWith("scene loaded: Lobby\n", output);
 		Assert.True(SteamUserStats.GetAchievement("ACH_Familiar", out var unlocked) && unlocked);
+		Assert.DoesNotContain("Exception", printed); // F on the runes page marks the chosen slot
 	}
 
 	[Fact]
