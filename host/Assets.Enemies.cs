@@ -47,7 +47,20 @@ static partial class HostAssets
 		};
 		Enemies.AddRange(SeasonKinds());
 		Enemies.AddRange(Bosses());
+		Enemies.Add(Dummy());
 	}
+
+	/// <summary>
+	/// The training dummy: its objects are the Lobby's own, so the kind has no prefab. It stands (DummyMovement) and targets
+	/// nothing (DummyTargeting); at 0 health EnemyDeath breaks it and marks its row in the room's table.
+	/// </summary>
+	static EnemyKind Dummy() => new EnemyKind
+	{
+		Mark = MachineMarker.Dummy,
+		Controller = So<EnemyController>("DummyController").Set("allowedStates", new List<State> { State<DummyMovement>(), State<DummyTargeting>() }
+			.Concat(commonStates.OfType<EnemyStatusStates>()).ToList()),
+		Info = new EnemyInfo().Set("enemyInfoMark", MachineMarker.Dummy).Set("enemyName", "TrainingDummy").Set("maxHealth", 20).Set("deathAnimationTime", 0.5f),
+	};
 
 	/// <summary>The MasterScene's EnemyMachines root: one machine per kind, so enemies made from the Loading scene on find theirs.</summary>
 	public static void EnemyMachines()

@@ -11,7 +11,35 @@ static partial class HostScenes
 		var interactables = Interactables();
 		LobbyBoard(interactables);
 		LobbyNpcs(interactables);
+		LobbyDummies();
 		LobbyDoors();
+	}
+
+	/// <summary>
+	/// Two training dummies below the fall-in spot, for spells: each breaks at 0 health, and its Breakable row in tblLobby
+	/// keeps it away on later visits (InteractDatabase); with both broken every breakable is.
+	/// </summary>
+	static void LobbyDummies()
+	{
+		foreach (var (name, at) in new[] { ("TrainingDummy1", new Vector3(-6, -4, 0)), ("TrainingDummy2", new Vector3(-2, -6, 0)) })
+		{
+			var go = Build.Root(name);
+			go.transform.position = at;
+			go.tag = "Enemy";
+			var sprite = go.Add<SpriteRenderer>();
+			sprite.sprite = Placeholder.Sprite("TrainingDummy");
+			var body = go.Add<Rigidbody2D>();
+			body.gravityScale = 0;
+			body.bodyType = RigidbodyType2D.Kinematic;
+			go.Add<BoxCollider2D>();
+			Placeholder.Animator(go, "TrainingDummy", "Idle", "DummyHit", "DeathRight");
+			go.Add<Character>();
+			go.Add<Health>();
+			go.Add<Dummy>();
+			go.Add<Enemy>().Set("targetMachine", MachineMarker.Dummy).Set("spriteRenderer", sprite);
+			go.GetComponent<FadeIn>().Set("targetSprite", sprite);
+			go.Add<InteractDatabase>();
+		}
 	}
 
 	/// <summary>

@@ -24,6 +24,14 @@ public class NpcTests
 		Run("press F", "wait 1");
 		Assert.DoesNotContain("DialogueText", Screen);
 
+		// Two Fireballs break each training dummy; with the last broken every breakable is, which the next room's lookup sees.
+		Assert.False(SteamAchievements.Instance.GetSteamAchievementStatus("ACH_Legend"));
+		Run("mouse -6 -4", "press Mouse0", "wait 1.5", "press Mouse0", "wait 1.5");
+		Assert.DoesNotContain("object TrainingDummy1", Screen);
+		Assert.Contains("object TrainingDummy2 at -2 -6 health 20/20", Screen);
+		Run("mouse -2 -6", "press Mouse0", "wait 1.5", "press Mouse0", "wait 1.5");
+		Assert.DoesNotContain("object TrainingDummy", Screen);
+
 		Run("hold D", "wait 0.8", "release D", "wait 0.3");
 		Assert.Contains(Prompt + "Health Potion", Screen);
 		Run("press F", "wait 0.5");
@@ -32,13 +40,15 @@ public class NpcTests
 		Assert.Contains(Potions + "2", Screen);
 		Assert.DoesNotContain("object HealthPotion", Screen);
 
-		// The player walks again, up and left to the Library's door; its door leads back, and the potion stays gone.
+		// The player walks again, up and left to the Library's door; its door leads back, and the potion and dummies stay gone.
 		Run("hold W", "wait 1", "release W", "hold A", "wait 2.45", "release A", "hold W", "wait 0.5", "release W", "wait 3");
 		Assert.StartsWith("scenes: MasterScene Library*", Screen);
 		Assert.Contains("object Neve", Screen);
+		Assert.True(SteamAchievements.Instance.GetSteamAchievementStatus("ACH_Legend"));
 		Run("hold S", "wait 1", "release S", "wait 3");
 		Assert.StartsWith("scenes: MasterScene Lobby*", Screen);
 		Assert.DoesNotContain("object HealthPotion", Screen);
+		Assert.DoesNotContain("object TrainingDummy", Screen);
 
 		// The arena guard's dialogue opens the board, with Spring's first challenge.
 		Run("hold D", "wait 2.45", "release D", "wait 0.3");
