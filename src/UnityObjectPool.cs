@@ -370,8 +370,9 @@ public static class UnityObjectPool
     /// <param name="instance"></param>
     public static void Despawn<T>(T instance, bool prewarm= false) where T : IPoolableUnityObject
     {
-        // A persistent object with no pool is destroyed instead of pooled.
-        if(instance.SceneBound==false&&activePool.ContainsKey(instance.PrefabID)==false)
+        // An object with no pool is destroyed instead of pooled; a scene-bound one has none once
+        // DespawnAll cleared its pool at a scene change, while it still updates to the frame's end.
+        if((instance.SceneBound ? activePoolSceneBound : activePool).ContainsKey(instance.PrefabID)==false)
         {
             MonoBehaviour.Destroy(instance.GameObject);
         }

@@ -123,6 +123,6 @@ public class EnemyKindTests : IDisposable
 		Run("wait 3");
 		Assert.Contains("text PlayerUI(Clone)/RewardUI/RewardPanel/ChallengeName: Challenge Blood3", Screen());
 		var arena = log.ToString();
-		Assert.DoesNotContain("Exception", arena[arena.IndexOf("scene loaded: Arena")..]);
+		Assert.DoesNotContain("Exception", arena[arena.IndexOf("scene loaded: Loading")..]); // the aim indicator the pad left despawns itself in Loading
 	}
 }
