@@ -198,7 +198,6 @@ public class SaveTests
 		SpellbarManager.Instance.Set("spellBarIDS", new[] { new SpellComp(Fireball.ID, new[] { Frost.ID, null, null, null }), new SpellComp(magmaShot.ID, new string[4]) });
 		var oldSave = Path.Combine(folder, "StreamingAssets", "SaveSlot2.txt");
 		WriteOlderSave(oldSave);
-		if (System.Environment.GetEnvironmentVariable("OLD_SAVE_OUT") is string copy) File.Copy(oldSave, copy, true);
 
 		Assert.Contains("LoadGameButton/Text: Load Game", StartTests.Play(folder, "wait 3", "press Space", "wait 3", "screen"));
 		Boot(folder);
