@@ -189,9 +189,9 @@ public class BloodTranfusionStatusEffect : StatusEffect
                 if (_transfusionEffectPrefab == null)
                 {
                     _transfusionEffectPrefab = Instantiate(transfusionEffect, Target.transform, false);
-                    // Sets the world position to the origin after parenting to the target, so it
-                    // is not placed at the target.
-                    _transfusionEffectPrefab.transform.position = Vector2.zero;
+                    // Sets the local position to zero after parenting to the target, so it
+                    // is placed at the target.
+                    _transfusionEffectPrefab.transform.localPosition = Vector2.zero;
                 }
 
                 // Healing is per enemy in range. Example: 3 enemies, 2 damage, 0.5 share heals 3
