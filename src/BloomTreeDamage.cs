@@ -18,6 +18,8 @@ public class BloomTreeDamage : MonoBehaviour
 
         if (_despawnTimer <= 0f)
         {
+            gameObject.SetActive(false);
+            anim.gameObject.SetActive(false);
             Destroy(gameObject);
             Destroy(anim.gameObject);
             // Rescans the grid graph so pathfinding reflects the tree's removal.
