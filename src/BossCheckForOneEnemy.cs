@@ -8,8 +8,8 @@ public class BossCheckForOneEnemy : EnemyStates, IAdditiveState<Enemy>
 
     [SerializeField] string stateName = "BossCheckForOneEnemy";
     /// <summary>
-    /// Counts down across frames only in the Terrarian branch and is never reset here, so a second
-    /// Terrarian run starts with whatever is left.
+    /// Counts down across frames only in the Terrarian branch and is reset on Enter, so each
+    /// Terrarian run starts from the full duration.
     /// </summary>
     [NonSerialized] float timer = 0.6f;
 
@@ -21,6 +21,7 @@ public class BossCheckForOneEnemy : EnemyStates, IAdditiveState<Enemy>
     public override void Enter(Enemy user)
     {
         user.ImmuneTimer = Mathf.Infinity;
+        timer = 0.6f;
     }
 
     public override void Exit(Enemy user)
