@@ -7,8 +7,8 @@ using UnityEngine.UI;
 public class ButtonList : ButtonContainer
 {
 	/// <summary>
-	/// The setter does no range check. Update indexes buttonsInMenu[selected] directly, so the
-	/// value must be below the button count.
+	/// The setter does no range check. Update clamps the value to the last button before it
+	/// indexes buttonsInMenu[selected].
 	/// </summary>
 	public int Selected
 	{
@@ -58,6 +58,10 @@ public class ButtonList : ButtonContainer
 				}
 			}
 
+			if (selected >= buttonsInMenu.Count)
+			{
+				selected = buttonsInMenu.Count - 1;
+			}
 			buttonsInMenu[selected].Button.Select();
 			// Press X
 			if (PlayerActions.Instance.InputDown(ControlActions.Interact, priority) && PlayerActions.Instance.InputCameFromGamePad && buttonsInMenu[selected].Button.interactable)
