@@ -20,9 +20,8 @@ public class CheckForInputCameFromGamePad : MonoBehaviour {
     private void OnEnable() {
         if (PlayerActions.Instance.InputCameFromGamePad) {
             if(menuController != null) {
-                // A controls-page hint hides itself here even with a gamepad in use; only
-                // ChangeActive turns it back on.
-                if (menuController.controlsPanel.activeSelf && isRightBumberForRunes == false) { gameObject.SetActive(false); return; }
+                // A controls-page hint stays shown here while a gamepad is in use.
+                if (menuController.controlsPanel.activeSelf && isRightBumberForRunes == false) { gameObject.SetActive(true); return; }
                 if (menuController.settingsPanel.activeSelf && isRightBumberForRunes == true) { gameObject.SetActive(true); return; }
             }
             else if (controller != null) {
