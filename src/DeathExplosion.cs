@@ -83,6 +83,7 @@ public class DeathExplosion : SpellEffect
         for (int i = 0; i < enemiesInRange.Count; i++)
         {
             // Example: 5 base, 3 per stack and combinationAmount 2 gives 11 damage.
+            if (enemiesInRange.IndexOf(enemiesInRange[i]) != i) continue;
             enemiesInRange[i].TakeDamage(explosionDamage + extraDamageForEach * combinationAmount, new SpellElement[1]);
         }
         // Clearing the list means a second death event damages nobody until enemies enter again.
