@@ -1185,7 +1185,7 @@ public class Enemy : MachineOperator<Enemy>, IPoolableUnityObject
             return;
         }
 
-        if (targetMachine == MachineMarker.Medusozoa)
+        if (targetMachine == MachineMarker.Medusozoa && GameManager.Player != null)
         {
             if (GameManager.Player.transform.position.x > transform.position.x)
             {
@@ -1198,7 +1198,7 @@ public class Enemy : MachineOperator<Enemy>, IPoolableUnityObject
         }
 
         // If the player is gone or dead, every enemy returns itself to the pool. This check runs
-        // after the Medusozoa flip, which already reads the player.
+        // after the Medusozoa flip, which checks for the player itself.
         if (GameManager.Player == null || GameManager.Player.ActiveState == PlayerDead.Instance)
         {
             UnityObjectPool.Despawn(this, false);
