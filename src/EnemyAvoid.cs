@@ -94,13 +94,14 @@ public class EnemyAvoid : EnemyMovement
         int hitResults = colTrack.Raycast(projectileVelocity, hits, 10f, userLayer);
         if (hitResults > 0)
         {
-            float angleToCheck = Vector2.Angle(user.transform.Pos2D(), colTrack.transform.Pos2D());
+            Vector2 toProjectile = colTrack.transform.Pos2D() - user.transform.Pos2D();
             for (int i = 0; i < directionLessThanDist.Count(); i++)
             {
-                float angleToDir = Vector2.Angle(user.transform.Pos2D(), directionLessThanDist.ElementAt(i).Pos2D());
-                // Candidate waypoints lie between 60 and 300 degrees past the projectile angle,
-                // and Vector2.Angle never returns more than 180.
-                if (angleToDir >= angleToCheck + offset && angleToDir <= angleToCheck + boundry)
+                float angleToDir = Vector2.Angle(toProjectile, directionLessThanDist.ElementAt(i).Pos2D() - user.transform.Pos2D());
+                // Candidate waypoints lie between 60 and 300 degrees past the direction to the
+                // projectile, so the enemy never steps towards it; Vector2.Angle never returns more
+                // than 180.
+                if (angleToDir >= offset && angleToDir <= boundry)
                 {
                     possibleDirections.Add(directionLessThanDist.ElementAt(i));
                 }
