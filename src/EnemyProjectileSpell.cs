@@ -145,6 +145,15 @@ public class EnemyProjectileSpell : EnemySpell
             proj.gameObject.SetActive(true);
             activeProjectiles.Add(proj);
         }
+        else
+        {
+            projectileCount = 0;
+            if (activeProjectiles.Count == 0 && !despawning)
+            {
+                despawning = true;
+                despawnTimer = despawnTime;
+            }
+        }
     }
 
     private void Update()
