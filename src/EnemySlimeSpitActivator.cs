@@ -33,9 +33,9 @@ public class EnemySlimeSpitActivator : EnemyStates, IAdditiveState<Enemy>
         
         if (!timers.ContainsKey(user))
         {
-            // Seeds from the current special attack timer, which may be zero or negative; Execute
-            // only counts down positive values.
-            timers.Add(user, user.SpecielAttackTimer);
+            // Seeds from the current special attack timer, falling back to the 0.8 s roll when it is
+            // zero or negative, since Execute only counts down positive values.
+            timers.Add(user, user.SpecielAttackTimer > 0 ? user.SpecielAttackTimer : .8f);
         }
         // Registered again on every Enter.
         EnemyDeath.Instance.AddOnDeathEnter(user, OnDeath);
