@@ -185,8 +185,8 @@ public class EnemyTrapSpell : EnemySpell
     {
         for(int i = 0; i < children.Count; i++)
         {
-            // Toggling flips each child's state rather than forcing it off.
-            children[i].SetActive(!children[i].activeSelf);
+            // Each child is forced off so the reused trap starts hidden.
+            children[i].SetActive(false);
         }
 
         enabled = false;
