@@ -111,7 +111,7 @@ public class FadeOut : MonoBehaviour, IPoolableUnityObject
     {
         if (targetImage != null && targetNormalText == null && targetSprite == null)
         {
-                // The Image path never disables this component at zero, so a non-destroyed image
+                // The Image path disables this component at zero, so a non-destroyed image
                 // fades and stays.
                 if (alpha > 0f)
                 {
@@ -123,6 +123,7 @@ public class FadeOut : MonoBehaviour, IPoolableUnityObject
                     targetImage.color = temp;
 
                     if (alpha <= 0f && destroy) Destroy(this.gameObject);
+                    if (alpha <= 0f && destroy == false) this.enabled = false;
                 }
         }
         else if (targetNormalText == null && targetSprite != null)
