@@ -40,8 +40,13 @@ public class FireSpawnDamage : MonoBehaviour
             fireDamageTimer = fireDamageTime;
             if (player)
             {
-                for (int i = 0; i < enemiesInRange.Count; i++)
+                for (int i = enemiesInRange.Count - 1; i >= 0; i--)
                 {
+                    if (enemiesInRange[i] == null || enemiesInRange[i].ActiveState == EnemyDeath.Instance)
+                    {
+                        enemiesInRange.RemoveAt(i);
+                        continue;
+                    }
                     enemiesInRange[i].TakeDamage(damage, new SpellElement[] { SpellElement.Fire });
                 }
             }
@@ -70,8 +75,8 @@ public class FireSpawnDamage : MonoBehaviour
             {
                 if (collision.TryGetComponent(out Enemy enemy))
                 {
-                    // Dying enemies are not added. The same check on exit means an enemy that dies
-                    // inside the fire stays listed.
+                    // Dying enemies are not added, and an enemy that dies inside the fire is
+                    // dropped from the list.
                     if (enemy.ActiveState != EnemyDeath.Instance)
                     {
                         enemy.AffectedByArchSpell = true;
@@ -106,10 +111,7 @@ public class FireSpawnDamage : MonoBehaviour
             {
                 if (collision.TryGetComponent(out Enemy enemy))
                 {
-                    if (enemy.ActiveState != EnemyDeath.Instance)
-                    {
-                        enemiesInRange.Remove(enemy);
-                    }
+                    enemiesInRange.Remove(enemy);
                 }
             }
         }
