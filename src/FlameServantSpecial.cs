@@ -51,6 +51,7 @@ public class FlameServantSpecial : EnemySpecialAttack
         // Stun and death always interrupt; any other exit is allowed only after the timer ends.
         if(targetState == EnemyStunned.Instance || targetState == EnemyDeath.Instance)
         {
+            MasterAudio.StopAllOfSound("Flame_Servant_L2_SA_Loop");
             return true;
         }
         // Runs on every exit query, even a refused one, so the looping sound stops as soon as any
