@@ -54,8 +54,8 @@ public class GravityPull : ArchSpell
                 {
                     // Damage is divided by the number of ticks left, so each tick grows as
                     // effectTime shrinks. Example: Damage 10, 2 s left, tickRate 0.5 gives 2.5;
-                    // with 0.5 s left it gives 10. At effectTime 0 the divisor is zero.
-                    enemiesInRange[i].TakeDamage(Damage / (effectTime / tickRate), new[] {SpellElement.Arcane});
+                    // with 0.5 s left it gives 10. At effectTime 0 or below the divisor is one tick.
+                    enemiesInRange[i].TakeDamage(Damage / (effectTime > 0 ? effectTime / tickRate : 1f), new[] {SpellElement.Arcane});
                 }
             }
         }
