@@ -236,8 +236,11 @@ public class InteractDialogue : MonoBehaviour
                     isKeyDown = true;
                     // The current input priority is saved and replaced by this instance's unique
                     // ID, so only this dialogue reads Interact until OnDisable restores it.
-                    PlayerActions.Instance.OldPriority = PlayerActions.Instance.CurrentPriority;
-                    PlayerActions.Instance.CurrentPriority = priority;
+                    if (isStarted)
+                    {
+                        PlayerActions.Instance.OldPriority = PlayerActions.Instance.CurrentPriority;
+                        PlayerActions.Instance.CurrentPriority = priority;
+                    }
 
                     master.NPCTextImage.gameObject.SetActive(true);
                     master.NPCTextUI.gameObject.SetActive(true);
@@ -256,8 +259,11 @@ public class InteractDialogue : MonoBehaviour
 
                     showSpeech = true;
                     isKeyDown = true;
-                    PlayerActions.Instance.OldPriority = PlayerActions.Instance.CurrentPriority;
-                    PlayerActions.Instance.CurrentPriority = priority;
+                    if (isStarted)
+                    {
+                        PlayerActions.Instance.OldPriority = PlayerActions.Instance.CurrentPriority;
+                        PlayerActions.Instance.CurrentPriority = priority;
+                    }
 
                     master.ScrollImage.gameObject.SetActive(true);
                     master.ScrollText.gameObject.SetActive(true);
@@ -291,6 +297,12 @@ public class InteractDialogue : MonoBehaviour
         // an empty list.
         if (oneSentenceDialogues)
         {
+            if (dialogues.Count == 0 && usedMarker != TextMarker.None)
+            {
+                dialogues.Add(usedMarker);
+                usedMarker = TextMarker.None;
+            }
+
             TextMarker randomMarker = dialogues[UnityEngine.Random.Range(0, dialogues.Count)];
             // The chosen marker leaves the pool and the previous one returns, so the same line
             // never plays twice in a row.
@@ -374,7 +386,10 @@ public class InteractDialogue : MonoBehaviour
                     {
                         master.NPCTextImage.gameObject.SetActive(false);
                         master.NPCPortImage.gameObject.SetActive(false);
-                        PlayerActions.Instance.CurrentPriority = PlayerActions.Instance.OldPriority;
+                        if (isStarted)
+                        {
+                            PlayerActions.Instance.CurrentPriority = PlayerActions.Instance.OldPriority;
+                        }
                     }
                     break;
 
@@ -383,7 +398,10 @@ public class InteractDialogue : MonoBehaviour
                     {
                         master.ScrollImage.gameObject.SetActive(false);
                         master.ScrollText.gameObject.SetActive(false);
-                        PlayerActions.Instance.CurrentPriority = PlayerActions.Instance.OldPriority;
+                        if (isStarted)
+                        {
+                            PlayerActions.Instance.CurrentPriority = PlayerActions.Instance.OldPriority;
+                        }
                         bookshelfAnimator.SetTrigger("Back");
                     }
                     break;
@@ -551,8 +569,9 @@ public class InteractDialogue : MonoBehaviour
         }
         else
         {
-            // With no sentences, lines is empty too and this index throws.
-            textForDialogue.text = lines[lines.Count - 1];
+            // With no sentences, lines is empty too and there is nothing to show, so the dialogue
+            // closes.
+            enabled = false;
         }
     }
 
