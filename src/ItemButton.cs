@@ -74,11 +74,12 @@ public class ItemButton : MonoBehaviour, ISelectHandler, IDeselectHandler, IPoin
     }
 
     /// <summary>
-    /// Every select or pointer enter makes a new tooltip, and only the last one is tracked in
-    /// activeTooltip.
+    /// Every select or pointer enter removes the tracked tooltip and makes a new one, so at most one
+    /// is shown.
     /// </summary>
     private void CreateTooltip()
     {
+        RemoveTooltip();
         if (item != null)
         {
             ItemTooltip newTt = Instantiate(itemTooltipPrefab);
