@@ -26,6 +26,7 @@ public class Longlivity : SpellEffect
             if (ally == null)
             {
                 ally = spell.GetComponent<Ally>();
+                startingMaxHealth = ally.MaxHealth;
             }
             // Example: extraAliveTime 5, stackTime 2 and combinationAmount 3 gives 11 extra
             // seconds.
@@ -34,7 +35,7 @@ public class Longlivity : SpellEffect
             // combinationAmount 3 is the four-stack case.
             if (combinationAmount == 3 && UnityEngine.Random.value <= chance)
             {
-                startingMaxHealth = ally.MaxHealth;
+                ally.MaxHealth = startingMaxHealth;
                 ally.MaxHealth += extraHealthAtFourStack;          
                 ally.Heal(ally.MaxHealth);
             }
@@ -49,6 +50,12 @@ public class Longlivity : SpellEffect
 
     private void Start()
     {
+        // A spell prewarmed into the pool is first enabled with its spell set, so OnEnable has
+        // already applied the effect.
+        if (ally != null)
+        {
+            return;
+        }
         ally = spell.GetComponent<Ally>();
         moreTime = (extraAliveTime + (stackTime * combinationAmount));
         ally.AliveTimer = ally.MyInfo.AliveTime + moreTime;

@@ -245,6 +245,19 @@ public class SpellTests
 	}
 
 	[Fact]
+	public void FourLongelivityRunesAddTheirExtraHealthOnceAlsoWhenTheAllyComesBackFromThePool()
+	{
+		Room(SpellEnum.grootslang, 20, "Longelivity", "Longelivity", "Longelivity", "Longelivity");
+		UnityObjectPool.Despawn(SpellbarManager.Instance.SpellBar.ActiveSpells[0].PrewarmSpellObject(), true); // as the Loading scene does
+		Cast(2, -2, 2);
+		var ally = Object.FindObjectOfType<Ally>();
+		Assert.Equal(80 + 20, ally.MaxHealth);
+		Run("wait 30"); // 15 s, 5 and 2 for each of the three more runes, then its death
+		Cast(2, -2, 2);
+		Assert.Equal(80 + 20, ally.MaxHealth);
+	}
+
+	[Fact]
 	public void AVivusRuneShieldsThePlayerFromTheNextBlow()
 	{
 		Room(SpellEnum.grootslang, 20, "Vivus");
