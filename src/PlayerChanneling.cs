@@ -122,7 +122,7 @@ public class PlayerChanneling : PlayerStates
             else
             {
 
-                right = (float)Math.Atan2(TargetPoint.y, TargetPoint.x);
+                right = (float)Math.Atan2(posDifference.y, posDifference.x);
                 Aim = posDifference;
             };
             if (GameManager.Cursor.CursorStrikeTrapSim != null)
