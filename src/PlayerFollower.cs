@@ -154,6 +154,10 @@ public class PlayerFollower : MonoBehaviour
             // limit.
             if(counter==MaxCount+ExtraHits)
             {
+                if (owner.Spell == SpellEnum.EyeForAnEye)
+                {
+                    target.EyeForAnEye -= EyeForAnEye;
+                }
                 ExtraHits = 0;
                 owner.RemoveFollower(this);
             }
@@ -163,6 +167,10 @@ public class PlayerFollower : MonoBehaviour
             if (enemy != null)
             {
                 owner.DamageEnemy(enemy, 1, false, 0);
+                if (owner.Spell == SpellEnum.EyeForAnEye)
+                {
+                    target.EyeForAnEye -= EyeForAnEye;
+                }
                 ExtraHits = 0;
                 owner.RemoveFollower(this);
             }
