@@ -230,8 +230,8 @@ public class PlayerUI : MonoBehaviour
         {
 
             // Gives the arch button the priority after the last normal slot. After four spells
-            // Priority is 3, so this makes it 4.
-            addToButtons.Priority++;
+            // the slot count is 4, so this makes it 4.
+            addToButtons.Priority = spellBarItems.Count;
             SpellBarItem go = Instantiate(spellBarItemPrefab);
             Button button = go.GetComponent<AddToButtonContainer>().Button;
             button.onClick.AddListener(go.ChangeArchSpell);
