@@ -80,6 +80,8 @@ public class PostImpactProjectile : MonoBehaviour, IPoolableUnityObject
 
 	private void OnTriggerEnter2D(Collider2D collision)
 	{
+		if (!enabled)
+			return;
 		// Trigger colliders tagged "Untagable" end the bolt without dealing damage.
 		if (collision.isTrigger && collision.gameObject.tag == "Untagable")
 		{
@@ -112,6 +114,7 @@ public class PostImpactProjectile : MonoBehaviour, IPoolableUnityObject
 	{
 		// Relies on Start having cached the renderer before the first despawn.
 		spriteRenderer.enabled = true;
+		childObject.SetActive(false);
         enabled = true;
     }
 
