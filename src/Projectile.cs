@@ -48,6 +48,7 @@ public class Projectile : MonoBehaviour
         this.detectAlly = detectAlly;
 
         // Only runes whose first call returns true are kept and run every frame.
+        Runes.Clear();
         for (int i = 0; i < owner.Runes.Length; i++)
         {
             if (owner.Runes[i].Invoke(this))
