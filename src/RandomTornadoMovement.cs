@@ -65,7 +65,7 @@ public class RandomTornadoMovement : MonoBehaviour
             // Damage ticks happen every damageDelay seconds, 1.5 by default, and are separate from
             // the hit on entry.
             timer = damageDelay;
-            for (int i = 0; i < enemiesInRange.Count; i++)
+            for (int i = enemiesInRange.Count - 1; i >= 0; i--)
             {
                 enemiesInRange[i].TakeDamage(damage, 
                     new[]{SpellElement.Fire});
@@ -81,6 +81,7 @@ public class RandomTornadoMovement : MonoBehaviour
     void RemoveEnemy(Enemy enemy)
     {
         aiPath.targets.Remove(enemy.transform);
+        enemiesInRange.Remove(enemy);
         EnemyDeath.Instance.RemoveOndeathAction(enemy, RemoveEnemy);
     }
 
@@ -122,11 +123,9 @@ public class RandomTornadoMovement : MonoBehaviour
             var enemy = enemyColideres;
             if (enemyColideres != null)
             {
-                // Dead enemies are not removed from enemiesInRange here.
-                if (enemy.ActiveState != EnemyDeath.Instance)
-                {
-                    enemiesInRange.Remove(enemy);
-                }
+                // Targets that die are removed by RemoveEnemy; any enemy leaving, dead or not, is
+                // removed here.
+                enemiesInRange.Remove(enemy);
             }
         }
     } 
