@@ -57,8 +57,19 @@ public abstract class SavableObject : ScriptableObject
         {
             // Dictionary.Add throws if Init runs twice on the same instance, because the names are
             // already present.
-            originalFieldValues.Add(infos[i].Name, infos[i].GetValue(this));
+            originalFieldValues.Add(infos[i].Name, CopyValue(infos[i].GetValue(this)));
         }
+    }
+
+    private static object CopyValue(object value)
+    {
+        if (value == null || value is string || value is UnityEngine.Object || value.GetType().IsValueType)
+            return value;
+        if (value is Array)
+            return ((Array)value).Clone();
+        if (value is System.Collections.IList || value is System.Collections.IDictionary)
+            return Activator.CreateInstance(value.GetType(), value);
+        return typeof(object).GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(value, null);
     }
 
     public virtual void NewGame()
@@ -69,8 +80,9 @@ public abstract class SavableObject : ScriptableObject
         for (int i = 0; i < infos.Count; i++)
         {
             // Throws KeyNotFoundException if Init has not run first. Reference-type values are put
-            // back as the same object, so later changes made to them stay in place.
-            infos[i].SetValue(this, originalFieldValues[infos[i].Name]);
+            // back as a fresh shallow copy of the snapshot, so later changes to the array, list or
+            // object itself do not reach the snapshot; the elements it holds are still shared.
+            infos[i].SetValue(this, CopyValue(originalFieldValues[infos[i].Name]));
 
             // The spellbar is rebuilt right after startingSpells is restored, so it uses the
             // restored list.

@@ -65,4 +65,19 @@ public class NewGameTests
 		Assert.True(save.XpBoostMode);
 		Assert.InRange(save.TimePlayed, 5, 8); // the Lobby's seconds only
 	}
+
+	[Fact]
+	public void ANewGameAfterAnotherSlotWasPlayedSavesNoneOfThatSlotsArchSpells()
+	{
+		HostRunner.Boot(StartTests.NewFolder(), new StringWriter());
+		Run("wait 1");
+		SaveManager.Instance.CreateSave(1, out _); // another slot, played on in this run
+		PlayerInfo.Instance.UnlockArchSpell(GameManager.StaticData.ArchSpells.First());
+
+		Run(ToTheSlots);
+		Run("click Slot0", "click NormalButton", "wait 2");
+		Run(IntroToTheLobby);
+		SaveManager.Instance.StartSave();
+		Assert.Empty(SaveManager.Instance._Saves.Single(s => s.SaveID == 0).UnlockedArchSpells);
+	}
 }
