@@ -3,6 +3,7 @@ using System.Linq;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -765,9 +766,35 @@ public class SaveManagerMonoBehaviour : UnitySingleton<SaveManagerMonoBehaviour>
     private object ReadBuffer(byte[] buffer)
     {
         BinaryFormatter binFormatter = new BinaryFormatter();
+        binFormatter.Binder = new SaveClassBinder();
         using (MemoryStream mStream = new MemoryStream(buffer))
         {
             return binFormatter.Deserialize(mStream);
+        }
+    }
+
+    //only resolves types that a save class can consist of
+    private sealed class SaveClassBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !IsAllowed(type))
+            {
+                throw new SerializationException("Type not allowed in save data: " + typeName);
+            }
+            return type;
+        }
+
+        private static bool IsAllowed(Type type)
+        {
+            if (type.IsArray) return IsAllowed(type.GetElementType());
+            if (typeof(Delegate).IsAssignableFrom(type)) return false;
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime)) return true;
+            if (type.GetCustomAttributes(typeof(SaveClassAttribute), true).Length > 0) return true;
+            if (type.Assembly == typeof(SaveManagerMonoBehaviour).Assembly && type.IsSerializable && !type.IsGenericType) return true;
+            if (type.IsGenericType && type.Assembly == typeof(object).Assembly) return type.GetGenericArguments().All(IsAllowed);
+            return false;
         }
     }
 
