@@ -60,6 +60,8 @@ public class SelectableContainer : MonoBehaviour
     public void Remove(SelectableBase selectable)
     {
         buttonsInMenu.Remove(selectable);
+        // Clearing started makes the next Update rebuild ListIndex and grid positions.
+        started = false;
     }
 
     void Awake()
@@ -181,6 +183,11 @@ public class SelectableContainer : MonoBehaviour
 
             if (buttonsInMenu.Count > 0 && !UIManager.Instance.DontLetAgentReact && PlayerActions.Instance.InputCameFromGamePad)
             {
+                // A button removed since the last frame may leave selected past the end.
+                if (selected >= buttonsInMenu.Count)
+                {
+                    selected = buttonsInMenu.Count - 1;
+                }
                 // Down tries, in order, the cell straight below, the rightmost button in the next
                 // row, the top-row button in the same column, and last the highest-index button in
                 // row 0.
@@ -344,6 +351,11 @@ public class SelectableContainer : MonoBehaviour
             // CurrentPriority, since it never sets a priority of its own.
             if (buttonsInMenu.Count > 0 && !UIManager.Instance.DontLetAgentReact && PlayerActions.Instance.InputCameFromGamePad)
             {
+                // A button removed since the last frame may leave selected past the end.
+                if (selected >= buttonsInMenu.Count)
+                {
+                    selected = buttonsInMenu.Count - 1;
+                }
                 if (PlayerActions.Instance.InputDown(ControlActions.DpadDown, PlayerActions.Instance.CurrentPriority, true) || leftStickReading.Down)
                 {
                     if (buttonsInMenu.Any(b => b.PosInMenuGrid == buttonsInMenu[selected].PosInMenuGrid + new Vector2Int(0, 1)))
