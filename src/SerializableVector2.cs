@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -16,8 +17,8 @@ public struct SerializableVector2
     public SerializableVector2(string values)
     {
         var parsing = values.Split(',');
-        _x = Convert.ToSingle(parsing[0]);
-        _y = Convert.ToSingle(parsing[1]);
+        _x = Convert.ToSingle(parsing[0], CultureInfo.InvariantCulture);
+        _y = Convert.ToSingle(parsing[1], CultureInfo.InvariantCulture);
     }
     public SerializableVector2(float x, float y)
     {
@@ -27,13 +28,13 @@ public struct SerializableVector2
 
     public override string ToString()
     {
-        return _x + "," + _y;
+        return _x.ToString(CultureInfo.InvariantCulture) + "," + _y.ToString(CultureInfo.InvariantCulture);
     }
     public void FromString(string values)
     {
         var parsing = values.Split(',');
-        _x = Convert.ToSingle(parsing[0]);
-        _y = Convert.ToSingle(parsing[1]);
+        _x = Convert.ToSingle(parsing[0], CultureInfo.InvariantCulture);
+        _y = Convert.ToSingle(parsing[1], CultureInfo.InvariantCulture);
     }
     public void FromVector2(Vector2 vector)
     {
