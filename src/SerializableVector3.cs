@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -21,9 +22,9 @@ public struct SerializableVector3
     public SerializableVector3(string values)
     {
         var parsing = values.Split(',');
-        _x = Convert.ToSingle(parsing[0]);
-        _y = Convert.ToSingle(parsing[1]);
-        _z = Convert.ToSingle(parsing[2]);
+        _x = Convert.ToSingle(parsing[0], CultureInfo.InvariantCulture);
+        _y = Convert.ToSingle(parsing[1], CultureInfo.InvariantCulture);
+        _z = Convert.ToSingle(parsing[2], CultureInfo.InvariantCulture);
     }
     public SerializableVector3(float x, float y, float z)
     {
@@ -34,14 +35,14 @@ public struct SerializableVector3
 
     public override string ToString()
     {
-        return _x + "," + _y + "," + _z;
+        return _x.ToString(CultureInfo.InvariantCulture) + "," + _y.ToString(CultureInfo.InvariantCulture) + "," + _z.ToString(CultureInfo.InvariantCulture);
     }
     public void FromString(string values)
     {
         var parsing = values.Split(',');
-        _x = Convert.ToSingle(parsing[0]);
-        _y = Convert.ToSingle(parsing[1]);
-        _z = Convert.ToSingle(parsing[2]);
+        _x = Convert.ToSingle(parsing[0], CultureInfo.InvariantCulture);
+        _y = Convert.ToSingle(parsing[1], CultureInfo.InvariantCulture);
+        _z = Convert.ToSingle(parsing[2], CultureInfo.InvariantCulture);
     }
     public void FromVector3(Vector3 vector)
     {
