@@ -38,7 +38,7 @@ public class SliderSelectable : SelectableBase {
     }
 
     /// <summary>
-    /// Does not unsubscribe itself, so Fix stays attached after this release.
+    /// Unsubscribes itself, so Fix is detached after this release.
     /// </summary>
     void Fix(bool obj) {
         if (!obj) {
@@ -48,6 +48,7 @@ public class SliderSelectable : SelectableBase {
             if (container != null) { container.Active = true; }
             PlayerActions.Instance.CurrentPriority = PlayerActions.Instance.OldPriority;
             PlayerActions.Instance.OldPriority = olderPriority;
+            PlayerActions.Instance.ReadingControllerInput -= Fix;
         }
     }
 
