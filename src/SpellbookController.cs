@@ -320,6 +320,7 @@ public class SpellbookController : MonoBehaviour
         // UpdateSpellComps must run after spellList is filled, and EditSpell(0) after that,
         // because both read the list.
         UpdateSpellComps(true);
+        CurrentlyEditingSpell = 0;
         EditSpell(0);
 
         
@@ -660,17 +661,17 @@ public class SpellbookController : MonoBehaviour
                 EditRune(0);
                 return;
             }
-            else if (Input.GetKeyDown(KeyCode.Alpha2) && SpellbarManager.Instance.SpellBar.ActiveSpells.ElementAt(CurrentlyEditingSpell).Spell.AmountOfRunesAllowed() >= 2)
+            else if (Input.GetKeyDown(KeyCode.Alpha2) && CurrentlyEditingSpell < SpellbarManager.Instance.SpellBar.ActiveSpells.Count && SpellbarManager.Instance.SpellBar.ActiveSpells.ElementAt(CurrentlyEditingSpell).Spell.AmountOfRunesAllowed() >= 2)
             {
                 EditRune(1);
                 return;
             }
-            else if (Input.GetKeyDown(KeyCode.Alpha3) && SpellbarManager.Instance.SpellBar.ActiveSpells.ElementAt(CurrentlyEditingSpell).Spell.AmountOfRunesAllowed() >= 3)
+            else if (Input.GetKeyDown(KeyCode.Alpha3) && CurrentlyEditingSpell < SpellbarManager.Instance.SpellBar.ActiveSpells.Count && SpellbarManager.Instance.SpellBar.ActiveSpells.ElementAt(CurrentlyEditingSpell).Spell.AmountOfRunesAllowed() >= 3)
             {
                 EditRune(2);
                 return;
             }
-            else if (Input.GetKeyDown(KeyCode.Alpha4) && SpellbarManager.Instance.SpellBar.ActiveSpells.ElementAt(CurrentlyEditingSpell).Spell.AmountOfRunesAllowed() == 4)
+            else if (Input.GetKeyDown(KeyCode.Alpha4) && CurrentlyEditingSpell < SpellbarManager.Instance.SpellBar.ActiveSpells.Count && SpellbarManager.Instance.SpellBar.ActiveSpells.ElementAt(CurrentlyEditingSpell).Spell.AmountOfRunesAllowed() == 4)
             {
                 EditRune(3);
                 return;

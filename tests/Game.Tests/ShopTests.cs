@@ -68,6 +68,21 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TheArchSlotChosenByFiveLeavesTheRunesPagesNumberKeysAndTheReopenedBooksSpellsWhole()
+	{
+		// 5 shows the arch slot; the runes page's number keys then pick no rune slot of it, and the book closed on it reopens with one button per spell off the bar.
+		LoadTheSave(StartTests.NewFolder(), true);
+		var log = SpellTests.Logged(() =>
+		{
+			OpenTheBook();
+			Run("press Alpha5", "click RunesMenuButton", "wait 0.1", "press Alpha2", "press Alpha3", "press Alpha4", "wait 0.1");
+		});
+		Assert.DoesNotContain("Exception", log);
+		Run("press Escape", "wait 0.5", "press Alpha5", "press Escape", "wait 2", "click SpellbookButton", "wait 1.5");
+		Assert.Single(Screen.Split('\n'), l => l.StartsWith("image " + Book + "SpellsMenu/SpellGrid/SpellButton(Clone)"));
+	}
+
+	[Fact]
 	public void AFireRuneBoughtIsPaidOnceGoneFromTheListAndKeptWhileOneBeyondTheGoldIsRefused()
 	{
 		var folder = StartTests.NewFolder();
