@@ -19,6 +19,7 @@ public class StoneDestroyer : MonoBehaviour
         FadeOut dust = Object.Instantiate(dustObject);
         dust.transform.position = transform.position;
         dust.transform.localScale = dustScale;
+        gameObject.SetActive(false);
         Destroy(gameObject);
         // Rescans the grid graph so paths account for the removed stone.
         Pathfinding.GridGraph grid = AstarPath.active.data.gridGraph;
