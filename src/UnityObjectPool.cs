@@ -136,14 +136,14 @@ public static class UnityObjectPool
        
         // Get ID from prefab to find which pool to pull from.
         int id = prefab.GetInstanceID();
-        // Prewarm path: checks only whether the scene-bound inactive pool has entries, even when
-        // reusing from the persistent pool.
+        // Prewarm path: checks whether the inactive pool matching sceneBound has entries before
+        // reusing from it.
         if (prewarm == true)
         {
             //Checks the the boolean which determines if the requested object is bound to the scene or not. 
-            if (inactivePoolSceneBound.ContainsKey(id))
+            if (sceneBound ? inactivePoolSceneBound.ContainsKey(id) : inactivePool.ContainsKey(id))
             {
-                if (inactivePoolSceneBound[id].Count > 0)
+                if ((sceneBound ? inactivePoolSceneBound[id] : inactivePool[id]).Count > 0)
                 {
                     if (sceneBound == false)
                     {                        
