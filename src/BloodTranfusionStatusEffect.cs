@@ -181,6 +181,7 @@ public class BloodTranfusionStatusEffect : StatusEffect
         {
             // Fixed blood-only element set, untyped spell and the false flag, the same for every
             // enemy hit.
+            if (enemiesInRange.IndexOf(enemiesInRange[i]) != i) continue;
             enemiesInRange[i].TakeDamage(damageToEachEnemy + extraDamageForEachTick, elements, SpellType.None, false);
 
             if (Target)
@@ -231,7 +232,7 @@ public class BloodTranfusionStatusEffect : StatusEffect
         // never drains itself.
         if (collision.GetComponent<Enemy>() is Enemy enemy && enemy != Target)
         {
-            // No duplicate check, so an enemy with two colliders is listed, and drained, twice.
+            // No duplicate check, so an enemy with two colliders is listed twice; Tick drains it once.
             enemiesInRange.Add(enemy);            
         }
     }

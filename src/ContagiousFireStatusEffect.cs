@@ -173,8 +173,9 @@ public class ContagiousFireStatusEffect : StatusEffect
 
             for (int i = 0; i < enemiesInRange.Count; i++)
             {
-                // One new burn per listed enemy, parented to it; an enemy listed twice burns
-                // twice.
+                // One new burn per enemy in range, parented to it; an enemy listed twice (two
+                // colliders) burns once.
+                if (enemiesInRange.IndexOf(enemiesInRange[i]) != i) continue;
                 BurnStatusEffect burnEffect = Instantiate(burnPrefab);
                 burnEffect.transform.SetParent(enemiesInRange[i].transform);
                 // All numbers zero and no caster, so the burn runs on the prefab's serialized
