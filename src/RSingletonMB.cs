@@ -33,8 +33,7 @@ public abstract class RSingletonMB<T> : MonoBehaviour, ISingleton where T : RSin
             {
                 if (_destroyed)
                 {
-                    var ret = default(T);
-                    return ret;
+                    return default(T);
                 }
 
                 if (_instance != null)

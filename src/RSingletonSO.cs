@@ -36,8 +36,7 @@ public abstract class RSingletonSO<T> : InspectedSO, ISingleton where T : RSingl
             {
                 if (_destroyed)
                 {
-                    var ret = default(T);
-                    return ret;
+                    return default(T);
                 }
 
                 if (_instance != null)

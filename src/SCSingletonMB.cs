@@ -32,8 +32,7 @@ public abstract class SCSingletonMB<T> : SelfCreateSingletonBaseMB, ISingleton w
             {
                 if (_destroyed)
                 {
-                    var ret = default(T);
-                    return ret;
+                    return default(T);
                 }
 
                 if (_instance == null)

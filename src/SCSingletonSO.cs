@@ -33,8 +33,7 @@ public abstract class SCSingletonSO<T> : ScriptableObject, ISingleton
             {
                 if (_destroyed)
                 {
-                    var ret = default(T);
-                    return ret;
+                    return default(T);
                 }
 
                 if (_instance != null)

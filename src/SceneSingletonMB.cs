@@ -41,8 +41,7 @@ public abstract class SceneSingletonMB<T> : MonoBehaviour, ISingleton where T : 
                     {
                         // Returns null when no object of type T exists in the scene. Nothing is
                         // created.
-                        var ret = default(T);
-                        return ret;
+                        return default(T);
                     }
 
                     _instance.OnInstantiated();
