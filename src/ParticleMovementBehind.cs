@@ -11,7 +11,7 @@ public class ParticleMovementBehind : MonoBehaviour
         // The buffer is one larger than the live count; only the l particles returned are
         // rewritten and set back.
         ParticleSystem.Particle[] p = new ParticleSystem.Particle[particleSystem.particleCount + 1];
-        int l = (int)particleSystem.GetParticles(p);
+        int l = particleSystem.GetParticles(p);
 
         for (int i = 0; i < l; i++)
         {

@@ -55,7 +55,7 @@ public class TerrarianSelfHeal : EnemyStates, IAdditiveState<Enemy>
             {
                 timer = 0.5f;
                 // Heals every 0.5 s, so a value of 8 gives 16 per second.
-                user.Heal((float)healthRegainForEachSecond);
+                user.Heal(healthRegainForEachSecond);
             }
         }
     }

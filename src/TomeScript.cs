@@ -10,7 +10,7 @@ public class TomeScript : MonoBehaviour
     /// </summary>
     public void OnTriggerEnter2D(Collider2D collision)
     {
-        if ((bool) collision.GetComponent<Player>())
+        if (collision.GetComponent<Player>())
         {
             if (!collision.isTrigger)
                 anim.Play("FlatBookOpen");
@@ -19,7 +19,7 @@ public class TomeScript : MonoBehaviour
 
     public void OnTriggerExit2D(Collider2D col)
     {
-        if ((bool) col.GetComponent<Player>())
+        if (col.GetComponent<Player>())
         {
             if (!col.isTrigger)
                 anim.Play("FlatBookClose");
