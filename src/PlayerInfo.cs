@@ -560,7 +560,7 @@ public sealed class PlayerInfo : SavableObject, ISetInstance
                 // A spell with four runes is full, so the rune goes only to spells with an open
                 // slot. A match on the second element does not count when the rune requires no
                 // element.
-                if(SpellbarManager.Instance.SpellBar.ActiveSpells[i].GetRuneCount() < 4)
+                if(SpellbarManager.Instance.SpellBar.ActiveSpells[i].GetRuneCount() < SpellComposition.RUNE_SLOT_COUNT)
                 {
                     if(SpellbarManager.Instance.SpellBar.ActiveSpells[i].Spell.Element == rune.RequiredElement || (SpellbarManager.Instance.SpellBar.ActiveSpells[i].Spell.SecondElement == rune.RequiredElement && rune.RequiredElement != SpellElement.None)||SpellbarManager.Instance.SpellBar.ActiveSpells[i].Spell.Type == rune.RequiredType)
                         SpellbarManager.Instance.SpellBar.ActiveSpells[i].SetRune(SpellbarManager.Instance.SpellBar.ActiveSpells[i].GetOpenRuneSlot(), rune);                   
@@ -632,7 +632,7 @@ public sealed class PlayerInfo : SavableObject, ISetInstance
                     // A cheat unlock records the spell but leaves the spellbar untouched.
                     if(!cheat)
                     {
-                        SpellbarManager.Instance.SpellBar.AddActiveSpell(new SpellComposition(spell, new Rune[4]));
+                        SpellbarManager.Instance.SpellBar.AddActiveSpell(new SpellComposition(spell, new Rune[SpellComposition.RUNE_SLOT_COUNT]));
                         if (GameManager.Player != null)
                         {
                             GameManager.Player.PlayerUI.UpdateSpellbarUI();

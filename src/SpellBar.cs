@@ -31,7 +31,7 @@ public class SpellBar {
   public void ChangeActiveSpellAt(int elementsAt, Spell spell) {
     // Replaces the slot with four empty rune slots, which drops the previous runes. The index must
     // already exist.
-    activeSpells[elementsAt] = new SpellComposition(spell, new Rune[4]);
+    activeSpells[elementsAt] = new SpellComposition(spell, new Rune[SpellComposition.RUNE_SLOT_COUNT]);
   }
 
   public void SetArchSpell(ArchSpellItem archSpell) {

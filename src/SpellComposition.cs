@@ -35,7 +35,7 @@ public class SpellComposition
     /// <summary>
     /// Get if all the slots in the spell are of the same rune.
     /// </summary>
-    public bool FourOfSameRune { get { return runes.Length == 4 && runes.Distinct().Count() == 1; } }
+    public bool FourOfSameRune { get { return runes.Length == RUNE_SLOT_COUNT && runes.Distinct().Count() == 1; } }
 
     /// <summary>
     /// Creats a new spell composition.
