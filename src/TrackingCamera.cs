@@ -29,7 +29,7 @@ public class TrackingCamera : MonoBehaviour
     private float oldAspect;
 
     /// <summary>
-    /// Neither this constant nor oldAspect is read by any code in this class.
+    /// It gives oldAspect its starting value; no code in this class reads oldAspect.
     /// </summary>
     private const float REFERENCE_ASPECT = 1.77828f;
 
@@ -47,7 +47,7 @@ public class TrackingCamera : MonoBehaviour
     void Awake()
     {
         this.camera = this.GetComponent<Camera>();
-        this.oldAspect = 1.77828f;
+        this.oldAspect = REFERENCE_ASPECT;
         this.originZoomMax = this.zoomMax;
         this.originZoomMin = this.zoomMin;
     }
