@@ -20,19 +20,26 @@ public class SpellTests
 	/// </summary>
 	static Enemy Room(SpellEnum spell, float x = 4, params string[] runes)
 	{
+		SaveWithBar((spell, runes));
+		GameManager.Instance.LoadGame();
+		Run("wait 6");
+		HostAssets.Enemies.Single(k => k.Mark == MachineMarker.EarthGolem).Info.Set("moveSpeed", 0f).Set("maxHealth", 100);
+		GameManager.Player.Set("manaRegTick", 0);
+		return Golem(x);
+	}
+
+	/// <summary>A new save in slot 0, loaded, whose bar holds these spells, each with its runes (by name).</summary>
+	static void SaveWithBar(params (SpellEnum spell, string[] runes)[] spells)
+	{
 		HostRunner.Boot(StartTests.NewFolder(), System.IO.TextWriter.Null);
 		Run("wait 1");
 		SaveManager.Instance.CreateSave(0, out _);
 		SaveManager.Instance.Load(0);
 		var bar = SpellbarManager.Instance.SpellBar;
 		bar.ClearAll();
-		bar.AddActiveSpell(new SpellComposition(GameManager.StaticData.Spells.Single(s => s.SpellPrefab.Spell == spell),
-			runes.Select(r => GameManager.StaticData.Runes.Single(rune => rune.name == r)).ToArray()));
-		GameManager.Instance.LoadGame();
-		Run("wait 6");
-		HostAssets.Enemies.Single(k => k.Mark == MachineMarker.EarthGolem).Info.Set("moveSpeed", 0f).Set("maxHealth", 100);
-		GameManager.Player.Set("manaRegTick", 0);
-		return Golem(x);
+		foreach (var (spell, runes) in spells)
+			bar.AddActiveSpell(new SpellComposition(GameManager.StaticData.Spells.Single(s => s.SpellPrefab.Spell == spell),
+				runes.Select(r => GameManager.StaticData.Runes.Single(rune => rune.name == r)).ToArray()));
 	}
 
 	/// <summary>An earth golem, prewarmed into the pool and spawned from it as the Loading scene and the waves do.</summary>
@@ -287,15 +294,7 @@ public class SpellTests
 	{
 		var log = Logged(() =>
 		{
-			HostRunner.Boot(StartTests.NewFolder(), System.IO.TextWriter.Null);
-			Run("wait 1");
-			SaveManager.Instance.CreateSave(0, out _);
-			SaveManager.Instance.Load(0);
-			var bar = SpellbarManager.Instance.SpellBar;
-			bar.ClearAll();
-			foreach (var spell in new[] { SpellEnum.MagmaShot, SpellEnum.FrostShield, SpellEnum.FlameDash })
-				bar.AddActiveSpell(new SpellComposition(GameManager.StaticData.Spells.Single(s => s.SpellPrefab.Spell == spell),
-					spell == SpellEnum.MagmaShot ? new[] { GameManager.StaticData.Runes.Single(r => r.name == "Stun") } : new Rune[0]));
+			SaveWithBar((SpellEnum.MagmaShot, new[] { "Stun" }), (SpellEnum.FrostShield, new string[0]), (SpellEnum.FlameDash, new string[0]));
 			GameManager.Instance.LoadGame();
 			Run("wait 6", "hold W", "wait 1.2", "release W", "hold D", "wait 0.6", "release D", "wait 0.5", "press F", "wait 2", "press F", "wait 1"); // to the arena guard
 			Run("click SpringButton", "wait 0.5", "click ChallengeButton(Clone)", "wait 9", "press Space", "wait 6", "press F", "wait 1", "press F", "wait 1");
