@@ -34,6 +34,8 @@ public class Suction : SpellEffect
 	{
 		runTimer = false;
 		timer = time;
+		enemiesInRange.Clear();
+		enemiesToPull.Clear();
 		// The chance is rolled on each enable; if it fails, enemies are still frozen for the
 		// duration, just not pulled.
 		pullClose = Random.value <= chance;

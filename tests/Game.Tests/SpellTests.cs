@@ -193,6 +193,16 @@ public class SpellTests
 	}
 
 	[Fact]
+	public void ASuctionTrapFromThePoolLeavesTheEnemyItPulledBeforeWhereItWas()
+	{
+		var golem = Room(SpellEnum.EarthSpikes, 5, "Suction");
+		Cast(4, -2, 3);
+		Golem(-6);
+		Cast(-5, -2, 3); // the same trap, back from the pool, pulls only the new golem
+		Assert.Equal(4, golem.transform.position.x, 1);
+	}
+
+	[Fact]
 	public void FollowerRunesKeepTheShardsLongerAndLetThemBlockTwiceOnceTheSpellComesBackFromThePool()
 	{
 		Room(SpellEnum.FrostShield, 20, "ShieldDuration", "DoubleShield");
