@@ -42,6 +42,13 @@ public class Suction : SpellEffect
 		if (spell != null)
 			transform.position = spell.transform.position;
 	}
+	private void OnDisable()
+	{
+		// A trap that ends before the time runs out lets go of the enemies it still holds, as the
+		// end of the time would.
+		timer = 0;
+		Update();
+	}
 	private void Start()
 	{
 		transform.position = spell.transform.position;

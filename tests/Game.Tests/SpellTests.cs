@@ -193,6 +193,14 @@ public class SpellTests
 	}
 
 	[Fact]
+	public void AnEnemyASuctionTrapHeldMovesAgainOnceTheTrapIsGone()
+	{
+		var golem = Room(SpellEnum.EarthSpikes, 5, "Suction");
+		Cast(4, -2, 3); // the trap lasts 1 s, the pull 1.5 s
+		Assert.True(golem.AIPath.canMove);
+	}
+
+	[Fact]
 	public void ASuctionTrapFromThePoolLeavesTheEnemyItPulledBeforeWhereItWas()
 	{
 		var golem = Room(SpellEnum.EarthSpikes, 5, "Suction");
