@@ -75,11 +75,12 @@ public class TriggerChangeScene : MonoBehaviour
 
 	/// <summary>
 	/// This runs every frame while the player stays in the trigger. That covers the case where the
-	/// player was already inside when the grace period or the pause ended.
+	/// player was already inside when the grace period or the pause ended. Once a scene change is
+	/// under way (started here or on enter), it does nothing.
 	/// </summary>
 	void OnTriggerStay2D(Collider2D collision)
     {
-        if (this.waitTimer > 0f)
+        if (this.waitTimer > 0f || UnitySingleton<UIManager>.Instance.SceneChangeing)
         {
             return;
         }
@@ -141,8 +142,7 @@ public class TriggerChangeScene : MonoBehaviour
                     {
                         if (SceneManager.GetActiveScene().name == "Lobby")
                         {
-                            // The sound only starts if it isn't already playing, because this path
-                            // repeats every frame while the player stays in the trigger.
+                            // The sound only starts if it isn't already playing.
                             if (!MasterAudio.IsSoundGroupPlaying("Transition_Door"))
                             {
                                 MasterAudio.StopAllOfSound("Transition_Door");

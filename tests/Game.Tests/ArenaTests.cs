@@ -148,4 +148,19 @@ public class ArenaTests
 		Assert.Equal(PlayerDefault.Instance, GameManager.Player.ActiveState);
 		Assert.Equal(Season.Summer, (Season)SaveManager.Instance.ActiveSave.CurrentSeason);
 	}
+
+	/// <summary>At a season's start (a new save's Spring 1) the RewardRoom's teleporter, walked into, sends the player to the Lobby once, as its enter path sets it up.</summary>
+	[Fact]
+	public void TheTeleporterAtASeasonsStartSendsThePlayerToTheLobbyOnce()
+	{
+		var output = IntoTheLobby(StartTests.NewFolder());
+		GameManager.Instance.SceneTransition("RewardRoom");
+		Run("wait 3", "hold W", "wait 2");
+		var player = GameManager.Player;
+		Assert.Single(player.transform.Cast<Transform>(), t => t.name == "PlayerTeleporterOut(Clone)");
+		Assert.False(player.Animator.enabled);
+		Assert.Equal(5.5f, player.TeleportTimer);
+		Run("release W", "wait 4");
+		Assert.EndsWith("scene loaded: Lobby", output.ToString().TrimEnd());
+	}
 }
