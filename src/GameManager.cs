@@ -582,8 +582,8 @@ public class GameManager : UnitySingleton<GameManager>
 
             paused = !paused;
             pauseCanvas.gameObject.SetActive(paused);
-            // Flips between 0 and 1 on timeScale alone; any value other than 1 becomes 1.
-            Time.timeScale = Time.timeScale == 1 ? 0 : 1;
+            // Follows the paused flag: 0 while paused, else 1, whatever timeScale was set to meanwhile.
+            Time.timeScale = paused ? 0 : 1;
 
             if (OnPauseToggle != null)
                 OnPauseToggle(paused);

@@ -1,5 +1,6 @@
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class PauseTests
@@ -40,5 +41,20 @@ public class PauseTests
 		Run("click QuitButton", "wait 3");
 		Assert.Contains("scene loaded: MainMenu", output.ToString());
 		Assert.False(GameManager.Instance.Paused);
+	}
+
+	[Fact]
+	public void PausedWhileADoorsFadeRunsTheNextRoomStartsUnpausedAndRunning()
+	{
+		LobbyTests.LoadIntoTheLobby();
+		// Into the ShopRoom's door; during its fade the game pauses, as a controller unplugged in the Arena does
+		// (PlayerActions.DetachedDevice asks no CanPause). The ShopRoom's Player, starting while paused, ends that pause.
+		Run("hold W", "wait 1", "release W", "hold A", "wait 2.33", "release A", "hold W", "wait 0.5", "release W");
+		GameManager.Instance.TogglePause();
+		Assert.Equal(0f, Time.timeScale);
+		Run("wait 3");
+		Assert.Equal("ShopRoom", SceneManager.GetActiveScene().name);
+		Assert.False(GameManager.Instance.Paused);
+		Assert.Equal(1f, Time.timeScale);
 	}
 }
