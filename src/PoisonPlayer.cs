@@ -74,8 +74,8 @@ public class PoisonPlayer : MonoBehaviour
             if (playerPoisoned != null)
             {
                 Destroy(playerPoisoned);
+                GameManager.Player.Poisoned = false;
             }
-            GameManager.Player.Poisoned = false;
         }
     }
 

@@ -89,6 +89,22 @@ public class EnemyKindTests : IDisposable
 		Assert.DoesNotContain("Exception", arena[arena.IndexOf("scene loaded: Arena")..]);
 	}
 
+	/// <summary>A coral trickster's cloud that never poisoned the player runs out while another cloud's poison is on.</summary>
+	[Fact]
+	public void AnotherCloudRunningOutLeavesThePoisonToRunItsTicksAndTakeItsMarkerAway()
+	{
+		ToTheBoard(Season.Spring, 1);
+		Run("press Escape", "wait 1"); // the board closed
+		var cloud = HostAssets.Enemies.Single(k => k.Mark == MachineMarker.CoralTrickster).Controller.AllowedStates.OfType<PoisonShroomAttack>().Single().Get<PoisonPlayer>("shroom");
+		var at = GameManager.Player.transform.position;
+		UnityEngine.Object.Instantiate(cloud).transform.position = at + Vector3.right * 5; // out of reach: it runs out 10.5 s later
+		Run("wait 8");
+		UnityEngine.Object.Instantiate(cloud).transform.position = at; // as PoisonShroomAttack drops it
+		Run("wait 5.5");
+		Assert.Equal(126, GameManager.Player.CurrentHealth); // ticks of 8 at 0.9 s, each other one within the last hit's second of invincibility
+		Assert.DoesNotContain(Screen(), l => l.StartsWith("object PlayerPoisoned"));
+	}
+
 	[Fact]
 	public void BloodsThirdChallengeRavensCircleTheGhoulTreeThenHuntThePlayerAndTheRewardShows()
 	{
