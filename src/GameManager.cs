@@ -590,16 +590,22 @@ public class GameManager : UnitySingleton<GameManager>
 
             if (paused)
             {
-                Player.PlayerUI.dashCooldown.gameObject.SetActive(false);
-                Player.PlayerUI.SelectedImage.gameObject.SetActive(false);
-                Player.PlayerUI.MenuButton.SetActive(false);
+                if (Player != null)
+                {
+                    Player.PlayerUI.dashCooldown.gameObject.SetActive(false);
+                    Player.PlayerUI.SelectedImage.gameObject.SetActive(false);
+                    Player.PlayerUI.MenuButton.SetActive(false);
+                }
                 MasterAudio.PauseBus("SFX");
             }
             else
             {
-                Player.PlayerUI.dashCooldown.gameObject.SetActive(true);
-                Player.PlayerUI.SelectedImage.gameObject.SetActive(true);
-                Player.PlayerUI.MenuButton.SetActive(true);
+                if (Player != null)
+                {
+                    Player.PlayerUI.dashCooldown.gameObject.SetActive(true);
+                    Player.PlayerUI.SelectedImage.gameObject.SetActive(true);
+                    Player.PlayerUI.MenuButton.SetActive(true);
+                }
                 MasterAudio.UnpauseBus("SFX");
 
             }
