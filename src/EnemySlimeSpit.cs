@@ -49,11 +49,11 @@ public class EnemySlimeSpit : EnemyStates
             return;
         user.Character.MoveDirection = (GameManager.Player.transform.Pos2D() - user.transform.Pos2D());
         user.Character.Movement();
-        // Timers stop decrementing once the attack timer goes negative, so they end up just below
-        // zero.
+        // The attack timers stop decrementing once the attack timer goes negative, so they end up
+        // just below zero; the immobilized timer runs down every frame.
+        user.ImmobilizedTimer -= Time.deltaTime;
         if (user.SpecielAttackTimer >= 0)
         {
-            user.ImmobilizedTimer -= Time.deltaTime;
             user.SpecielAttackTimer -= Time.deltaTime;
             user.SpecielAttackDamageDelayTimer -= Time.deltaTime;
         }

@@ -89,6 +89,26 @@ public class EnemyKindTests : IDisposable
 		Assert.DoesNotContain("Exception", arena[arena.IndexOf("scene loaded: Arena")..]);
 	}
 
+	/// <summary>An earth slime held while it spits, as the lightning lion's grab holds it, for longer than the spit lasts.</summary>
+	[Fact]
+	public void ASlimeHeldPastTheEndOfItsSpitGoesBackToMovingOnceFree()
+	{
+		ToTheBoard(Season.Spring, 1);
+		var kind = HostAssets.Enemies.Single(k => k.Mark == MachineMarker.EarthSlime);
+		kind.Controller.AllowedStates.OfType<EnemySlimeSpitActivator>().Single().Set("chance", 0f); // it spits only when told below
+		GameManager.StaticData.Challenges.Single(c => c.Season == Season.Spring && c.ChallengeId == 1).Waves = new[]
+		{
+			new Wave().Set("spawns", new[] { new WaveSpawn().Set("enemyPrefab", kind.Prefab).Set("placementAngle", 90).Set("placementDistance", 30) }),
+		};
+		Run("click SpringButton", "wait 0.5", "click ChallengeButton(Clone)");
+		IntoTheArena();
+		var slime = GameManager.Instance.EnemiesInArena.Single();
+		Assert.True(slime.MachineInstance.ChangeState(EnemySlimeSpit.Instance, slime)); // as its activator does: a spit of 1 s
+		slime.ImmobilizedTimer = 1.5f; // as CharybdisGrap leaves it
+		Run("wait 3");
+		Assert.NotSame(EnemySlimeSpit.Instance, slime.ActiveState);
+	}
+
 	/// <summary>A coral trickster's cloud that never poisoned the player runs out while another cloud's poison is on.</summary>
 	[Fact]
 	public void AnotherCloudRunningOutLeavesThePoisonToRunItsTicksAndTakeItsMarkerAway()
