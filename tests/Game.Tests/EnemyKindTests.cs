@@ -38,6 +38,18 @@ public class EnemyKindTests : IDisposable
 	static void IntoTheArena() => Run("wait 9", "press Space", "wait 6", "press F", "wait 1", "press F", "wait 1");
 
 	/// <summary>Hits every enemy in the arena until none is left (a hidden Venus takes none until it shows).</summary>
+	/// <summary>Spring 1's waves become one enemy of this kind; the challenge is picked on the open board and the Arena entered.</summary>
+	static Enemy AloneInTheArena(MachineMarker kind)
+	{
+		GameManager.StaticData.Challenges.Single(c => c.Season == Season.Spring && c.ChallengeId == 1).Waves = new[]
+		{
+			new Wave().Set("spawns", new[] { new WaveSpawn().Set("enemyPrefab", HostAssets.EnemyPrefab(kind)).Set("placementAngle", 90).Set("placementDistance", 30) }),
+		};
+		Run("click SpringButton", "wait 0.5", "click ChallengeButton(Clone)");
+		IntoTheArena();
+		return GameManager.Instance.EnemiesInArena.Single();
+	}
+
 	static void KillAll()
 	{
 		for (int i = 0; i < 200 && GameManager.Instance.EnemiesInArena.Count > 0; i++)
@@ -61,13 +73,7 @@ public class EnemyKindTests : IDisposable
 	public void EachKindInTheArenaGoesAtThePlayerAndDiesToDamage(MachineMarker kind)
 	{
 		ToTheBoard(Season.Spring, 1);
-		GameManager.StaticData.Challenges.Single(c => c.Season == Season.Spring && c.ChallengeId == 1).Waves = new[]
-		{
-			new Wave().Set("spawns", new[] { new WaveSpawn().Set("enemyPrefab", HostAssets.EnemyPrefab(kind)).Set("placementAngle", 90).Set("placementDistance", 30) }),
-		};
-		Run("click SpringButton", "wait 0.5", "click ChallengeButton(Clone)");
-		IntoTheArena();
-		var enemy = GameManager.Instance.EnemiesInArena.Single();
+		var enemy = AloneInTheArena(kind);
 		Assert.Equal(kind, enemy.TargetMachine);
 		Assert.Contains(Screen(), l => l.StartsWith("object " + enemy.name + " at") && l.EndsWith($"health {enemy.MaxHealth}/{enemy.MaxHealth}"));
 
@@ -94,15 +100,8 @@ public class EnemyKindTests : IDisposable
 	public void ASlimeHeldPastTheEndOfItsSpitGoesBackToMovingOnceFree()
 	{
 		ToTheBoard(Season.Spring, 1);
-		var kind = HostAssets.Enemies.Single(k => k.Mark == MachineMarker.EarthSlime);
-		kind.Controller.AllowedStates.OfType<EnemySlimeSpitActivator>().Single().Set("chance", 0f); // it spits only when told below
-		GameManager.StaticData.Challenges.Single(c => c.Season == Season.Spring && c.ChallengeId == 1).Waves = new[]
-		{
-			new Wave().Set("spawns", new[] { new WaveSpawn().Set("enemyPrefab", kind.Prefab).Set("placementAngle", 90).Set("placementDistance", 30) }),
-		};
-		Run("click SpringButton", "wait 0.5", "click ChallengeButton(Clone)");
-		IntoTheArena();
-		var slime = GameManager.Instance.EnemiesInArena.Single();
+		HostAssets.Enemies.Single(k => k.Mark == MachineMarker.EarthSlime).Controller.AllowedStates.OfType<EnemySlimeSpitActivator>().Single().Set("chance", 0f); // it spits only when told below
+		var slime = AloneInTheArena(MachineMarker.EarthSlime);
 		Assert.True(slime.MachineInstance.ChangeState(EnemySlimeSpit.Instance, slime)); // as its activator does: a spit of 1 s
 		slime.ImmobilizedTimer = 1.5f; // as CharybdisGrap leaves it
 		Run("wait 3");
